@@ -1,0 +1,5 @@
+namespace Data {
+	[System.Serializable]
+	public class PropLayer : Layer<Prop> {
+	}
+}

@@ -1,0 +1,9 @@
+namespace Data {
+	[System.Serializable]
+	public class WaveObjectLayer : Layer<WaveObject> {
+		public WaveObjectLayer() {
+		}
+		public WaveObjectLayer(WaveObject[] objects) : base(objects) {
+		}
+	}
+}

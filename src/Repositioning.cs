@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+
+public class Repositioning : MonoBehaviour
+{
+	[Serializable]
+	protected class Element
+	{
+		public Transform transform;
+
+		public Vector2 from = Vector2.zero;
+
+		public Vector2 to = Vector2.zero;
+
+		public virtual void Reposition(float normalizedValue)
+		{
+			transform.localPosition = Vector2.Lerp(from, to, normalizedValue);
+		}
+	}
+
+	[Header("Options")]
+	[SerializeField]
+	private EAspectRatio fromAspectRatio;
+
+	[SerializeField]
+	private EAspectRatio toAspectRatio = EAspectRatio.Aspect16by9;
+
+	[SerializeField]
+	[Header("Elements")]
+	private Element[] elements = new Element[0];
+
+	private void Awake()
+	{
+		Reposition();
+	}
+
+	private void Reposition()
+	{
+		float aspectRatio = AspectRatioUtility.GetAspectRatio(fromAspectRatio);
+		float aspectRatio2 = AspectRatioUtility.GetAspectRatio(toAspectRatio);
+		float num = 0f;
+		if (fromAspectRatio != toAspectRatio)
+		{
+			// Maps the camera aspect linearly between the two presets: 0 at the from ratio and 1
+			// at the to ratio. Values outside that range extrapolate past the endpoints. Equal
+			// presets give 0, which avoids dividing by zero.
+			num = (Camera.main.aspect - aspectRatio) / (aspectRatio2 - aspectRatio);
+		}
+		for (int i = 0; i < elements.Length; i++)
+		{
+			elements[i].Reposition(num);
+		}
+	}
+}
