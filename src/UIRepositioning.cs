@@ -41,7 +41,7 @@ public class UIRepositioning : MonoBehaviour
 		float num = 0f;
 		// Without a main camera, or with equal presets, the factor stays 0 and elements move to
 		// their from positions.
-		if (fromAspectRatio != toAspectRatio && (Object)Camera.main != (Object)null)
+		if (fromAspectRatio != toAspectRatio && (UnityEngine.Object)Camera.main != (UnityEngine.Object)null)
 		{
 			num = (Camera.main.aspect - aspectRatio) / (aspectRatio2 - aspectRatio);
 		}

@@ -43,7 +43,7 @@ public class UIRescale : MonoBehaviour
 		float num = 0f;
 		// Without a main camera, or with equal presets, the factor stays 0 and elements use their
 		// from scale.
-		if (fromAspectRatio != toAspectRatio && (Object)Camera.main != (Object)null)
+		if (fromAspectRatio != toAspectRatio && (UnityEngine.Object)Camera.main != (UnityEngine.Object)null)
 		{
 			num = (Camera.main.aspect - aspectRatio) / (aspectRatio2 - aspectRatio);
 		}
