@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine: UnityEngine.KeyCode, keyboard keys (the ones the game reads).
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Escape = 27,
+		C = 99,
+		E = 101
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine: UnityEngine.MeshFilter, holds the mesh a MeshRenderer draws.
+namespace UnityEngine
+{
+	public sealed class MeshFilter : Component
+	{
+		[SerializeField]
+		private Mesh m_Mesh;
+
+		public Mesh sharedMesh
+		{
+			get { return m_Mesh; }
+			set { m_Mesh = value; }
+		}
+	}
+}

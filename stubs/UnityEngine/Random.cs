@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine: UnityEngine.Random, a seeded xorshift128 generator with Unity's range rules.
+namespace UnityEngine
+{
+	public sealed class Random
+	{
+		private static int s_Seed;
+		private static uint s_X;
+		private static uint s_Y;
+		private static uint s_Z;
+		private static uint s_W;
+
+		static Random()
+		{
+			ResetState();
+		}
+
+		/// <summary>Setting it restarts the sequence; reading gives the seed last set.</summary>
+		public static int seed
+		{
+			get { return s_Seed; }
+			set
+			{
+				s_Seed = value;
+				s_X = (uint)value;
+				s_Y = s_X * 1812433253u + 1u;
+				s_Z = s_Y * 1812433253u + 1u;
+				s_W = s_Z * 1812433253u + 1u;
+			}
+		}
+
+		/// <summary>A float in [0, 1], both ends included.</summary>
+		public static float value
+		{
+			get { return (Next() & 0x007FFFFFu) * (1f / 8388607f); }
+		}
+
+		/// <summary>min included, max excluded; min when they are equal; in (max, min] when max is below min.</summary>
+		public static int Range(int min, int max)
+		{
+			if (min < max)
+			{
+				return min + (int)(Next() % (uint)(max - min));
+			}
+			if (min > max)
+			{
+				return min - (int)(Next() % (uint)(min - max));
+			}
+			return min;
+		}
+
+		/// <summary>Both ends included.</summary>
+		public static float Range(float min, float max)
+		{
+			float t = value;
+			return min * t + (1f - t) * max;
+		}
+
+		/// <summary>Back to the state of a fresh start (seed 0).</summary>
+		internal static void ResetState()
+		{
+			seed = 0;
+		}
+
+		private static uint Next()
+		{
+			uint t = s_X ^ (s_X << 11);
+			s_X = s_Y;
+			s_Y = s_Z;
+			s_Z = s_W;
+			s_W = s_W ^ (s_W >> 19) ^ t ^ (t >> 8);
+			return s_W;
+		}
+	}
+}
