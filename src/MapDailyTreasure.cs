@@ -123,9 +123,8 @@ public class MapDailyTreasure : MonoBehaviour
 
         if (index == -1)
         {
-            // The upper bound is exclusive, so the last usable position is never picked, and with
-            // a single candidate index 0 is always used.
-            index = Random.Range(0, GetLastIndex());
+            // The upper bound is exclusive, so 1 is added to let the last usable position be picked.
+            index = Random.Range(0, GetLastIndex() + 1);
         }
         lastIndex = index;
 
@@ -158,7 +157,7 @@ public class MapDailyTreasure : MonoBehaviour
 
             if (!Localization.TryGet(textKey, out text))
             {
-                text = pirateTextKeys[mcp.World];
+                text = textKey;
             }
 
             var ui = MonoSingleton<UIManager>.Instance.GetForm<UIFormNarrator>();

@@ -61,7 +61,7 @@ public class UIEquipment : MonoBehaviour {
     /// <summary>
     /// Pass true only when no other user still needs the loaded icon asset.
     /// </summary>
-    public void Unset(bool unloadEquipmentIcon)
+    public void Unset(bool unloadEquipmentIcon = true)
     {
         image.sprite = null;
         if (unloadEquipmentIcon)

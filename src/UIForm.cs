@@ -244,7 +244,7 @@ public class UIForm : MonoBehaviour {
 	/// Handles the visual logic for hiding this instance.
 	/// </summary>
 	/// <param name="immediately">Use the initial RectTransform values if disabled (like in most cases).</param>
-	protected virtual void Hide(bool immediately) {
+	protected virtual void Hide(bool immediately = false) {
 		// Input is cut first so the form cannot be used while it is closing.
 		SetInputEnabled(false);
 

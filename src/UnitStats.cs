@@ -86,7 +86,7 @@ public class Value
 		return includeModifiers ? current : value;
 	}
 
-	public void SetTemporaryValue(float value, bool enabled)
+	public void SetTemporaryValue(float value, bool enabled = true)
 	{
 		useTemporaryValue = enabled;
 		temporaryValue = value;

@@ -651,12 +651,8 @@ namespace Data
 
 		public float GetBaseStatValue(EUnitStat stat) 
         {
-            // Stats are indexed by the enum's byte value. A stat with no entry in Values returns 0
-            // instead of throwing.
-            if (_unitBaseStats.Values.Length <= (byte) stat)
-                return 0f;
-
-            return _unitBaseStats.Values[(byte)stat].Value;
+            // The lookup lives in BaseStats; a stat with no entry in Values returns 0.
+            return _unitBaseStats.GetValue(stat);
         }
 
         public bool TryGetProductAmount(string id, out ProductContent content)

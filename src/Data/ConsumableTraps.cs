@@ -11,11 +11,12 @@ namespace Data {
 		
 		/// <summary>
 		/// Returns early when the pool already exists, so the asset is instantiated only once per
-		/// pool id; IsLoading stays true on that path.
+		/// pool id.
 		/// </summary>
 		public override System.Collections.IEnumerator Setup(ConsumableLoader loader) {
 			IsLoading = true;
-			if (Pool.Has(AbilityControlDrop.GetPoolId(_assetId))) {
+			if (Pool.Has(EquipmentAbilityControlDrop.GetPoolId(_assetId))) {
+				IsLoading = false;
 				yield break;
 			}
 			
@@ -33,7 +34,7 @@ namespace Data {
 			}
 			// The pool is keyed by this hash, so it must match the id used by Pool.Has and
 			// Pool.Get.
-			poolable.SetHashCode(AbilityControlDrop.GetPoolId(_assetId));
+			poolable.SetHashCode(EquipmentAbilityControlDrop.GetPoolId(_assetId));
 			// The instantiated object serves as the pool template and is hidden right after the
 			// pool is created.
 			Pool.Create(poolable, 12, true);
@@ -48,7 +49,7 @@ namespace Data {
 			var level = levelController.CurrentLevel;
 			var xPos = DataStorage.Configuration.TrapXPosition;
 			var yDistance = level.LaneYDistance;
-			var hashCode = AbilityControlDrop.GetPoolId(_assetId);
+			var hashCode = EquipmentAbilityControlDrop.GetPoolId(_assetId);
 			
 			// Count comes from the skill level and is capped at the lane count, so there is at
 			// most one trap per lane.

@@ -1,25 +1,32 @@
 using FFJson;
 
-namespace DataStructure {
-	public static class Data {
+namespace Data {
+	public static class Storage {
 		private const string dataPath = "Data/";
 		private const string extension = ".txt";
+		
+		/// <summary>
+		/// Loads Data/&lt;Type&gt; from Resources without an extension; returns default(T) when the
+		/// asset is missing.
+		/// </summary>
+		public static T Get<T>() where T : new() {
+			return Load<T>(GetPath<T>());
+		}
+		
+		/// <summary>
+		/// Loads Data/&lt;filename&gt; from Resources without an extension; returns default(T) when
+		/// the asset is missing.
+		/// </summary>
+		public static T Get<T>(string filename) where T : new() {
+			return Load<T>(dataPath + filename);
+		}
 		
 		/// <summary>
 		/// Loads Data/&lt;Type&gt;/&lt;Type&gt;&lt;id&gt; from Resources without an extension;
 		/// returns default(T) when the asset is missing.
 		/// </summary>
 		public static T Get<T>(int id) where T : new() {
-			string path = GetPath<T>(id, false);
-			var textAsset = UnityEngine.Resources.Load<UnityEngine.TextAsset>(path);
-			
-			T data = default(T);
-			if (textAsset != null) {
-				data = Json.Deserialize<T>(textAsset.text);
-				// The text asset is unloaded right after parsing, so each call reads it again.
-				UnityEngine.Resources.UnloadAsset(textAsset);
-			}
-			return data;
+			return Load<T>(GetPath<T>(id, false));
 		}
 		
 		/// <summary>
@@ -34,6 +41,18 @@ namespace DataStructure {
 			for (int i = 0; i < textAssets.Length; i++) {
 				data[i] = Json.Deserialize<T>(textAssets[i].text);
 				UnityEngine.Resources.UnloadAsset(textAssets[i]);
+			}
+			return data;
+		}
+		
+		private static T Load<T>(string path) where T : new() {
+			var textAsset = UnityEngine.Resources.Load<UnityEngine.TextAsset>(path);
+			
+			T data = default(T);
+			if (textAsset != null) {
+				data = Json.Deserialize<T>(textAsset.text);
+				// The text asset is unloaded right after parsing, so each call reads it again.
+				UnityEngine.Resources.UnloadAsset(textAsset);
 			}
 			return data;
 		}

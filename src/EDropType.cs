@@ -1,0 +1,7 @@
+/// <summary>
+/// What an equipment drop ability drops.
+/// </summary>
+public enum EDropType
+{
+	SoftCurrency
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Element of a power or a weapon.
+/// </summary>
+public enum EElementType
+{
+	Lightning
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Where units of a lane spawn.
+/// </summary>
+public enum ELaneSpawnPosition
+{
+	WorldPosition
+}

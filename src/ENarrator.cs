@@ -1,0 +1,9 @@
+/// <summary>
+/// Character who speaks in a narrator bubble.
+/// </summary>
+public enum ENarrator
+{
+	Quest,
+	DailyTreasure,
+	Bjorn
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Scenes the scene changer switches between.
+/// </summary>
+public enum EScene
+{
+	Main,
+	Game
+}

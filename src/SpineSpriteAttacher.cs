@@ -1,0 +1,33 @@
+using UnityEngine;
+
+namespace Spine.Unity
+{
+	/// <summary>
+	/// Shows a sprite in a named skeleton slot, at a scale, instead of the slot's own attachment.
+	/// Drawing the slot is the renderer's work (not rebuilt here); this keeps which sprite is shown,
+	/// where, how large, and whether it is attached.
+	/// </summary>
+	public class SpineSpriteAttacher : MonoBehaviour
+	{
+		public string slot = string.Empty;
+		public Sprite sprite;
+
+		[SerializeField] private float scale = 1f;
+		[SerializeField] private bool isAttached;
+
+		public void SetScale(float scale)
+		{
+			this.scale = scale;
+		}
+
+		public void Attach()
+		{
+			isAttached = true;
+		}
+
+		public void Detach()
+		{
+			isAttached = false;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+// Replacement for the GoKit tween library: the ease curves (Linear is the default of a new GoTweenConfig).
+public enum GoEaseType
+{
+	Linear,
+	SineInOut
+}
