@@ -1,25 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// The settings screen, which holds the game services content. The close button closes it.
+/// The settings screen, which holds the game services content.
 /// </summary>
 public class UIFormSettings : UIForm
 {
-	[Header("Buttons")]
-	[SerializeField] private UIButton closeButton = null;
-
-	protected override void Awake()
-	{
-		base.Awake();
-
-		if (closeButton != null)
-		{
-			closeButton.onClicked += OnCloseButtonClicked;
-		}
-	}
-
-	private void OnCloseButtonClicked(object[] objs)
-	{
-		Close();
-	}
 }
