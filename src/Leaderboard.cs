@@ -173,7 +173,9 @@ public class Leaderboard : MonoSingleton<Leaderboard>
             li.LoadObjectives();
         }
 
-        ArrayUtility.Shuffle(fillNames, seed);
+        // A copy is shuffled, so the names depend on the seed only, not on earlier shuffles.
+        string[] names = (string[])fillNames.Clone();
+        ArrayUtility.Shuffle(names, seed);
 
         int minValue = 0;
         int maxValue = 0;
@@ -188,7 +190,7 @@ public class Leaderboard : MonoSingleton<Leaderboard>
         {
             // Filler ids equal their slot index, which is what Load's id > 5 filter relies on to
             // drop them when filling is off.
-            entries[i] = new WebDataLevelGet.Entry(i, fillNames[i % fillNames.Length], string.Empty, GetPoints(i - 1, maximum - 2, minValue, maxValue));
+            entries[i] = new WebDataLevelGet.Entry(i, names[i % names.Length], string.Empty, GetPoints(i - 1, maximum - 2, minValue, maxValue));
         }
 
         if (!levelLoaded)

@@ -82,9 +82,7 @@ public class UIFormCountdown : UIForm
 
 		// Fade out the color
 		Color color = overlay.color;
-		// Multiplies the current alpha by the remaining fraction each frame, so the fade compounds
-		// rather than fading linearly.
-		float totalTime = color.a * time / seconds;
+		float totalTime = originalAlpha * time / seconds;
 		overlay.color = new Color(color.r, color.g, color.b, totalTime);
 
 		// Play resumes only after the time goes below zero, after the label has shown 0 or the

@@ -66,12 +66,12 @@ public class UIFormDailyReward : UIForm
 
     private void Update()
     {
-        // The countdown only ticks after today's reward is collected. TotalHours is used for the
-        // hour field, so a 26h 5m wait shows "26", not "02".
+        // The countdown only ticks after today's reward is collected. Whole TotalHours are used for
+        // the hour field, so a 26h 5m wait shows "26", not "02".
         if (DailyReward.Collected)
         {
             System.TimeSpan ts = DailyReward.GetTimeTillNext();
-            claimTimeHourText.text = ts.TotalHours.ToString("#00");
+            claimTimeHourText.text = ((int)ts.TotalHours).ToString("#00");
             claimTimeMinuteText.text = ts.Minutes.ToString("00");
             claimTimeSecondText.text = ts.Seconds.ToString("00");
         }

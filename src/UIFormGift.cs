@@ -273,14 +273,14 @@ public class UIFormGift : UIForm
         // callback is cleared after its first use so it fires once.
         if (state == EState.Done)
         {
-            SetVisibility(false);
-            button.interactable = false;
-
             if (onGiftCollected != null)
             {
                 onGiftCollected();
             }
             onGiftCollected = null;
+
+            SetVisibility(false);
+            button.interactable = false;
         }
     }
 

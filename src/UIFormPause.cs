@@ -188,12 +188,11 @@ public class UIFormPause : UIForm
 
         // Sizes the strip to show at most maxUnitCount icons plus their gaps and the frame
         // padding. Extra icons are reached by scrolling. With 7 icons, maxUnitCount 5, width 100,
-        // unitSpacing 4 and frameSpacing 12: 4*5 + 100*5 + 24 = 544. Note that the gap count is
-        // clamped to maxUnitCount too, so it becomes 5, not 4.
+        // unitSpacing 4 and frameSpacing 12: 4*4 + 100*5 + 24 = 540.
         if (unitImages.Length > 0)
         {
             LayoutElement unitLayoutElement = unitImages[0].GetComponent<LayoutElement>();
-            int clampedCount = Mathf.Clamp(unitImages.Length - 1, 0, maxUnitCount);
+            int clampedCount = Mathf.Clamp(unitImages.Length - 1, 0, maxUnitCount - 1);
             float width = (unitSpacing * clampedCount + (unitLayoutElement.preferredWidth * Mathf.Clamp(unitImages.Length, 0, maxUnitCount)));
             unitContent.sizeDelta = new Vector2(width + (2f * frameSpacing), unitContent.sizeDelta.y);
         }

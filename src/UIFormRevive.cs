@@ -265,10 +265,9 @@ public class UIFormRevive : UIForm
                 Debug.Log("Is rewardVideo available: " + ads.IsRewardVideoAvailable(rewardVideoButton.Placement));
             }
 
-            // The tier is compared after it has been increased. With RewardVideoLimit 2, the video
-            // is only offered on the first revive, when the tier has just become 1. A limit of -1
-            // always turns the video off.
-            bool isWithinRewardVideoLimit = DataStorage.Configuration.RewardVideoLimit > currentPriceTier && DataStorage.Configuration.RewardVideoLimit != -1;
+            // The tier has already been increased: with RewardVideoLimit 2 the video is offered on
+            // the first two revives. A limit of -1 always turns the video off.
+            bool isWithinRewardVideoLimit = DataStorage.Configuration.RewardVideoLimit >= currentPriceTier && DataStorage.Configuration.RewardVideoLimit != -1;
             rewardVideoRootObj.SetActive(!hasUsedRewardVideo && isWithinRewardVideoLimit && ads.IsRewardVideoAvailable(rewardVideoButton.Placement));
             modifierSize.Reset(!rewardVideoRootObj.activeSelf);
         }

@@ -111,10 +111,7 @@ public class UIProduct : MonoBehaviour
             {
                 Energy energy = MonoSingleton<Energy>.Instance;
                 energy.AddToMaximum(_content.energyIncreaseAmount);
-                // Adds the difference between energyAmount and the current value, so energy ends
-                // at energyAmount; with 3 of 10 and energyAmount 10 it adds 7, and a current value
-                // above energyAmount gives a negative amount.
-                energy.AddEnergy(_content.energyAmount - energy.Value, false);
+                energy.AddEnergy(_content.energyAmount, false);
             }
 
             // add package items

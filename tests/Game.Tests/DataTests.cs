@@ -1,0 +1,320 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+	/// <summary>Jobs 1-5, 7 and 8: game data, consumables, equipment, layers, Starter, array and line helpers.</summary>
+	public class DataTests : EngineTest {
+		// ==== Job 1: load game data
+
+		[Fact]
+		public void Job1_NewPlayerDataLoads() {
+			// A new copy of the game, as a fresh start runs it (no bundled files here): outside the
+			// Start scene the first access to DataStorage loads it.
+			WithFreshGame("Main", storage => {
+				Assert.True((bool)storage.GetProperty("IsLoaded").GetValue(null));
+				object config = storage.GetProperty("Configuration").GetValue(null);
+				Assert.Equal(6, config.GetType().GetProperty("LaneCount").GetValue(config));
+			});
+
+			// The new player's data, in this test's copy (loaded the same way, with no prefs).
+			var worlds = DataStorage.Worlds;
+			Assert.Equal(7, worlds.GetLevelCount());
+			Data.LevelInfo last = worlds.GetLastUnlocked();
+			Assert.Equal((0, 0), (last.WorldId, last.Id));
+			Assert.Equal(new[] { 0, 1, 3 }, Ids(DataStorage.Consumables.GetAvailable(false)));
+			Assert.Equal(0, DataStorage.Consumables.Get(0).GetItems());
+			Assert.Equal(new[] { 0 }, Ids(DataStorage.Equipment.GetArray(EEquipmentType.Weapon).Where(e => e.IsUnlocked)));
+			Assert.Equal(3, DataStorage.GetLevel(3).Id);
+			Assert.Null(DataStorage.GetLevel(9));
+			Assert.Equal(1, DataStorage.GetEnvironment(1).Id);
+			Assert.Equal(0, DataStorage.GetEnvironment(7).Id); // missing: the default environment
+		}
+
+		[Fact]
+		public void Job1_StartSceneLoadsOnlyWhenAsked() {
+			WithFreshGame("Start", storage => {
+				Assert.False((bool)storage.GetProperty("IsLoaded").GetValue(null));
+				storage.GetMethod("Load").Invoke(null, null);
+				Assert.True((bool)storage.GetProperty("IsLoaded").GetValue(null));
+				object worlds = storage.GetProperty("Worlds").GetValue(null);
+				Assert.Equal(0, worlds.GetType().GetProperty("Count").GetValue(worlds)); // no files: empty, not null
+			});
+		}
+
+		[Theory]
+		[InlineData("2", 1, 1)]
+		[InlineData("0", 6, 0)]
+		public void Job1_SyncedFileWinsOnlyWithPositiveVersion(string version, int consumables, int environment) {
+			new GameObject("History").AddComponent<WebBackendFileHistory>();
+			WriteSynced("ConsumableList", "{\"_consumables\":[{\"$type\":\"Data.ConsumableRecall\",\"_id\":7}]}", version);
+			WriteSynced("Level3", "{\"_id\":3,\"_environmentId\":1}", version);
+
+			DataStorage.Load();
+
+			Assert.Equal(consumables, DataStorage.Consumables.Count);
+			Assert.Equal(environment, DataStorage.GetLevel(3).EnvironmentId);
+		}
+
+		// ==== Job 2: configuration queries
+
+		[Fact]
+		public void Job2_ConfigurationQueries() {
+			var c = DataStorage.Configuration;
+			Assert.Equal(50, c.GetRevivePrice(-3).Soft);
+			Assert.Equal(10, c.GetRevivePrice(9).Hard);
+
+			Data.ProductContent content;
+			Assert.True(c.TryGetProductAmount("starter_pack", out content));
+			Assert.Equal("Id: starter_pack Soft Currency: 1000 Disable ads: True Consumable content: 2 Energy amount: 5 Energy increase: 0 EquipmentIds: 1", content.ToString());
+			Assert.False(c.TryGetProductAmount("coins_huge", out content));
+			Assert.Equal(string.Empty, content.id);
+			Assert.Equal(new[] { "coins_small", "coins_large", "energy_increase", "starter_pack" }, c.GetProductIds());
+
+			Assert.Equal(1, c.GetGift(1).GetEnergy());
+			Assert.Null(c.GetGift(3));
+			Assert.Equal(1f, c.GetBaseStatValue(EUnitStat.AttackSpeed));
+		}
+
+		[Fact]
+		public void Job2_ConfigurationWithoutProductsOrPricesFails() {
+			// A synced configuration that names no products or revive prices keeps the defaults:
+			// four null product slots and five null prices.
+			new GameObject("History").AddComponent<WebBackendFileHistory>();
+			WriteSynced("Configuration", "{}", "1");
+			DataStorage.Load();
+			var c = DataStorage.Configuration;
+
+			Data.ProductContent content;
+			Assert.Throws<NullReferenceException>(() => c.TryGetProductAmount("coins_small", out content));
+			Assert.Throws<NullReferenceException>(() => c.GetProductIds());
+			Assert.Null(c.GetRevivePrice(0));
+			Assert.Equal(0f, c.GetBaseStatValue(EUnitStat.Movement));
+
+			WriteSynced("Configuration", "{\"_revivePrices\":[]}", "1");
+			DataStorage.Load();
+			Assert.Throws<IndexOutOfRangeException>(() => DataStorage.Configuration.GetRevivePrice(0));
+		}
+
+		// ==== Job 3: consumable inventory, skill level and unlock
+
+		[Fact]
+		public void Job3_ConsumableInventoryAndSkillKeptInPrefs() {
+			var recall = DataStorage.Consumables.Get(3);
+			var counts = new System.Collections.Generic.List<int>();
+			recall.onInventoryCountChanged += counts.Add;
+			recall.AddItems(2);
+			Assert.True(recall.UseItem());
+			Assert.Equal(new[] { 2, 1, 1 }, counts); // a use reports twice
+			recall.SetSkillLevel(1);
+
+			DataStorage.Load();
+			recall = DataStorage.Consumables.Get(3);
+			Assert.Equal(1, recall.GetItems());
+			Assert.Equal(1, recall.GetSkillLevel());
+			Assert.True(recall.UseItem());
+			Assert.False(recall.UseItem());
+			Assert.Equal(0, recall.GetItems());
+
+			var power = DataStorage.Consumables.Get(2); // Count [3, 5]
+			Assert.Equal(5f, power.GetFieldValue("Count", 1));
+			Assert.Equal(1f, power.GetFieldValue("Count", 5));
+			Assert.Equal(1f, power.GetFieldValue("Nope", 0));
+		}
+
+		[Theory]
+		[InlineData(0, 0, new[] { 0, 1, 3 })]
+		[InlineData(0, 1, new[] { 0, 1, 2, 3 })]
+		[InlineData(1, 0, new[] { 0, 1, 2, 3, 4, 5 })]
+		public void Job3_ConsumableUnlocksWithProgress(int worldId, int levelId, int[] unlocked) {
+			// Power unlocks at (0, 1), traps at (0, 2), weapon element at (1, 0).
+			Prefs.SetLevelUnlocked(worldId, levelId, true);
+			DataStorage.Worlds.LoadPrefsData();
+			Assert.Equal(unlocked, Ids(DataStorage.Consumables.GetAvailable(false)));
+
+			// The unlock is saved: it survives losing the progress.
+			Prefs.SetLevelUnlocked(worldId, levelId, false);
+			DataStorage.Load();
+			Assert.Equal(unlocked, Ids(DataStorage.Consumables.GetAvailable(false)));
+		}
+
+		// ==== Job 4 (and job 3's catalogue): equipment and consumable catalogues
+
+		[Fact]
+		public void Job4_EquipmentCatalogueAndUnlock() {
+			var list = DataStorage.Equipment;
+			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, Ids(list.GetArray(EEquipmentType.Weapon)));
+			Assert.Equal(new[] { 0, 1, 2, 3, 5 }, Ids(list.GetArray(EEquipmentType.Weapon, true)));
+			Assert.Equal(4, list.GetIndex(EEquipmentType.Weapon, 5, true));
+			Assert.Equal(-1, list.GetIndex(EEquipmentType.Weapon, 10));
+			Assert.Null(list.GetAt(list.Count));
+			Assert.Throws<IndexOutOfRangeException>(() => list.GetAt(-1));
+
+			list.Get(4).Unlock();
+			DataStorage.Load();
+			Assert.True(DataStorage.Equipment.Get(4).IsUnlocked);
+			Assert.Equal(1, DataStorage.Equipment.GetIndex(EEquipmentType.Outfit, 11));
+
+			// The sorted index follows ShopSortingOrder, the plain one the data order.
+			var sorted = FFJson.Json.Deserialize<Data.EquipmentList>("{\"_equipment\":[" +
+				"{\"_id\":1,\"_isBuyable\":true,\"_shopSortingOrder\":5},{\"_id\":2,\"_isBuyable\":false}," +
+				"{\"_id\":3,\"_isUnlocked\":true,\"_isBuyable\":false,\"_shopSortingOrder\":-1}]}");
+			Assert.Equal(1, sorted.GetIndex(EEquipmentType.Weapon, 3, true));
+			Assert.Equal(0, sorted.GetSortedIndex(EEquipmentType.Weapon, 3, true));
+		}
+
+		[Fact]
+		public void Job4_ConsumableCatalogueQueries() {
+			var list = DataStorage.Consumables;
+			Assert.Equal(6, list.GetAvailable().Length); // locked ones included
+			Assert.Equal(6, list.GetRandom(1).Length); // the count does not limit
+			Assert.Null(list.Get(42));
+			Assert.Null(list.GetAt(-1));
+		}
+
+		// ==== Job 5: objects of the active wave and prop layers
+
+		[Fact]
+		public void Job5_ActiveLayerObjects() {
+			var info = DataStorage.Worlds.Get(0).Get(0);
+			var level = DataStorage.GetLevel(info.LevelId);
+			Assert.Equal(new[] { 1, 3 }, level.GetWaveObjects(info.Waves[1]).Select(o => o.Lane));
+
+			// Layers C and A on, B off, an unknown 9 on: objects in the information's order.
+			var wave = FFJson.Json.Deserialize<Data.WaveLayerInformation>("{\"_information\":{\"_layers\":[" +
+				"{\"_id\":2,\"_active\":true},{\"_id\":0,\"_active\":true},{\"_id\":1,\"_active\":false},{\"_id\":9,\"_active\":true}]}}");
+			var layers = level.WaveLayers;
+			Assert.Equal(new[] { layers[2].Objects[0], layers[0].Objects[0] }, level.GetWaveObjects(wave));
+			Assert.Equal(new[] { layers[0], layers[2] }, Data.LayerUtility.GetAvailableLayers(layers, wave.Information));
+			Assert.True(Data.LayerUtility.Exists(layers, 1));
+			Assert.False(Data.LayerUtility.Exists(layers, 9));
+			Assert.Equal(new[] { 40, 41 }, Data.LayerUtility.GetActiveObjects(level.PropLayers, wave.Information).Select(p => p.AssetId));
+		}
+
+		// ==== Job 7: persistent services created at start
+
+		[Fact]
+		public void Job7_StarterCreatesServicesOnce() {
+			new GameObject("WebBackendHandler").AddComponent<WebBackendHandler>();
+			EngineHost.RegisterScene("Start", () => {
+				var starter = new GameObject("Starter").AddComponent<Starter>();
+				Set(starter, "prefabEnergy", Prefab<Energy>("Energy"));
+				Set(starter, "prefabLeaderboard", Prefab<Leaderboard>("Leaderboard"));
+				Set(starter, "prefabAchievement", Prefab<AchievementManager>("AchievementManager"));
+			});
+			EngineHost.RegisterScene("Main", () => { });
+			Application.LoadLevel("Start");
+			var s = UnityEngine.Object.FindObjectOfType<Starter>();
+
+			s.Create();
+			s.Create();
+			EngineHost.Step();
+			Application.LoadLevel("Main");
+			EngineHost.Step();
+
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Energy>());
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Leaderboard>());
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<AchievementManager>());
+			Assert.Equal(5, Energy.Instance.Value);
+			Assert.NotNull(Leaderboard.Instance.GetEntry(1, 2)); // its Start built the boards
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Starter>());
+			Assert.DoesNotContain(EngineHost.Logs, l => l.StartsWith("Exception"));
+		}
+
+		// ==== Job 8: array and line helpers
+
+		[Fact]
+		public void Job8_ArrayUtility() {
+			var a = new[] { "a", "c" };
+			Assert.True(ArrayUtility.Insert(ref a, "b", 1));
+			Assert.True(ArrayUtility.Insert(ref a, "d", 3)); // at the length: appends
+			Assert.False(ArrayUtility.Insert(ref a, "x", 9));
+			Assert.Equal(new[] { "a", "b", "c", "d" }, a);
+			ArrayUtility.RemoveAt(ref a, 7); // past the end: the last goes
+			Assert.Equal(new[] { "a", "b", "c" }, a);
+			Assert.True(ArrayUtility.Move(ref a, 0, 2));
+			Assert.Equal(new[] { "b", "c", "a" }, a);
+			Assert.True(ArrayUtility.Move(ref a, 2, 0));
+			Assert.Equal(new[] { "a", "b", "c" }, a);
+
+			var n = new[] { 0, 0, 0, 0 };
+			Assert.True(ArrayUtility.InsertRange(ref n, new[] { 7, 8 }, 1));
+			Assert.False(ArrayUtility.InsertRange(ref n, new[] { 7, 8 }, 3));
+			Assert.Equal(new[] { 0, 7, 8, 0 }, n);
+			ArrayUtility.Resize(ref n, 6, 9);
+			Assert.Equal(new[] { 0, 7, 8, 0, 9, 9 }, n);
+
+			UnityEngine.Random.seed = 42;
+			var s1 = new[] { 1, 2, 3, 4, 5, 6 };
+			var s2 = new[] { 1, 2, 3, 4, 5, 6 };
+			ArrayUtility.Shuffle(s1, 7);
+			ArrayUtility.Shuffle(s2, 7);
+			Assert.Equal(s1, s2);
+			Assert.NotEqual(new[] { 1, 2, 3, 4, 5, 6 }, s1);
+			Assert.Equal(42, UnityEngine.Random.seed);
+		}
+
+		[Theory]
+		[InlineData(0, 0, 1, 0, 2, -1, 0, 1, true, 2, 0)]
+		[InlineData(0, 0, 1, 1, 0, 2, 1, -1, true, 1, 1)]
+		[InlineData(0, 0, 1, 0, 0, 2, 2, 0, false, 0, 0)]
+		public void Job8_LineIntersection(float px, float py, float dx, float dy, float qx, float qy, float ex, float ey, bool found, float x, float y) {
+			Vector2 point;
+			Assert.Equal(found, LineUtility.TryGetIntersection(new Vector2(px, py), new Vector2(dx, dy), new Vector2(qx, qy), new Vector2(ex, ey), out point));
+			Assert.Equal(x, point.x, 4);
+			Assert.Equal(y, point.y, 4);
+		}
+
+		// ==== Helpers
+
+		private static int[] Ids(System.Collections.Generic.IEnumerable<Data.AData> items) {
+			return items.Select(i => i.Id).ToArray();
+		}
+
+		private static void WriteSynced(string name, string json, string version) {
+			string folder = Path.Combine(Application.persistentDataPath, WebBackendFileHistory.FolderName);
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, name + ".json"), json);
+			File.WriteAllText(Path.Combine(folder, name + ".version"), version);
+		}
+
+		/// <summary>Runs body on DataStorage of a new copy of the game and engine (own statics, no prefs) with the scene loaded and no bundled files.</summary>
+		private static void WithFreshGame(string scene, Action<Type> body) {
+			var context = new FreshContext(AppContext.BaseDirectory);
+			Assembly engine = context.LoadFromAssemblyName(new AssemblyName("UnityEngine"));
+			engine.GetType("UnityEngine.EngineHost").GetMethod("RegisterScene").Invoke(null, new object[] { scene, new Action(() => { }) });
+			engine.GetType("UnityEngine.Application").GetMethod("LoadLevel", new[] { typeof(string) }).Invoke(null, new object[] { scene });
+			object bin = AppContext.GetData("APP_CONTEXT_BASE_DIRECTORY");
+			AppContext.SetData("APP_CONTEXT_BASE_DIRECTORY", Path.Combine(Path.GetTempPath(), "t-data-no-resources"));
+			try {
+				body(context.LoadFromAssemblyName(new AssemblyName("Game")).GetType("DataStorage"));
+			} finally {
+				AppContext.SetData("APP_CONTEXT_BASE_DIRECTORY", bin);
+				context.Unload();
+			}
+		}
+
+		private class FreshContext : AssemblyLoadContext {
+			private readonly string bin;
+
+			public FreshContext(string bin) : base(true) {
+				this.bin = bin;
+			}
+
+			protected override Assembly Load(AssemblyName name) {
+				bool own = name.Name == "Game" || name.Name == "UnityEngine";
+				return own ? LoadFromAssemblyPath(Path.Combine(bin, name.Name + ".dll")) : null;
+			}
+		}
+
+		private static T Prefab<T>(string path) where T : Component {
+			var go = new GameObject(path);
+			EngineHost.RegisterPrefab(path, go);
+			return go.AddComponent<T>();
+		}
+	}
+}

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.Tests {
+	/// <summary>
+	/// Builds the UI pieces of the Main scene the form tests need, as Unity's scene loader would:
+	/// objects made inside Scene wake once the build returns, in creation order.
+	/// </summary>
+	internal static class FormSupport {
+		/// <summary>Plain forms of three types, for the manager's lookups by type.</summary>
+		public class FormA : UIForm { }
+		public class FormB : UIForm { }
+		public class FormC : UIForm { }
+
+		/// <summary>Sets a serialized field (declared on the type or a base type).</summary>
+		public static T Set<T>(T target, string field, object value) {
+			for (Type t = target.GetType(); t != null; t = t.BaseType) {
+				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null) { f.SetValue(target, value); return target; }
+			}
+			throw new ArgumentException(field);
+		}
+
+		public static void Scene(Action build) {
+			EngineHost.RegisterScene("Main", build);
+			Application.LoadLevel("Main");
+		}
+
+		public static GameObject Ui(string name, Transform parent) {
+			GameObject go = new GameObject(name);
+			go.AddComponent<RectTransform>();
+			if (parent != null) {
+				go.transform.SetParent(parent, false);
+			}
+			return go;
+		}
+
+		/// <summary>The canvas with the UI manager and its raycaster, and the audio controller.</summary>
+		public static Transform Canvas() {
+			new GameObject("Audio").AddComponent<UIAudioController>();
+			GameObject canvas = Ui("Canvas", null);
+			canvas.AddComponent<GraphicRaycaster>();
+			canvas.AddComponent<UIManager>();
+			return canvas.transform;
+		}
+
+		/// <summary>A form with one show and one hide modifier of the given durations (none for 0).</summary>
+		public static T Form<T>(Transform canvas, bool visible = true, bool closable = false, float show = 0f, float hide = 0f) where T : UIForm {
+			T form = Ui(typeof(T).Name, canvas).AddComponent<T>();
+			Set(form, "_isVisible", visible);
+			Set(form, "_isClosable", closable);
+			Set(form, "audioOpen", EAudioClip.UIButton);
+			Set(form, "audioClose", EAudioClip.UIButtonInactive);
+			Set(form, "_showModifiers", Modifiers(form.transform, show));
+			Set(form, "_hideModifiers", Modifiers(form.transform, hide));
+			return form;
+		}
+
+		private static UIForm.VModifier[] Modifiers(Transform form, float duration) {
+			if (duration <= 0f) {
+				return new UIForm.VModifier[0];
+			}
+			UIModifier m = Ui("Modifier", form).AddComponent<UIModifier>();
+			Set(m, "duration", duration);
+			return new[] { new UIForm.VModifier { modifier = m } };
+		}
+
+		public static T Button<T>(Transform parent) where T : UIButton {
+			return Ui(typeof(T).Name, parent).AddComponent<T>();
+		}
+
+		public static Text Text(Transform parent) {
+			return Ui("Text", parent).AddComponent<Text>();
+		}
+
+		/// <summary>An equipment card with its name, ability, image and button.</summary>
+		public static UIEquipment Card(Transform parent) {
+			UIEquipment card = Ui("Card", parent).AddComponent<UIEquipment>();
+			Set(card, "textName", Text(card.transform));
+			Set(card, "textAbility", Text(card.transform));
+			Set(card, "image", Ui("Image", card.transform).AddComponent<Image>());
+			return Set(card, "button", Button<UIButtonBehaviour>(card.transform));
+		}
+
+		/// <summary>Registers the equipment's icon prefab (a SpriteRenderer) and returns its sprite.</summary>
+		public static Sprite Icon(string path) {
+			GameObject go = new GameObject(path);
+			EngineHost.RegisterPrefab(path, go);
+			Sprite sprite = Sprite.Create(null, new Rect(0f, 0f, 1f, 1f), Vector2.zero, 1f, 0, SpriteMeshType.FullRect);
+			go.AddComponent<SpriteRenderer>().sprite = sprite;
+			return sprite;
+		}
+
+		/// <summary>The character preview the equipment gifts dress.</summary>
+		public static void Character() {
+			UICharacter c = Ui("Character", null).AddComponent<UICharacter>();
+			Set(c, "equipmentAtlas", c.gameObject.AddComponent<SpriteAtlas>());
+			Set(c, "weaponImage", Ui("Weapon", c.transform).AddComponent<Image>());
+			Set(c, "outfitImage", Ui("Outfit", c.transform).AddComponent<Image>());
+		}
+
+		public static void Click(UIButton button) {
+			button.GetComponent<Button>().onClick.Invoke();
+		}
+
+		public static void Escape() {
+			EngineHost.SetKey(KeyCode.Escape, true);
+			EngineHost.Step();
+			EngineHost.SetKey(KeyCode.Escape, false);
+			EngineHost.Step();
+		}
+
+		/// <summary>The sound effects played so far.</summary>
+		public static List<EAudioClip> Sfx() {
+			return (List<EAudioClip>)typeof(UIAudioController).GetField("playedSfx", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UIAudioController.Instance);
+		}
+	}
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using Spine.Unity;
+using UnityEngine;
+
+namespace Game.Tests {
+	/// <summary>
+	/// What the Game scene and the gameplay prefabs would hold, built in code: Spine units, equipment
+	/// art (collider and sprite), the trap and the lightning power; a main camera over the lanes, the
+	/// LevelController and the Game.
+	/// </summary>
+	static class GameplaySupport {
+		public static void RegisterPrefabs() {
+			foreach (string name in new[] { "Viking", "Grunt", "Brute", "Runner" }) {
+				GameObject unit = Prefab("Units/" + name);
+				SkeletonAnimation skeleton = unit.AddComponent<SkeletonAnimation>();
+				skeleton.skeletonDataAsset = new SkeletonDataAsset();
+				skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Idle", 1f));
+				skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Death", 0.5f));
+				skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Throw", 0.4f));
+				unit.AddComponent<SpineAnimationController>();
+				unit.AddComponent<SpineSlotController>();
+			}
+			foreach (string name in new[] { "Axe", "Hammer", "Spear", "StormAxe", "Boomerang", "GoldenAxe", "Tunic", "Armor" }) {
+				GameObject art = Prefab("Equipment/" + name);
+				art.AddComponent<CircleCollider2D>().radius = 0.5f;
+				art.AddComponent<SpriteRenderer>();
+			}
+			Prefab("Consumables/Trap");
+			Prefab("Powers/Lightning").AddComponent<PowerAsset>();
+		}
+
+		static GameObject Prefab(string path) {
+			GameObject obj = new GameObject(path.Substring(path.IndexOf('/') + 1));
+			EngineHost.RegisterPrefab(path, obj);
+			return obj;
+		}
+
+		/// <summary>The Game scene: camera (x -17.8..17.8, y -5..15), LevelController, Game.</summary>
+		public static dynamic BuildScene() {
+			RegisterPrefabs();
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.transform.position = new Vector3(0f, 5f, -10f);
+			camera.AddComponent<Camera>().orthographicSize = 10f;
+			new GameObject("Level").AddComponent<LevelController>();
+			return new GameObject("Game").AddComponent(GameType);
+		}
+
+		/// <summary>The game's class Game (the test namespace Game hides its name).</summary>
+		public static readonly Type GameType = typeof(LevelController).Assembly.GetType("Game");
+
+		/// <summary>Game.Instance.</summary>
+		public static dynamic Session {
+			get { return GameType.GetProperty("Instance", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.FlattenHierarchy).GetValue(null); }
+		}
+
+		/// <summary>Builds the scene, plays the level and steps until it plays and its first wave spawned.</summary>
+		public static dynamic Play(int worldId, int levelId) {
+			dynamic game = Session ?? BuildScene();
+			game.Play(DataStorage.Worlds.Get(worldId).Get(levelId));
+			for (int i = 0; i < 200 && game.Current.ToString() != "Playing"; i++) EngineHost.Step();
+			EngineHost.Step();
+			return game;
+		}
+
+		/// <summary>The boosts locked at the start (power, traps, weapon element) unlocked, as later progress would.</summary>
+		public static void UnlockConsumables() {
+			foreach (int id in new[] { 2, 4, 5 }) Prefs.SetConsumableUnlocked(id);
+			DataStorage.Load();
+		}
+
+		/// <summary>The enemies in use, foremost first.</summary>
+		public static List<UnitController> Enemies() {
+			var list = new List<UnitController>(Pool.GetAllUsed<UnitController>());
+			list.Sort((a, b) => a.transform.position.x.CompareTo(b.transform.position.x));
+			return list;
+		}
+
+		/// <summary>Throws the player's weapon along a 10-unit line to the right.</summary>
+		public static FWeapon Throw() {
+			UnitController player = Session.GetPlayer(0);
+			PlayerControls controls = (PlayerControls)player.Controls;
+			controls.SetWeaponInput(TouchPhase.Began, new Vector2(-13f, 0f));
+			controls.SetWeaponInput(TouchPhase.Ended, new Vector2(-3f, 0f));
+			return controls.Weapon;
+		}
+	}
+}
