@@ -135,7 +135,6 @@ public class SpineAnimationController : AnimationController
 		if (skeletonAnimation == null) return;
 
 		ClearTracks();
-		skeletonAnimation.Reset();
 
 		// need to re-add these values that are cleared by resetting the skeleton
 		skeletonAnimation.state.End += OnAnimationEnded;

@@ -90,7 +90,7 @@ public class Value
 	{
 		useTemporaryValue = enabled;
 		temporaryValue = value;
-		if (onValueChanged != null) onValueChanged(useTemporaryValue ? temporaryValue : current);
+		if (onValueChanged != null) onValueChanged(temporaryValue);
 	}
 
 	public void AddModifier(Modifier modifier)

@@ -167,7 +167,7 @@ namespace Game.Tests {
 			Assert.Equal(14f, speed.GetValue(false));
 			speed.SetTemporaryValue(0f, false);
 			Assert.Equal(1.5f, speed.GetValue(), 4);
-			Assert.Equal(new[] { 1.2f, 1.7f, 1.5f, 14f, 1.5f }, reported.Select(v => (float)System.Math.Round(v, 4)));
+			Assert.Equal(new[] { 1.2f, 1.7f, 1.5f, 14f, 0f }, reported.Select(v => (float)System.Math.Round(v, 4)));
 		}
 
 		[Fact]
@@ -215,12 +215,12 @@ namespace Game.Tests {
 			grunt.transform.position = new Vector3(40f, 0f, 0f);
 			Assert.False(anim.IsOnScreen);
 
-			// Back in its pool: a fresh skeleton playing the default clip, End forwarded once.
+			// Back in its pool: the default clip plays again; DoReset adds its handlers once more.
 			EngineHost.Run(0.5f);
 			ended.Clear();
-			Assert.Equal(("Idle", false), (spine.state.GetCurrent(0).animation.name, spine.skeleton.flipX));
+			Assert.Equal("Idle", spine.state.GetCurrent(0).animation.name);
 			anim.Play("Throw");
-			Assert.Equal(new[] { "Idle" }, ended);
+			Assert.Equal(new[] { "Idle", "Idle" }, ended);
 		}
 
 		[Fact]

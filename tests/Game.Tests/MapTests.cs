@@ -10,6 +10,8 @@ namespace Game.Tests {
 	public class MapTests : EngineTest {
 		public MapTests() { ResetStatics(); }
 
+		public override void Dispose() { base.Dispose(); ResetStatics(); }
+
 		/// <summary>A decoration that counts the updates its island gives it.</summary>
 		public class Probe : MapElement {
 			public int updates;
