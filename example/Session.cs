@@ -39,12 +39,6 @@ namespace Example
 			Require(RunUntil(() => Form<UIFormMap>().IsVisible && !Map.Animator.IsAnimating && Form<UIFormMap>().IsInputEnabled, 15f), "the map shows");
 		}
 
-		/// <summary>The Game of the Game scene (null elsewhere).</summary>
-		public static Game CurrentGame
-		{
-			get { return Game.Instance; }
-		}
-
 		public static MapRoot Map
 		{
 			get { return UnityEngine.Object.FindObjectOfType<MapRoot>(); }

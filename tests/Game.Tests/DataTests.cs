@@ -6,7 +6,7 @@ using System.Runtime.Loader;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>Jobs 1-5, 7 and 8: game data, consumables, equipment, layers, Starter, array and line helpers.</summary>
 	public class DataTests : EngineTest {
 		// ==== Job 1: load game data

@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>
 	/// Base of every test: the engine stand-in is one static world, so each test starts from a reset
 	/// engine, fresh prefs and freshly loaded bundled data.

@@ -4,7 +4,7 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>
 	/// Job 46, the start: the example's scenes and scripted session, from the Start scene to the map
 	/// with the next level unlocked.
@@ -54,8 +54,8 @@ namespace Game.Tests {
 			Assert.Equal(EPlayState.Playing, LevelController.Instance.PlayState);
 
 			Session.FinishLevel();
-			Assert.Equal("Won", Session.CurrentGame.Current.ToString());
-			Assert.Equal(525, Session.CurrentGame.Statistics.Points.Value);
+			Assert.Equal(Game.EState.Won, Game.Instance.Current);
+			Assert.Equal(525, Game.Instance.Statistics.Points.Value);
 			Session.Highscore();
 			Session.BackToMap();
 			Session.TapToStart();

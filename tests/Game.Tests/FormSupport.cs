@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>
 	/// Builds the UI pieces of the Main scene the form tests need, as Unity's scene loader would:
 	/// objects made inside Scene wake once the build returns, in creation order.

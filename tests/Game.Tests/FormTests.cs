@@ -3,9 +3,9 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Game.Tests.FormSupport;
+using static GameTests.FormSupport;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>Jobs 24-28: forms, buttons, title screen, daily reward, chest and equipment gifts.</summary>
 	public class FormTests : EngineTest {
 		public override void Dispose() {

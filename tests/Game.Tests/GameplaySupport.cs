@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>
 	/// What the Game scene and the gameplay prefabs would hold, built in code: Spine units, equipment
 	/// art (collider and sprite), the trap and the lightning power; a main camera over the lanes, the
@@ -37,29 +37,21 @@ namespace Game.Tests {
 		}
 
 		/// <summary>The Game scene: camera (x -17.8..17.8, y -5..15), LevelController, Game.</summary>
-		public static dynamic BuildScene() {
+		public static Game BuildScene() {
 			RegisterPrefabs();
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.transform.position = new Vector3(0f, 5f, -10f);
 			camera.AddComponent<Camera>().orthographicSize = 10f;
 			new GameObject("Level").AddComponent<LevelController>();
-			return new GameObject("Game").AddComponent(GameType);
-		}
-
-		/// <summary>The game's class Game (the test namespace Game hides its name).</summary>
-		public static readonly Type GameType = typeof(LevelController).Assembly.GetType("Game");
-
-		/// <summary>Game.Instance.</summary>
-		public static dynamic Session {
-			get { return GameType.GetProperty("Instance", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.FlattenHierarchy).GetValue(null); }
+			return new GameObject("Game").AddComponent<Game>();
 		}
 
 		/// <summary>Builds the scene, plays the level and steps until it plays and its first wave spawned.</summary>
-		public static dynamic Play(int worldId, int levelId) {
-			dynamic game = Session ?? BuildScene();
+		public static Game Play(int worldId, int levelId) {
+			Game game = Game.Instance ?? BuildScene();
 			game.Play(DataStorage.Worlds.Get(worldId).Get(levelId));
-			for (int i = 0; i < 200 && game.Current.ToString() != "Playing"; i++) EngineHost.Step();
+			for (int i = 0; i < 200 && game.Current != Game.EState.Playing; i++) EngineHost.Step();
 			EngineHost.Step();
 			return game;
 		}
@@ -79,7 +71,7 @@ namespace Game.Tests {
 
 		/// <summary>Throws the player's weapon along a 10-unit line to the right.</summary>
 		public static FWeapon Throw() {
-			UnitController player = Session.GetPlayer(0);
+			UnitController player = Game.Instance.GetPlayer(0);
 			PlayerControls controls = (PlayerControls)player.Controls;
 			controls.SetWeaponInput(TouchPhase.Began, new Vector2(-13f, 0f));
 			controls.SetWeaponInput(TouchPhase.Ended, new Vector2(-3f, 0f));

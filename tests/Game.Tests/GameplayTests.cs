@@ -5,9 +5,9 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Game.Tests.GameplaySupport;
+using static GameTests.GameplaySupport;
 
-namespace Game.Tests {
+namespace GameTests {
 	public class GameplayTests : EngineTest {
 		/// <summary>No test may leave an exception caught in a message or coroutine.</summary>
 		public override void Dispose() {
@@ -99,7 +99,7 @@ namespace Game.Tests {
 
 		[Fact]
 		public void ThrownWeaponKillsOnItsPathAndComesBackToTheHand() {
-			dynamic game = Play(0, 0);
+			Game game = Play(0, 0);
 			UnitController grunt = Enemies().Single();
 			grunt.SetPlayState(EPlayState.Paused, ELocked.Lock);
 			grunt.transform.position = new Vector3(-5f, 5.5f, 0f);
@@ -115,7 +115,7 @@ namespace Game.Tests {
 
 		[Fact]
 		public void EnemyAtTheFlowersLosesTheGame() {
-			dynamic game = Play(0, 0);
+			Game game = Play(0, 0);
 			Enemies().Single().transform.position = new Vector3(-10.9f, 4.4f, 0f);
 			EngineHost.Run(0.1f);
 			Assert.Equal("Lost", game.Current.ToString());
@@ -126,7 +126,7 @@ namespace Game.Tests {
 		public void PlayerEquipmentIsBuiltFromDataSkippingMissingItems() {
 			Set(DataStorage.Units.Get(0), "_equipment", new[] { 0, 99, 10 });
 			Play(0, 0);
-			UnitController player = Session.GetPlayer(0);
+			UnitController player = Game.Instance.GetPlayer(0);
 			Assert.Equal(2, player.Slots.Count);
 			Assert.Contains("Warning: Failed to find equipment with id <99>", EngineHost.Logs);
 
@@ -249,7 +249,7 @@ namespace Game.Tests {
 		[Fact]
 		public void PlayerBoostsChangeStatPointsWeaponAndElement() {
 			UnlockConsumables();
-			dynamic game = Play(0, 0);
+			Game game = Play(0, 0);
 			UnitController player = game.GetPlayer(0);
 			Data.ConsumableList boosts = DataStorage.Consumables;
 
@@ -278,7 +278,7 @@ namespace Game.Tests {
 		[Fact]
 		public void PowerHoldsTheEnemiesOnScreenThenKillsThem() {
 			UnlockConsumables();
-			dynamic game = Play(0, 0);
+			Game game = Play(0, 0);
 			var power = (Data.ConsumablePower)DataStorage.Consumables.Get(2);
 			var states = new List<bool>();
 			power.onStateChanged += states.Add;
@@ -300,7 +300,7 @@ namespace Game.Tests {
 		[Fact]
 		public void RestartEndsAPowerWithoutKilling() {
 			UnlockConsumables();
-			dynamic game = Play(0, 0);
+			Game game = Play(0, 0);
 			var power = (Data.ConsumablePower)DataStorage.Consumables.Get(2);
 			var states = new List<bool>();
 			power.onStateChanged += states.Add;
@@ -343,7 +343,7 @@ namespace Game.Tests {
 		public void AbilityComponentsAreMadeFromTheEquipmentData() {
 			Set(DataStorage.Units.Get(0), "_equipment", new[] { 1, 2, 3, 4, 5 });
 			Play(0, 0);
-			UnitController player = Session.GetPlayer(0);
+			UnitController player = Game.Instance.GetPlayer(0);
 			var types = new[] { typeof(EquipmentAbilityControlBash), typeof(EquipmentAbilityControlDrop), typeof(EquipmentAbilityControlPower), typeof(EquipmentAbilityControlReturn), typeof(EquipmentAbilityControl) };
 			for (int i = 0; i < types.Length; i++) {
 				EquipmentAbilityControl ability = player.Slots.GetAt(i).GetComponents<EquipmentAbilityControl>().Single();
@@ -363,7 +363,7 @@ namespace Game.Tests {
 				others[i] = (UnitController)Pool.Get(1024 + 1);
 				others[i].transform.position = new Vector3(6f + i, 2.2f * i, 0f);
 			}
-			UnitController player = Session.GetPlayer(0);
+			UnitController player = Game.Instance.GetPlayer(0);
 			return ((FWeapon)player.Slots.GetAt(0), hit, others);
 		}
 
@@ -371,7 +371,7 @@ namespace Game.Tests {
 		public void BashStopsTheOtherLiveEnemiesForItsTime() {
 			var (hammer, hit, others) = ArmedWith(1);
 			hammer.OnUnitHit(hit);
-			Assert.Equal(20, (int)Session.Statistics.Points.Value);
+			Assert.Equal(20, (int)Game.Instance.Statistics.Points.Value);
 			Assert.Equal(new[] { 6f, 7f }, others.Select(u => u.transform.position.x));
 			EngineHost.Run(1.4f);
 			Assert.Equal(new[] { 6f, 7f }, others.Select(u => u.transform.position.x));
@@ -420,7 +420,7 @@ namespace Game.Tests {
 			Set(form, "throwsText", text);
 			formObj.SetActive(true);
 
-			dynamic game = Play(1, 1);
+			Game game = Play(1, 1);
 			Assert.Equal("3", text.text);
 			Throw();
 			Assert.Equal("2", text.text);

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>Job 6: local boards with filler rivals, fetch and merge, player score and name.</summary>
 	public class LeaderboardTests : EngineTest {
 		private WebBackendHandler server;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>
 	/// The Main scene as it holds the world map, built in code with its serialized fields set as
 	/// Unity's loader would (Awake runs once the build returns): UI manager and forms (main, map,

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Game.Tests.MapScene;
+using static GameTests.MapScene;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>Jobs 34-38: the world map of the Main scene (MapSupport.cs builds it).</summary>
 	public class MapTests : EngineTest {
 		public MapTests() { ResetStatics(); }

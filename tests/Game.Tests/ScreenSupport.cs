@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>
 	/// Builds the Game scene as Unity would load it for the in-level screen tests: the services that
 	/// live across scenes, then (scene "Game") LevelController, Game with the Viking player and a
@@ -10,9 +10,7 @@ namespace Game.Tests {
 	/// </summary>
 	public abstract class ScreenSupport : EngineTest {
 		protected LevelController level;
-		/// <summary>The game's class Game (the test namespace Game hides its name).</summary>
-		protected static readonly Type GameType = typeof(LevelController).Assembly.GetType("Game");
-		protected MonoBehaviour game;
+		protected Game game;
 		protected UIFormBase bar;
 		protected UIFormGame hud;
 		protected UIFormPause pause;
@@ -46,7 +44,7 @@ namespace Game.Tests {
 
 		/// <summary>Game.Statistics.Points, the session's points.</summary>
 		protected GameSessionStatistics.PointStatistics Points {
-			get { return ((GameSessionStatistics)GameType.GetProperty("Statistics").GetValue(game)).Points; }
+			get { return game.Statistics.Points; }
 		}
 
 		/// <summary>Frames of 0.1 s until Game.Current is that state (at most 60 s).</summary>
@@ -68,7 +66,7 @@ namespace Game.Tests {
 
 		/// <summary>Game.Current (None, Playing, Dead, Won, Lost).</summary>
 		protected string State {
-			get { return GameType.GetProperty("Current").GetValue(game).ToString(); }
+			get { return game.Current.ToString(); }
 		}
 
 		protected static void Frames(int count, float dt = 1f / 60f) {
@@ -91,7 +89,7 @@ namespace Game.Tests {
 		private void BuildGame(int maxUnitCount) {
 			Node("Audio").AddComponent<UIAudioController>();
 			level = Node("Level").AddComponent<LevelController>();
-			game = (MonoBehaviour)Node("Game").AddComponent(GameType);
+			game = Node("Game").AddComponent<Game>();
 			GameObject root = Node("Canvas", null, false);
 			canvas = root.transform;
 			root.AddComponent<GraphicRaycaster>();

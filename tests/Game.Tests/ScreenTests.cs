@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>The screens shown during a level (jobs 16-23), each opened from its start in a Game scene.</summary>
 	public class ScreenTests : ScreenSupport {
 		private string Text(Component form, string name) {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>
 	/// Builds the parts of the Main scene the shop, reward video, friends and game services jobs run
 	/// in: the UI manager with a message form, the service objects, and tiles whose serialized fields

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>Jobs 29-33: shop products, reward video, friends, game services, small widgets.</summary>
 	public class ShopTests : ShopSupport {
 		// ==== 29. Shop

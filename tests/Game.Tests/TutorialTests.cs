@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>Jobs 39-40: the in-level tutorial at its wave, and the menu tutorials (level opener, free energy, weapon gift).</summary>
 	public class TutorialTests : EngineTest {
 		// ==== Scene building, as Unity's loader would fill the serialized fields
@@ -101,15 +101,14 @@ namespace Game.Tests {
 		readonly List<(int wave, bool shown)> waves = new List<(int, bool)>();
 
 		// Waves 0 and 1 are empty (cleared at once), wave 2 sends one Grunt; tutorial 7 is set for wave 2.
-		// The game's class Game: the test namespace Game hides its name.
-		dynamic PlayTutorialLevel() {
-			dynamic game = null;
+		Game PlayTutorialLevel() {
+			Game game = null;
 			Scene(() => {
 				Prefabs("Units/Viking", "Units/Grunt", "Equipment/Axe", "Equipment/Tunic");
 				GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
 				cam.AddComponent<Camera>().orthographicSize = 10f;
 				new GameObject("Level").AddComponent<LevelController>();
-				game = new GameObject("Game").AddComponent(typeof(LevelController).Assembly.GetType("Game"));
+				game = new GameObject("Game").AddComponent<Game>();
 				Component canvas = Canvas();
 				formGame = Ui<UIFormGame>(canvas);
 				formTutorial = Ui<UIFormTutorial>(canvas, "_isVisible", false);
@@ -137,7 +136,7 @@ namespace Game.Tests {
 
 		[Fact]
 		public void TutorialShowsWhenItsWaveStartsRunsToItsEndAndGivesTheGameBack() {
-			dynamic game = PlayTutorialLevel();
+			Game game = PlayTutorialLevel();
 			UnitController player = game.GetPlayer(0);
 			FWeapon weapon = ((PlayerControls)player.Controls).Weapon;
 
@@ -179,7 +178,7 @@ namespace Game.Tests {
 
 		[Fact]
 		public void ContinueButtonEndsTheTutorialAtOnceAndTurnsStatisticsBackOn() {
-			dynamic game = PlayTutorialLevel();
+			Game game = PlayTutorialLevel();
 			RunUntil(() => draw.IsPlaying);
 
 			Click(Get<UIButton>(formTutorial, "continueButton"));

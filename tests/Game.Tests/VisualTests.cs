@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Game.Tests {
+namespace GameTests {
 	/// <summary>Jobs 41-45: hue, procedural meshes, image cutting, sprites, layout helpers, screenshot tool, z rotation.</summary>
 	public class VisualTests : EngineTest {
 		// Adds T to an inactive object, sets its serialized fields, then activates it so Awake sees them.
