@@ -55,8 +55,8 @@ namespace Example
 			SkeletonAnimation skeleton = go.AddComponent<SkeletonAnimation>();
 			skeleton.skeletonDataAsset = new SkeletonDataAsset();
 			skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Idle", 1f));
-			skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Throw", 0.5f));
-			skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Death", 1f));
+			skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Throw", 0.4f));
+			skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Death", 0.5f));
 			go.AddComponent<SpineAnimationController>();
 			go.AddComponent<SpineSlotController>();
 		}

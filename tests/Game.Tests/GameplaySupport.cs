@@ -5,40 +5,13 @@ using UnityEngine;
 
 namespace GameTests {
 	/// <summary>
-	/// What the Game scene and the gameplay prefabs would hold, built in code: Spine units, equipment
-	/// art (collider and sprite), the trap and the lightning power; a main camera over the lanes, the
-	/// LevelController and the Game.
+	/// What the Game scene would hold, built in code: a main camera over the lanes, the
+	/// LevelController and the Game, with the example's prefabs registered.
 	/// </summary>
 	static class GameplaySupport {
-		public static void RegisterPrefabs() {
-			foreach (string name in new[] { "Viking", "Grunt", "Brute", "Runner" }) {
-				GameObject unit = Prefab("Units/" + name);
-				SkeletonAnimation skeleton = unit.AddComponent<SkeletonAnimation>();
-				skeleton.skeletonDataAsset = new SkeletonDataAsset();
-				skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Idle", 1f));
-				skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Death", 0.5f));
-				skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Throw", 0.4f));
-				unit.AddComponent<SpineAnimationController>();
-				unit.AddComponent<SpineSlotController>();
-			}
-			foreach (string name in new[] { "Axe", "Hammer", "Spear", "StormAxe", "Boomerang", "GoldenAxe", "Tunic", "Armor" }) {
-				GameObject art = Prefab("Equipment/" + name);
-				art.AddComponent<CircleCollider2D>().radius = 0.5f;
-				art.AddComponent<SpriteRenderer>();
-			}
-			Prefab("Consumables/Trap");
-			Prefab("Powers/Lightning").AddComponent<PowerAsset>();
-		}
-
-		static GameObject Prefab(string path) {
-			GameObject obj = new GameObject(path.Substring(path.IndexOf('/') + 1));
-			EngineHost.RegisterPrefab(path, obj);
-			return obj;
-		}
-
 		/// <summary>The Game scene: camera (x -17.8..17.8, y -5..15), LevelController, Game.</summary>
 		public static Game BuildScene() {
-			RegisterPrefabs();
+			Example.Prefabs.Register();
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.transform.position = new Vector3(0f, 5f, -10f);

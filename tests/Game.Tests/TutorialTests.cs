@@ -49,23 +49,6 @@ namespace GameTests {
 			return canvas.AddComponent<UIManager>();
 		}
 
-		static void Prefabs(params string[] paths) {
-			foreach (string path in paths) {
-				GameObject go = new GameObject(path);
-				EngineHost.RegisterPrefab(path, go);
-				if (path.StartsWith("Units/")) {
-					SkeletonAnimation skeleton = go.AddComponent<SkeletonAnimation>();
-					skeleton.skeletonDataAsset = new SkeletonDataAsset();
-					foreach (string clip in new[] { "Idle", "Death", "Throw" }) skeleton.skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation(clip, 0.5f));
-					go.AddComponent<SpineAnimationController>();
-					go.AddComponent<SpineSlotController>();
-				} else {
-					go.AddComponent<CircleCollider2D>().radius = 0.5f;
-					go.AddComponent<SpriteRenderer>();
-				}
-			}
-		}
-
 		static object Element(Transform t, float delay, float visible) {
 			object e = Activator.CreateInstance(typeof(TutorialText).GetNestedType("TextElement", BindingFlags.NonPublic), true);
 			Set(e, "transform", t);
@@ -104,7 +87,7 @@ namespace GameTests {
 		Game PlayTutorialLevel() {
 			Game game = null;
 			Scene(() => {
-				Prefabs("Units/Viking", "Units/Grunt", "Equipment/Axe", "Equipment/Tunic");
+				Example.Prefabs.Register();
 				GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
 				cam.AddComponent<Camera>().orthographicSize = 10f;
 				new GameObject("Level").AddComponent<LevelController>();
@@ -205,7 +188,7 @@ namespace GameTests {
 			DataStorage.Load();
 			UITutorialManager manager = null;
 			Scene(() => {
-				Prefabs("Equipment/Hammer", "Equipment/Spear", "Equipment/StormAxe");
+				Example.Prefabs.Register();
 				new GameObject("Energy").AddComponent<Energy>();
 				Component canvas = Canvas();
 				reposition = Get<RectTransform>(Ui<UIFormBase>(canvas, "_ignoreOrderLookup", true), "repositionTransform");
