@@ -10,11 +10,8 @@ public class ConsumableLoader : MonoBehaviour
 {
 	private Data.Consumable[] consumables = new Data.Consumable[0];
 
-	public bool IsLoading { get; private set; }
-
 	public IEnumerator Load()
 	{
-		IsLoading = true;
 		consumables = DataStorage.Consumables.GetAvailable(false);
 
 		for (int i = 0; i < consumables.Length; i++)
@@ -30,8 +27,6 @@ public class ConsumableLoader : MonoBehaviour
 			yield return StartCoroutine(consumable.PostSetup(this));
 			while (consumable.IsLoading) yield return null;
 		}
-
-		IsLoading = false;
 	}
 
 	/// <summary>

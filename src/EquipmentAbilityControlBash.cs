@@ -22,9 +22,7 @@ public class EquipmentAbilityControlBash : EquipmentAbilityControl
 			if (!IsListed(targets[i], bash.AffectsSpecificUnits, bash.UnitIds)) continue;
 
 			StartCoroutine(DoBash(targets[i], bash.Value));
-
-			Game game = Game.Instance;
-			if (game != null) game.Statistics.Points.Add(DataStorage.Configuration.PointBash);
+			Game.AddPoints(DataStorage.Configuration.PointBash);
 
 			if (bash.Type == Data.EquipmentAbilityBash.EType.First) break;
 		}

@@ -317,7 +317,7 @@ public class FWeapon : EquipmentItem
 		int points = kills * config.PointIncreasePerExtraKill;
 		if (((Vector2)unit.transform.position - throwOrigin).magnitude >= config.LongThrowDistance) points += config.PointLongshot;
 		if (unit.transform.position.x <= config.FlowerXPosition + config.FlowerCloseEncounter) points += config.PointCloseEncounter;
-		AddPoints(points);
+		Game.AddPoints(points);
 
 		OnUnitHit(unit);
 	}
@@ -340,15 +340,15 @@ public class FWeapon : EquipmentItem
 		Data.Configuration config = DataStorage.Configuration;
 		if (kills >= config.PointUltraKillCount)
 		{
-			AddPoints(config.PointUltraKillPoints);
+			Game.AddPoints(config.PointUltraKillPoints);
 		}
 		else if (kills >= config.PointMonsterKillCount)
 		{
-			AddPoints(config.PointMonsterKillPoints);
+			Game.AddPoints(config.PointMonsterKillPoints);
 		}
 		else if (kills >= config.PointMultiKillCount)
 		{
-			AddPoints(config.PointMultiKillPoints);
+			Game.AddPoints(config.PointMultiKillPoints);
 		}
 	}
 
@@ -356,12 +356,6 @@ public class FWeapon : EquipmentItem
 	{
 		Spine.Unity.BoneFollower follower = GetComponent<Spine.Unity.BoneFollower>();
 		if (follower != null) follower.enabled = following;
-	}
-
-	private static void AddPoints(int points)
-	{
-		Game game = Game.Instance;
-		if (game != null) game.Statistics.Points.Add(points);
 	}
 
 	private float Speed

@@ -254,11 +254,6 @@ public static class Prefs
 		return CPlayerPrefs.GetString("FacebookImage", string.Empty);
 	}
 
-	public static void SetFacebookImage(string image)
-	{
-		CPlayerPrefs.SetString("FacebookImage", image);
-	}
-
 	public static bool GetIsLoggedInToGameService()
 	{
 		return CPlayerPrefs.GetBool("IsLoggedInToGameService", false);

@@ -12,11 +12,6 @@ public class Scene
 		_id = id;
 	}
 
-	public EScene Id
-	{
-		get { return _id; }
-	}
-
 	/// <summary>
 	/// The name the scene is loaded by: the enum value's name, e.g. "Main".
 	/// </summary>

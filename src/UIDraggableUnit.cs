@@ -40,8 +40,7 @@ public class UIDraggableUnit : MonoBehaviour, IInput
 	{
 		if (isDragging)
 		{
-			isDragging = false;
-			Raise(EDrag.End, lastPosition);
+			EndDrag(lastPosition);
 		}
 	}
 
@@ -53,8 +52,7 @@ public class UIDraggableUnit : MonoBehaviour, IInput
 			// The finger is gone without an end phase being seen.
 			if (isDragging)
 			{
-				isDragging = false;
-				Raise(EDrag.End, lastPosition);
+				EndDrag(lastPosition);
 			}
 			return;
 		}
@@ -74,8 +72,7 @@ public class UIDraggableUnit : MonoBehaviour, IInput
 
 		if (touch.Phase == TouchPhase.Ended || touch.Phase == TouchPhase.Canceled)
 		{
-			isDragging = false;
-			Raise(EDrag.End, touch.Position);
+			EndDrag(touch.Position);
 		}
 	}
 
@@ -85,11 +82,6 @@ public class UIDraggableUnit : MonoBehaviour, IInput
 	bool IInput.Usable(CTouch touch)
 	{
 		return count > 0 && touch.Phase == TouchPhase.Began && Contains(touch.Position);
-	}
-
-	int IInput.GetInstanceID()
-	{
-		return GetInstanceID();
 	}
 
 	/// <summary>
@@ -106,6 +98,12 @@ public class UIDraggableUnit : MonoBehaviour, IInput
 		float yMin = center.y + r.yMin * scale.y;
 		return screenPosition.x >= xMin && screenPosition.x <= xMin + r.width * scale.x
 			&& screenPosition.y >= yMin && screenPosition.y <= yMin + r.height * scale.y;
+	}
+
+	private void EndDrag(Vector2 position)
+	{
+		isDragging = false;
+		Raise(EDrag.End, position);
 	}
 
 	private void Raise(EDrag state, Vector2 position)

@@ -12,6 +12,9 @@ public class WaveLoaded
 	private readonly int index;
 	private readonly Data.WaveObject[] objects;
 	private readonly bool[] spawned;
+	/// <summary>
+	/// The spawned units not yet back in their pool.
+	/// </summary>
 	private readonly List<UnitController> units = new List<UnitController>();
 
 	public WaveLoaded(int index, Data.WaveObject[] objects)
@@ -21,14 +24,7 @@ public class WaveLoaded
 		spawned = new bool[objects.Length];
 	}
 
-	public int Index { get { return index; } }
-
 	public Data.WaveObject[] Objects { get { return objects; } }
-
-	/// <summary>
-	/// The spawned units not yet back in their pool.
-	/// </summary>
-	public UnitController[] Units { get { return units.ToArray(); } }
 
 	internal bool IsCleared
 	{

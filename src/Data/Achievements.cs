@@ -7,10 +7,6 @@ namespace Data {
 		public Achievements() {
 		}
 		
-		public int Count {
-			get { return _achievements.Length; }
-		}
-		
 		// ================================================================================
 		// PUBLIC METHODS
 		// --------------------------------------------------------------------------------
@@ -18,16 +14,6 @@ namespace Data {
 			for (int i = 0; i < _achievements.Length; i++) {
 				_achievements[i].LoadPrefsData();
 			}
-		}
-		
-		/// <summary>
-		/// Null when the index is outside the list.
-		/// </summary>
-		public Achievement GetAt(int index) {
-			if (index < 0 || index >= _achievements.Length) {
-				return null;
-			}
-			return _achievements[index];
 		}
 		
 		/// <summary>

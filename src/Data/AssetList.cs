@@ -7,10 +7,6 @@ namespace Data {
 		public AssetList() {
 		}
 		
-		public Asset[] Assets {
-			get { return _assets; }
-		}
-		
 		/// <summary>
 		/// Linear search by id; null when no asset has that id.
 		/// </summary>

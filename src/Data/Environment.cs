@@ -9,9 +9,5 @@ namespace Data {
 		
 		public Environment() {
 		}
-		
-		public int AssetId {
-			get { return _assetId; }
-		}
 	}
 }

@@ -35,10 +35,6 @@ namespace Data {
 			get { return _value; }
 		}
 		
-		public float CurrentValue {
-			get { return _currentValue; }
-		}
-		
 		public bool IsCollected {
 			get { return _isCollected; }
 		}

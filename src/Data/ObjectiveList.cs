@@ -7,10 +7,6 @@ namespace Data {
 		public ObjectiveList() {
 		}
 		
-		public Objective[] Objectives {
-			get { return _objectives; }
-		}
-		
 		/// <summary>
 		/// Linear search by id; null when no objective has that id. The result is the shared
 		/// definition: clone it before Setup.

@@ -9,9 +9,5 @@ namespace Data {
 		
 		public PatternCollection() {
 		}
-		
-		public WaveObjectLayer[] Patterns {
-			get { return _patterns; }
-		}
 	}
 }

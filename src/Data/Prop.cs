@@ -12,9 +12,5 @@ namespace Data {
 		public int AssetId {
 			get { return _assetId; }
 		}
-		
-		public UnityEngine.Vector3 Position {
-			get { return _position; }
-		}
 	}
 }

@@ -11,10 +11,6 @@ namespace Data {
 			get { return _units; }
 		}
 		
-		public int Count {
-			get { return _units.Length; }
-		}
-		
 		/// <summary>
 		/// Linear search by id; null when no unit has that id.
 		/// </summary>

@@ -80,13 +80,10 @@ namespace Spine
 			Animation animation = data.skeletonData.FindAnimation(animationName);
 			if (animation == null) throw new ArgumentException("Animation not found: " + animationName);
 
+			// The replaced entry ends first; its End handlers may clear tracks.
+			ClearTrack(trackIndex);
 			TrackEntry entry = new TrackEntry(animation, loop);
 			while (tracks.Count <= trackIndex) tracks.Add(null);
-			if (tracks[trackIndex] != null)
-			{
-				if (End != null) End(this, trackIndex);
-				while (tracks.Count <= trackIndex) tracks.Add(null);
-			}
 			tracks[trackIndex] = entry;
 			return entry;
 		}

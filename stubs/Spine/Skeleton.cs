@@ -6,19 +6,14 @@ namespace Spine
 		public bool flipX;
 		public bool flipY;
 
-		private float r = 1f;
-		private float g = 1f;
-		private float b = 1f;
-		private float a = 1f;
-
 		internal Skeleton()
 		{
 		}
 
-		public float R { get { return r; } set { r = value; } }
-		public float G { get { return g; } set { g = value; } }
-		public float B { get { return b; } set { b = value; } }
-		public float A { get { return a; } set { a = value; } }
+		public float R { get; set; } = 1f;
+		public float G { get; set; } = 1f;
+		public float B { get; set; } = 1f;
+		public float A { get; set; } = 1f;
 
 		/// <summary>
 		/// Puts bones and slots back to their setup pose. Neither is modelled here, and as in Spine the

@@ -27,12 +27,6 @@ namespace UnityEngine
 			m_Playing = null;
 		}
 
-		/// <summary>The clip playing now, null when none.</summary>
-		internal string playingClip
-		{
-			get { return m_Playing; }
-		}
-
 		internal void AddClip(string clipName)
 		{
 			if (!m_Clips.Contains(clipName))

@@ -90,7 +90,7 @@ namespace UnityEngine
 
 		private void Finish()
 		{
-			Remove();
+			Stop();
 			foreach (Coroutine waiter in m_Waiters.ToArray())
 			{
 				if (waiter.m_WaitingFor == this)
@@ -103,11 +103,6 @@ namespace UnityEngine
 
 		/// <summary>Ends it without resuming the coroutines that wait for it (they keep waiting, as in Unity).</summary>
 		internal void Stop()
-		{
-			Remove();
-		}
-
-		private void Remove()
 		{
 			m_Finished = true;
 			m_Owner.m_Coroutines.Remove(this);

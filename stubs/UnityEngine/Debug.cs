@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Debug, log calls recorded in EngineHost.Logs (echoed to standard error when EngineHost.EchoLog is set).
+// Stand-in for the Unity engine: UnityEngine.Debug, log calls recorded in EngineHost.Logs.
 namespace UnityEngine
 {
 	public static class Debug

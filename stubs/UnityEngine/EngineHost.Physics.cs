@@ -71,16 +71,15 @@ namespace UnityEngine
 			}
 			s_TriggerPairs = current;
 
-			// The argument goes as object: a Collider2D would pick the (string, bool, params object[]) overload through its bool conversion.
 			foreach (KeyValuePair<Collider2D, Collider2D> pair in entered)
 			{
 				if (pair.Key != null && pair.Value != null)
 				{
-					pair.Key.gameObject.SendMessageInternal("OnTriggerEnter2D", (object)pair.Value);
+					pair.Key.gameObject.SendMessageInternal("OnTriggerEnter2D", false, pair.Value);
 				}
 				if (pair.Key != null && pair.Value != null)
 				{
-					pair.Value.gameObject.SendMessageInternal("OnTriggerEnter2D", (object)pair.Key);
+					pair.Value.gameObject.SendMessageInternal("OnTriggerEnter2D", false, pair.Key);
 				}
 			}
 		}

@@ -28,9 +28,6 @@ namespace UnityEngine
 		/// <summary>GoKit's Go advances its tweens here each frame, with the scaled delta time.</summary>
 		internal static event Action<float> onUpdate;
 
-		/// <summary>Raised by Reset, for static state kept outside the engine's objects (e.g. GoKit's tweens).</summary>
-		internal static event Action onReset;
-
 		static partial void EndInputFrame();
 
 		static partial void PhysicsStep();
@@ -55,9 +52,6 @@ namespace UnityEngine
 
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested { get; internal set; }
-
-		/// <summary>Also write Debug.Log/LogWarning/LogError lines to standard error (default false). Exceptions are always written.</summary>
-		public static bool EchoLog { get; set; }
 
 		/// <summary>Every Debug.Log/LogWarning/LogError and every exception caught in a message or coroutine, as "Log: ...", "Warning: ...", "Error: ..." or "Exception: ...".</summary>
 		public static IReadOnlyList<string> Logs
@@ -109,7 +103,6 @@ namespace UnityEngine
 			Time.s_FrameCount++;
 			Time.s_UnscaledDeltaTime = deltaTime;
 			Time.s_DeltaTime = deltaTime * Time.timeScale;
-			Time.s_UnscaledTime += deltaTime;
 			Time.s_Time += Time.s_DeltaTime;
 
 			foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
@@ -228,12 +221,6 @@ namespace UnityEngine
 			PlayerPrefs.Unload();
 			IsDebugBuild = false;
 			QuitRequested = false;
-			EchoLog = false;
-
-			if (onReset != null)
-			{
-				onReset();
-			}
 		}
 
 		// ==== Objects
@@ -262,7 +249,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs a scene build with Awake/OnEnable held back, then wakes every live object.</summary>
+		/// <summary>Runs a scene build or a clone with Awake/OnEnable held back, then wakes every live object.</summary>
 		internal static void Build(Action build)
 		{
 			s_DeferActivation++;
@@ -311,7 +298,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Activate(GameObject go)
+		private static void Activate(GameObject go)
 		{
 			foreach (Component component in go.m_Components.ToArray())
 			{
@@ -323,7 +310,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Deactivate(GameObject go)
+		private static void Deactivate(GameObject go)
 		{
 			foreach (Component component in go.m_Components.ToArray())
 			{
@@ -434,11 +421,7 @@ namespace UnityEngine
 			{
 				if (behaviour.m_Started && behaviour.m_EnableCalled && !behaviour.m_Destroyed)
 				{
-					System.Reflection.MethodInfo method = message(behaviour.Table);
-					if (method != null)
-					{
-						behaviour.Call(method);
-					}
+					behaviour.Call(message(behaviour.Table));
 				}
 			}
 		}
@@ -447,12 +430,7 @@ namespace UnityEngine
 
 		internal static void AddLog(string kind, object message)
 		{
-			string line = kind + ": " + (message != null ? message.ToString() : "Null");
-			s_Logs.Add(line);
-			if (EchoLog)
-			{
-				Console.Error.WriteLine(line);
-			}
+			s_Logs.Add(kind + ": " + (message != null ? message.ToString() : "Null"));
 		}
 
 		internal static void LogException(Exception e)

@@ -16,10 +16,6 @@ namespace UnityEngine
 		private Transform m_Transform;
 		private bool m_ActiveSelf = true;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -85,11 +81,6 @@ namespace UnityEngine
 		internal void SetActiveFlag(bool value)
 		{
 			m_ActiveSelf = value;
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		// ==== Components
@@ -221,23 +212,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		/// <summary>This object, then its parents; only objects active in hierarchy.</summary>
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				if (t.gameObject.activeInHierarchy)
-				{
-					T component = t.gameObject.GetComponent<T>();
-					if (component != null)
-					{
-						return component;
-					}
-				}
-			}
-			return default(T);
-		}
-
 		/// <summary>This object and all below it, parents before children.</summary>
 		internal void CollectHierarchy(List<GameObject> nodes)
 		{
@@ -251,15 +225,9 @@ namespace UnityEngine
 		// ==== Messages
 
 		/// <summary>
-		/// Calls the method on every MonoBehaviour of this live object that has it, enabled or not (physics messages
-		/// such as OnTriggerEnter2D reach disabled behaviours too, as in Unity).
+		/// Calls the method on the MonoBehaviours of this live object that have it; enabledOnly skips disabled ones
+		/// (e.g. OnRenderImage), physics messages such as OnTriggerEnter2D reach disabled ones too, as in Unity.
 		/// </summary>
-		internal void SendMessageInternal(string methodName, object arg)
-		{
-			SendMessageInternal(methodName, false, arg);
-		}
-
-		/// <summary>Calls the method on the MonoBehaviours of this live object that have it; enabledOnly skips disabled ones (e.g. OnRenderImage).</summary>
 		internal void SendMessageInternal(string methodName, bool enabledOnly, params object[] args)
 		{
 			if (!IsLive)

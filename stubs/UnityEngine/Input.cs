@@ -12,18 +12,6 @@ namespace UnityEngine
 		internal static bool s_MouseHeld;
 		internal static bool s_MouseHeldLastFrame;
 
-		/// <summary>True while the key is held.</summary>
-		public static bool GetKey(KeyCode key)
-		{
-			return s_KeysHeld.Contains(key);
-		}
-
-		/// <summary>True in the frame the key went down.</summary>
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return s_KeysHeld.Contains(key) && !s_KeysHeldLastFrame.Contains(key);
-		}
-
 		/// <summary>True in the frame the key was released.</summary>
 		public static bool GetKeyUp(KeyCode key)
 		{
@@ -39,12 +27,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			return s_Touches[index];
-		}
-
-		/// <summary>A copy of this frame's touches.</summary>
-		public static Touch[] touches
-		{
-			get { return (Touch[])s_Touches.Clone(); }
 		}
 
 		/// <summary>Screen pixels, (0, 0) at the bottom left.</summary>

@@ -77,33 +77,26 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a message; an exception is logged and the frame goes on, as in Unity.</summary>
-		internal object Call(MethodInfo method, params object[] args)
+		internal void Call(MethodInfo method, params object[] args)
 		{
 			if (method == null)
 			{
-				return null;
+				return;
 			}
 			try
 			{
-				return method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
+				method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
 			}
 			catch (Exception e)
 			{
 				EngineHost.LogException(e);
-				return null;
 			}
 		}
 
-		/// <summary>Calls the named method with these arguments if this behaviour has one; false if it has none.</summary>
-		internal bool InvokeMessage(string methodName, params object[] args)
+		/// <summary>Calls the named method with these arguments if this behaviour has one.</summary>
+		internal void InvokeMessage(string methodName, params object[] args)
 		{
-			MethodInfo method = Find(GetType(), methodName, args.Length);
-			if (method == null)
-			{
-				return false;
-			}
-			Call(method, args);
-			return true;
+			Call(Find(GetType(), methodName, args.Length), args);
 		}
 
 		/// <summary>Awake the first time the object is live, then OnEnable when enabled.</summary>
@@ -176,31 +169,22 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			if (!CanStartCoroutine())
-			{
-				return null;
-			}
 			IEnumerator routine = (IEnumerator)method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 1 ? new[] { value } : null, null);
 			return StartCoroutine(routine, methodName);
 		}
 
 		private Coroutine StartCoroutine(IEnumerator routine, string methodName)
 		{
-			if (routine == null || !CanStartCoroutine())
+			if (routine == null)
 			{
 				return null;
 			}
-			return StartChild(routine, methodName);
-		}
-
-		private bool CanStartCoroutine()
-		{
 			if (m_Destroyed || !gameObject.IsLive)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
-				return false;
+				return null;
 			}
-			return true;
+			return StartChild(routine, methodName);
 		}
 
 		internal Coroutine StartChild(IEnumerator routine, string methodName)

@@ -43,12 +43,11 @@ namespace UnityEngine
 
 		public override bool Equals(object other)
 		{
-			Object rhs = other as Object;
-			if (rhs == null && other != null && !(other is Object))
+			if (other != null && !(other is Object))
 			{
 				return false;
 			}
-			return CompareBaseObjects(this, rhs);
+			return CompareBaseObjects(this, (Object)other);
 		}
 
 		public override int GetHashCode()
@@ -125,33 +124,15 @@ namespace UnityEngine
 
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
-			GameObject clone;
-			EngineHost.s_DeferActivation++;
-			try
+			EngineHost.Build(() =>
 			{
-				clone = CloneGameObject(source, map, pairs);
+				GameObject clone = CloneGameObject(source, map, pairs);
 				foreach (KeyValuePair<Component, Component> pair in pairs)
 				{
 					CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map, 0);
 				}
 				clone.name = source.name + "(Clone)";
-			}
-			finally
-			{
-				EngineHost.s_DeferActivation--;
-			}
-			if (EngineHost.s_DeferActivation == 0)
-			{
-				List<GameObject> nodes = new List<GameObject>();
-				clone.CollectHierarchy(nodes);
-				foreach (GameObject node in nodes)
-				{
-					if (node.IsLive)
-					{
-						EngineHost.Activate(node);
-					}
-				}
-			}
+			});
 			return (Object)map[original];
 		}
 

@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		private const string FileName = "PlayerPrefs.json";
 
-		// Each key holds an int, a float or a string; a getter of another type sees the default.
+		// Each key holds an int or a string; a getter of another type sees the default.
 		private static Dictionary<string, object> s_Values;
 
 		private static Dictionary<string, object> Values
@@ -25,11 +25,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			return Get(key, defaultValue);
@@ -38,26 +33,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value)
 		{
 			Values[key] = value;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			return Get(key, defaultValue);
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Values[key] = value;
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, string.Empty);
 		}
 
 		public static string GetString(string key, string defaultValue)
@@ -75,11 +50,6 @@ namespace UnityEngine
 			return Values.ContainsKey(key);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-		}
-
 		/// <summary>Clears the keys in memory; the file changes at the next Save.</summary>
 		public static void DeleteAll()
 		{
@@ -92,7 +62,7 @@ namespace UnityEngine
 			JObject root = new JObject();
 			foreach (KeyValuePair<string, object> entry in Values)
 			{
-				string type = entry.Value is int ? "int" : entry.Value is float ? "float" : "string";
+				string type = entry.Value is int ? "int" : "string";
 				root[entry.Key] = new JObject { { type, JToken.FromObject(entry.Value) } };
 			}
 			Directory.CreateDirectory(Application.persistentDataPath);
@@ -130,18 +100,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				switch (typed.Name)
-				{
-					case "int":
-						values[entry.Name] = typed.Value.ToObject<int>();
-						break;
-					case "float":
-						values[entry.Name] = typed.Value.ToObject<float>();
-						break;
-					default:
-						values[entry.Name] = typed.Value.ToObject<string>();
-						break;
-				}
+				values[entry.Name] = typed.Name == "int" ? (object)typed.Value.ToObject<int>() : typed.Value.ToObject<string>();
 			}
 			return values;
 		}

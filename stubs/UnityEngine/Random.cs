@@ -48,13 +48,6 @@ namespace UnityEngine
 			return min;
 		}
 
-		/// <summary>Both ends included.</summary>
-		public static float Range(float min, float max)
-		{
-			float t = value;
-			return min * t + (1f - t) * max;
-		}
-
 		/// <summary>Back to the state of a fresh start (seed 0).</summary>
 		internal static void ResetState()
 		{

@@ -3,21 +3,12 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		[SerializeField]
-		private bool m_Enabled = true;
-
-		public bool enabled
-		{
-			get { return m_Enabled; }
-			set { m_Enabled = value; }
-		}
-
-		/// <summary>True while enabled, in an active object, and its box overlaps the main camera's orthographic view.</summary>
+		/// <summary>True while its object is active and its box overlaps the main camera's orthographic view.</summary>
 		public bool isVisible
 		{
 			get
 			{
-				if (!m_Enabled || !gameObject.activeInHierarchy)
+				if (!gameObject.activeInHierarchy)
 				{
 					return false;
 				}

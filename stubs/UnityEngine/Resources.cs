@@ -10,11 +10,6 @@ namespace UnityEngine
 	{
 		private static readonly string[] s_TextExtensions = { ".txt", ".json" };
 
-		public static Object Load(string path)
-		{
-			return Load<Object>(path);
-		}
-
 		/// <summary>
 		/// The asset registered under the path (for a prefab and a component type: that component of it), else a
 		/// fresh TextAsset of Resources/&lt;path&gt;.txt or .json; null when there is none.

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double s_Time;
-		internal static double s_UnscaledTime;
 		internal static double s_FixedTime;
 		internal static float s_DeltaTime;
 		internal static float s_UnscaledDeltaTime;
@@ -28,23 +27,6 @@ namespace UnityEngine
 			get { return 0.02f; }
 		}
 
-		/// <summary>Scaled seconds since the start (the fixed time inside FixedUpdate).</summary>
-		public static float time
-		{
-			get { return (float)(s_InFixedStep ? s_FixedTime : s_Time); }
-		}
-
-		public static float unscaledTime
-		{
-			get { return (float)s_UnscaledTime; }
-		}
-
-		/// <summary>The host's stepped time, unscaled: the stand-in never reads a wall clock.</summary>
-		public static float realtimeSinceStartup
-		{
-			get { return (float)s_UnscaledTime; }
-		}
-
 		public static float timeScale { get; set; } = 1f;
 
 		public static int frameCount
@@ -55,7 +37,6 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			s_Time = 0.0;
-			s_UnscaledTime = 0.0;
 			s_FixedTime = 0.0;
 			s_DeltaTime = 0f;
 			s_UnscaledDeltaTime = 0f;

@@ -195,12 +195,6 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent != null ? Quaternion.Inverse(m_Parent.rotation) * value : value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		/// <summary>The product of the scales up the hierarchy (rotation skew left out, as Unity approximates).</summary>
 		public Vector3 lossyScale
 		{

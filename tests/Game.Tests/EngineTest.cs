@@ -21,15 +21,9 @@ namespace GameTests {
 			GameTime.SetTimeScale(1f);
 		}
 
-		/// <summary>Sets a private or serialized field, as Unity's scene loader would.</summary>
+		/// <summary>Sets a private or serialized field, as Unity's loader would.</summary>
 		protected static void Set(object target, string field, object value) {
-			Type t = target.GetType();
-			while (t != null) {
-				var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-				if (f != null) { f.SetValue(target, value); return; }
-				t = t.BaseType;
-			}
-			throw new ArgumentException(field);
+			Example.Fields.Set(target, field, value);
 		}
 
 		/// <summary>Reads a private field.</summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using static Example.Fields;
 
 namespace GameTests {
 	/// <summary>
@@ -14,15 +15,6 @@ namespace GameTests {
 		public class FormA : UIForm { }
 		public class FormB : UIForm { }
 		public class FormC : UIForm { }
-
-		/// <summary>Sets a serialized field (declared on the type or a base type).</summary>
-		public static T Set<T>(T target, string field, object value) {
-			for (Type t = target.GetType(); t != null; t = t.BaseType) {
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null) { f.SetValue(target, value); return target; }
-			}
-			throw new ArgumentException(field);
-		}
 
 		public static void Scene(Action build) {
 			EngineHost.RegisterScene("Main", build);

@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Example.Fields;
 
 namespace GameTests {
 	/// <summary>
@@ -225,14 +226,6 @@ namespace GameTests {
 
 		private static void SetStatic(Type type, string field, object value) {
 			type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-		}
-
-		internal static void Set(object target, string field, object value) {
-			for (Type t = target.GetType(); t != null; t = t.BaseType) {
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null) { f.SetValue(target, value); return; }
-			}
-			throw new ArgumentException(field);
 		}
 	}
 }

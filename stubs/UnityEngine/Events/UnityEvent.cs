@@ -33,14 +33,6 @@ namespace UnityEngine.Events
 			}
 		}
 
-		public void RemoveAllListeners()
-		{
-			if (m_Calls != null)
-			{
-				m_Calls.Clear();
-			}
-		}
-
 		/// <summary>Calls the listeners registered when the call starts, in the order they were added.</summary>
 		public void Invoke()
 		{

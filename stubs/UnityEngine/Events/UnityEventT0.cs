@@ -24,23 +24,6 @@ namespace UnityEngine.Events
 			m_Calls.Add(call);
 		}
 
-		/// <summary>Removes every registration of that listener.</summary>
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			if (m_Calls != null)
-			{
-				m_Calls.RemoveAll(c => c == call);
-			}
-		}
-
-		public void RemoveAllListeners()
-		{
-			if (m_Calls != null)
-			{
-				m_Calls.Clear();
-			}
-		}
-
 		/// <summary>Calls the listeners registered when the call starts, in the order they were added.</summary>
 		public void Invoke(T0 arg0)
 		{
