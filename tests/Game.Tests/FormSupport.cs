@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using Example;
 using static Example.Fields;
 
 namespace GameTests {
@@ -21,28 +22,15 @@ namespace GameTests {
 			Application.LoadLevel("Main");
 		}
 
-		public static GameObject Ui(string name, Transform parent) {
-			GameObject go = new GameObject(name);
-			go.AddComponent<RectTransform>();
-			if (parent != null) {
-				go.transform.SetParent(parent, false);
-			}
-			return go;
-		}
-
-		/// <summary>The canvas with the UI manager and its raycaster, and the audio controller.</summary>
+		/// <summary>The audio controller, and the canvas with the UI manager.</summary>
 		public static Transform Canvas() {
 			new GameObject("Audio").AddComponent<UIAudioController>();
-			GameObject canvas = Ui("Canvas", null);
-			canvas.AddComponent<GraphicRaycaster>();
-			canvas.AddComponent<UIManager>();
-			return canvas.transform;
+			return MainScene.Canvas();
 		}
 
 		/// <summary>A form with one show and one hide modifier of the given durations (none for 0).</summary>
 		public static T Form<T>(Transform canvas, bool visible = true, bool closable = false, float show = 0f, float hide = 0f) where T : UIForm {
-			T form = Ui(typeof(T).Name, canvas).AddComponent<T>();
-			Set(form, "_isVisible", visible);
+			T form = Ui.Form<T>(canvas, visible);
 			Set(form, "_isClosable", closable);
 			Set(form, "audioOpen", EAudioClip.UIButton);
 			Set(form, "audioClose", EAudioClip.UIButtonInactive);
@@ -55,25 +43,24 @@ namespace GameTests {
 			if (duration <= 0f) {
 				return new UIForm.VModifier[0];
 			}
-			UIModifier m = Ui("Modifier", form).AddComponent<UIModifier>();
-			Set(m, "duration", duration);
+			UIModifier m = Ui.Modifier<UIModifier>(Ui.Node("Modifier", form), duration);
 			return new[] { new UIForm.VModifier { modifier = m } };
 		}
 
 		public static T Button<T>(Transform parent) where T : UIButton {
-			return Ui(typeof(T).Name, parent).AddComponent<T>();
+			return Ui.Button<T>(parent, typeof(T).Name);
 		}
 
 		public static Text Text(Transform parent) {
-			return Ui("Text", parent).AddComponent<Text>();
+			return Ui.Text(parent, "Text");
 		}
 
 		/// <summary>An equipment card with its name, ability, image and button.</summary>
 		public static UIEquipment Card(Transform parent) {
-			UIEquipment card = Ui("Card", parent).AddComponent<UIEquipment>();
+			UIEquipment card = Ui.Node("Card", parent).AddComponent<UIEquipment>();
 			Set(card, "textName", Text(card.transform));
 			Set(card, "textAbility", Text(card.transform));
-			Set(card, "image", Ui("Image", card.transform).AddComponent<Image>());
+			Set(card, "image", Ui.Image(card.transform, "Image"));
 			return Set(card, "button", Button<UIButtonBehaviour>(card.transform));
 		}
 
@@ -88,14 +75,10 @@ namespace GameTests {
 
 		/// <summary>The character preview the equipment gifts dress.</summary>
 		public static void Character() {
-			UICharacter c = Ui("Character", null).AddComponent<UICharacter>();
+			UICharacter c = Ui.Node("Character", null).AddComponent<UICharacter>();
 			Set(c, "equipmentAtlas", c.gameObject.AddComponent<SpriteAtlas>());
-			Set(c, "weaponImage", Ui("Weapon", c.transform).AddComponent<Image>());
-			Set(c, "outfitImage", Ui("Outfit", c.transform).AddComponent<Image>());
-		}
-
-		public static void Click(UIButton button) {
-			button.GetComponent<Button>().onClick.Invoke();
+			Set(c, "weaponImage", Ui.Image(c.transform, "Weapon"));
+			Set(c, "outfitImage", Ui.Image(c.transform, "Outfit"));
 		}
 
 		public static void Escape() {

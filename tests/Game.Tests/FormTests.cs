@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using Example;
 using Xunit;
 using static GameTests.FormSupport;
 
@@ -120,7 +121,7 @@ namespace GameTests {
 			button.SetParameters(42);
 			button.interactable = interactable;
 			form.SetInputEnabled(formInput);
-			Click(button);
+			Ui.Click(button);
 			Assert.Equal(interactable && formInput ? new object[] { 42 } : null, got);
 			Assert.Equal(sound == EAudioClip.None ? new EAudioClip[0] : new[] { sound }, Sfx());
 		}
@@ -192,11 +193,11 @@ namespace GameTests {
 		public void TapAfterTheIntroHandsOverToTheMapAndTheCurrencyBar() {
 			Title t = BuildTitle();
 			t.main.StartCoroutine(t.main.Setup());
-			Click(t.tap);
+			Ui.Click(t.tap);
 			Assert.False(t.overlay.IsVisible);
 
 			EngineHost.Run(2.25f, 0.25f);
-			Click(t.tap);
+			Ui.Click(t.tap);
 			Assert.True(t.overlay.IsVisible);
 			Assert.False(t.main.IsInputEnabled);
 			EngineHost.Run(0.5f, 0.25f);
@@ -227,7 +228,7 @@ namespace GameTests {
 			Title t = BuildTitle();
 			Assert.Equal(debug, t.unlock.gameObject.activeSelf && t.clear.gameObject.activeSelf);
 
-			Click(t.unlock);
+			Ui.Click(t.unlock);
 			int levels = 0;
 			foreach (Data.World w in DataStorage.Worlds.Worlds) {
 				foreach (Data.LevelInfo li in w.Levels) {
@@ -240,7 +241,7 @@ namespace GameTests {
 			// The loaded equipment is not reloaded, so it still reads as locked this session.
 			Assert.False(DataStorage.Equipment.Get(5).IsUnlocked);
 
-			Click(t.clear);
+			Ui.Click(t.clear);
 			Assert.Equal(debug ? 500 : 600, Prefs.GetSoftCurrency());
 			Assert.Equal(debug ? "500" : "600", Get<Text>(t.bar, "softCurrencyText").text);
 		}
@@ -257,7 +258,7 @@ namespace GameTests {
 				Set(form, "closeButton", Button<UIButton>(f));
 				Set(form, "claimButton", Button<UIButtonBehaviour>(f));
 				Set(form, "claimButtonText", Text(f));
-				GameObject timer = Ui("Timer", f);
+				GameObject timer = Ui.Node("Timer", f);
 				Set(form, "claimTimeObj", timer);
 				foreach (string n in new[] { "claimTimeHourText", "claimTimeMinuteText", "claimTimeSecondText" }) {
 					Set(form, n, Text(timer.transform));
@@ -265,8 +266,8 @@ namespace GameTests {
 				UIDailyElement[] elements = new UIDailyElement[7];
 				RectTransform[] slots = new RectTransform[7];
 				for (int i = 0; i < 7; i++) {
-					elements[i] = Ui("Day", f).AddComponent<UIDailyElement>();
-					slots[i] = (RectTransform)Ui("Slot", f).transform;
+					elements[i] = Ui.Node("Day", f).AddComponent<UIDailyElement>();
+					slots[i] = (RectTransform)Ui.Node("Slot", f).transform;
 					slots[i].anchoredPosition = new Vector2(100f * i, 0f);
 				}
 				Set(form, "elements", elements);
@@ -293,8 +294,8 @@ namespace GameTests {
 			Assert.Equal(100f * (day - 1), rt.anchoredPosition.x);
 			Assert.Equal(UIDailyElement.EState.Active, element.State);
 
-			Click(claim);
-			Click(claim);
+			Ui.Click(claim);
+			Ui.Click(claim);
 			Assert.Equal(500 + soft, Prefs.GetSoftCurrency());
 			Assert.Equal(5 + energy, Energy.Instance.Value);
 			Assert.Equal(items, Prefs.GetInventoryItem(0));
@@ -314,7 +315,7 @@ namespace GameTests {
 		public void TimerShowsTheWholeHoursLeftTillTheNextReward() {
 			SetLocalTime(new TimeSpan(0, 15, 0));
 			UIFormDailyReward form = BuildDaily();
-			Click(Get<UIButtonBehaviour>(form, "claimButton"));
+			Ui.Click(Get<UIButtonBehaviour>(form, "claimButton"));
 			EngineHost.Step();
 			// Under a minute short of 23 h 45 min left.
 			Assert.Equal("23", Get<Text>(form, "claimTimeHourText").text);
@@ -341,10 +342,10 @@ namespace GameTests {
 				gift = Form<UIFormGift>(Canvas(), visible: false, hide: 0.5f);
 				Transform g = gift.transform;
 				Set(gift, "button", button = Button<UIButton>(g));
-				Set(gift, "chest", Ui("Chest", g).AddComponent<UIChest>());
-				Set(gift, "chestWorld", Ui("WorldChest", g).AddComponent<UIChest>());
+				Set(gift, "chest", Ui.Node("Chest", g).AddComponent<UIChest>());
+				Set(gift, "chestWorld", Ui.Node("WorldChest", g).AddComponent<UIChest>());
 				Set(gift, "equipmentIcon", card = Card(g));
-				Set(gift, "ps", Ui("Rays", g).AddComponent<ParticleRadiantEmitter>());
+				Set(gift, "ps", Ui.Node("Rays", g).AddComponent<ParticleRadiantEmitter>());
 			});
 			EngineHost.Step(0.5f);
 			Data.ProductContent content = new Data.ProductContent {
@@ -356,12 +357,12 @@ namespace GameTests {
 			gift.SetVisibility(true);
 
 			EngineHost.Run(1f, 0.5f);
-			Click(button);
+			Ui.Click(button);
 			Assert.Equal(500, Prefs.GetSoftCurrency());
 			EngineHost.Step(0.5f);
-			Click(button);
+			Ui.Click(button);
 			EngineHost.Run(1.5f, 0.5f);
-			Click(button);
+			Ui.Click(button);
 			Assert.Equal(600, Prefs.GetSoftCurrency());
 			Assert.Equal(15, Prefs.GetHardCurrency());
 			Assert.Equal(7, Energy.Instance.Value);
@@ -389,7 +390,7 @@ namespace GameTests {
 			Scene(() => {
 				Character();
 				form = Form<UIFormEquipmentGift>(Canvas(), visible: false, hide: 0.5f);
-				Set(form, "windowTransform", Ui("Window", form.transform).transform);
+				Set(form, "windowTransform", Ui.Node("Window", form.transform).transform);
 				for (int i = 0; i < 3; i++) {
 					Set(form, "equipmentItem" + i, cards[i] = Card(form.transform));
 					Set(form, "width" + i, 100f * (i + 1));
@@ -402,7 +403,7 @@ namespace GameTests {
 			Assert.Equal(new[] { true, false, false }, Array.ConvertAll(cards, c => c.gameObject.activeSelf));
 			Assert.Equal(100f, Get<RectTransform>(form, "windowTransform").sizeDelta.x);
 
-			Click(Get<UIButtonBehaviour>(cards[0], "button"));
+			Ui.Click(Get<UIButtonBehaviour>(cards[0], "button"));
 			Assert.True(hammer.IsUnlocked);
 			Assert.Equal(1, Prefs.GetPlayerEquipment(0, EEquipmentType.Weapon));
 			EngineHost.Run(0.5f, 0.25f);
@@ -429,7 +430,7 @@ namespace GameTests {
 			Assert.True(Prefs.GetEquipmentUnlocked(11, false));
 			Assert.Equal("Armor", Get<Text>(card, "textName").text);
 
-			Click(Get<UIButtonBehaviour>(form, equip ? "equipButton" : "continueButton"));
+			Ui.Click(Get<UIButtonBehaviour>(form, equip ? "equipButton" : "continueButton"));
 			Assert.Equal(outfit, Prefs.GetPlayerEquipment(0, EEquipmentType.Outfit));
 			EngineHost.Run(0.5f, 0.25f);
 			Assert.False(form.IsVisible);

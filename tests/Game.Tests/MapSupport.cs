@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Example;
 using static Example.Fields;
 
 namespace GameTests {
@@ -92,22 +93,19 @@ namespace GameTests {
 			uiCamera.AddComponent<Camera>();
 			Go(null, "Notifications").AddComponent<LocalNotificationManager>();
 
-			GameObject ui = Go(null, "UI");
-			ui.AddComponent<UIManager>();
-			ui.AddComponent<GraphicRaycaster>();
-			UIFormMain main = Form<UIFormMain>(ui, false);
+			Transform ui = MainScene.Canvas();
+			UIFormMain main = Ui.Form<UIFormMain>(ui, false);
 			foreach (string f in new[] { "buttonTapToStart", "devButtonUnlock", "devButtonClear" }) Set(main, f, Add<UIButton>(main, f));
-			Map = Form<UIFormMap>(ui, true);
-			Base = Form<UIFormBase>(ui, true);
-			foreach (string f in new[] { "iapButton", "energyButton" }) Set(Base, f, Add<UIButton>(Base, f));
-			foreach (string f in new[] { "softCurrencyText", "hardCurrencyText", "energyText" }) Set(Base, f, Add<Text>(Base, f));
-			Gift = Form<UIFormGift>(ui, false);
+			Map = Ui.Form<UIFormMap>(ui, true);
+			Base = MainScene.AddBar(ui);
+			Set(Base, "_isVisible", true);  // the map is up, so is its bar
+			Gift = Ui.Form<UIFormGift>(ui, false);
 			Set(Gift, "button", Add<UIButton>(Gift, "Button"));
 			Set(Gift, "chest", Add<UIChest>(Gift, "Chest"));
 			Set(Gift, "chestWorld", Add<UIChest>(Gift, "ChestWorld"));
 			Set(Gift, "ps", Add<ParticleRadiantEmitter>(Gift, "Rays"));
 			Set(Gift, "equipmentIcon", Add<UIEquipment>(Gift, "Equipment"));
-			Narrator = Form<UIFormNarrator>(ui, false);
+			Narrator = Ui.Form<UIFormNarrator>(ui, false);
 			Set(Narrator, "text", Add<Text>(Narrator, "Text"));
 
 			GameObject root = Go(null, "Map");
@@ -205,12 +203,6 @@ namespace GameTests {
 			Set(level, "worldId", w);
 			Set(level, "levelId", l);
 			Set(level, "showModifier", Add<MapModifier>(level, "Look"));
-		}
-
-		private static T Form<T>(GameObject ui, bool visible) where T : UIForm {
-			T form = Go(ui.transform, typeof(T).Name).AddComponent<T>();
-			Set(form, "_isVisible", visible);
-			return form;
 		}
 
 		private static T Add<T>(Component parent, string name) where T : Component {

@@ -24,7 +24,7 @@ namespace GameTests {
 			Assert.True((expected - actual.position).magnitude < 1e-4f, expected + " != " + actual.position);
 		}
 
-		private static void ClickGift(MapScene s) { s.Gift.GetComponentInChildren<Button>().onClick.Invoke(); }
+		private static void ClickGift(MapScene s) { Example.Ui.Click(Get<UIButton>(s.Gift, "button")); }
 
 		/// <summary>The map entered once at `from`, then the level finished and the Main scene
 		/// loaded again (as after a level) with the map set up at the new progress.</summary>

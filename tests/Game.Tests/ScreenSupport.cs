@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Example;
 
 namespace GameTests {
 	/// <summary>
@@ -39,7 +40,7 @@ namespace GameTests {
 			var scene = (GameScene)SceneChanger.Instance.GetScene(EScene.Game);
 			scene.Set(DataStorage.Worlds.Get(worldId).Get(levelId), false);
 			Application.LoadLevel("Game");
-			for (int i = 0; i < 600 && State != "Playing"; i++) { EngineHost.Step(); }
+			Session.RunUntil(() => State == "Playing", 10f);
 		}
 
 		/// <summary>Game.Statistics.Points, the session's points.</summary>
@@ -82,33 +83,18 @@ namespace GameTests {
 			return null;
 		}
 
-		protected static void Click(Component button) {
-			button.GetComponent<Button>().onClick.Invoke();
-		}
-
 		private void BuildGame(int maxUnitCount) {
 			Node("Audio").AddComponent<UIAudioController>();
 			level = Node("Level").AddComponent<LevelController>();
 			game = Node("Game").AddComponent<Game>();
-			GameObject root = Node("Canvas", null, false);
-			canvas = root.transform;
-			root.AddComponent<GraphicRaycaster>();
-			root.AddComponent<UIManager>();
-			root.SetActive(true);
-
-			bar = Form<UIFormBase>("Base", false, f => {
-				Set(f, "softCurrencyText", Label(f, "Soft"));
-				Set(f, "hardCurrencyText", Label(f, "Hard"));
-				Set(f, "energyText", Label(f, "EnergyCount"));
-				Set(f, "iapButton", Btn<UIButton>(f, "IAP"));
-				Set(f, "energyButton", Btn<UIButton>(f, "EnergyShop"));
-			});
-			Form<UIFormConfirmation>("Confirmation", false, null);
-			hud = Form<UIFormGame>("Hud", true, f => {
+			canvas = MainScene.Canvas();
+			bar = MainScene.AddBar(canvas);
+			Form<UIFormConfirmation>(false, null);
+			hud = Form<UIFormGame>(true, f => {
 				Set(f, "pauseButton", Btn<UIButton>(f, "Pause"));
 				Set(f, "consumablesButton", Btn<UIButton>(f, "Boosts"));
 			});
-			pause = Form<UIFormPause>("Pause", false, f => {
+			pause = Form<UIFormPause>(false, f => {
 				Set(f, "_isClosable", true);
 				Set(f, "levelNumber", Label(f, "Number"));
 				Set(f, "levelName", Label(f, "Name"));
@@ -133,7 +119,7 @@ namespace GameTests {
 				Set(f, "currentObjectives", objectives);
 				Set(f, "leaderboardContent", Node("Board", f.transform).AddComponent<UILeaderboardContent>());
 			});
-			countdown = Form<UIFormCountdown>("Countdown", false, f => {
+			countdown = Form<UIFormCountdown>(false, f => {
 				Set(f, "label", Label(f, "Label"));
 				Set(f, "modifier", Node("Pop", f.transform).AddComponent<UIModifier>());
 				Set(f, "useCustomZeroText", true);
@@ -141,8 +127,8 @@ namespace GameTests {
 				overlay.color = new Color(0f, 0f, 0f, 0.5f);
 				Set(f, "overlay", overlay);
 			});
-			blink = Form<UIFormBlink>("Blink", false, f => Set(f, "image", Node("White", f.transform).AddComponent<Image>()));
-			revive = Form<UIFormRevive>("Revive", false, f => {
+			blink = Form<UIFormBlink>(false, f => Set(f, "image", Node("White", f.transform).AddComponent<Image>()));
+			revive = Form<UIFormRevive>(false, f => {
 				Set(f, "textPrice", Label(f, "Price"));
 				Set(f, "buttonClose", Btn<UIButton>(f, "Close"));
 				Set(f, "buttonGoldOk", Btn<UIButtonBehaviour>(f, "Pay"));
@@ -157,7 +143,7 @@ namespace GameTests {
 				Set(f, "modifierSize", Rect(f, "Size").gameObject.AddComponent<UISizeModifier>());
 				Set(f, "timerFill", Node("Timer", f.transform).AddComponent<Image>());
 			});
-			endGame = Form<UIFormEndGame>("EndGame", false, f => {
+			endGame = Form<UIFormEndGame>(false, f => {
 				Set(f, "_isClosable", true);
 				claim = Node("Claim", f.transform).AddComponent<UISubClaimReward>();
 				Set(claim, "group", claim.gameObject.AddComponent<CanvasGroup>());
@@ -185,19 +171,19 @@ namespace GameTests {
 				Set(f, "subClaimReward", claim);
 				Set(f, "subHighscore", highscore);
 			});
-			notify = Form<UIFormObjectiveNotify>("Notify", true, f => {
+			notify = Form<UIFormObjectiveNotify>(true, f => {
 				Set(f, "pointPrefab", Note(true));
 				Set(f, "questPrefab", Note(false));
 				Set(f, "rootTransform", Rect(f, "Root"));
 			});
-			toast = Form<UIFormAchievementNotification>("Toast", true, f => {
+			toast = Form<UIFormAchievementNotification>(true, f => {
 				Set(f, "titleText", Label(f, "Title"));
 				Set(f, "descriptionText", Label(f, "Description"));
 				UIModifier a = Node("Slide", f.transform).AddComponent<UIModifier>();
 				Set(a, "duration", 1f);
 				Set(f, "animations", new[] { a });
 			});
-			boosts = Form<UIFormConsumables>("Boosts", false, f => {
+			boosts = Form<UIFormConsumables>(false, f => {
 				Set(f, "_isClosable", true);
 				Set(f, "backButton", Btn<UIButton>(f, "Back"));
 				Set(f, "contentTransform", Rect(f, "Content"));
@@ -210,17 +196,13 @@ namespace GameTests {
 				Set(f, "items", items);
 				Set(f, "contentSizes", new[] { 100f, 200f, 300f, 400f });
 			});
-			shopIAP = Form<UIFormShopIAP>("ShopIAP", false, null);
-			shopEnergy = Form<UIFormShopEnergy>("ShopEnergy", false, null);
+			shopIAP = Form<UIFormShopIAP>(false, null);
+			shopEnergy = Form<UIFormShopEnergy>(false, null);
 		}
 
-		private T Form<T>(string name, bool visible, Action<T> setup) where T : UIForm {
-			GameObject go = Node(name, canvas, false);
-			go.AddComponent<RectTransform>();
-			T form = go.AddComponent<T>();
-			Set(form, "_isVisible", visible);
+		private T Form<T>(bool visible, Action<T> setup) where T : UIForm {
+			T form = Ui.Form<T>(canvas, visible);
 			if (setup != null) { setup(form); }
-			go.SetActive(true);
 			return form;
 		}
 
@@ -232,7 +214,7 @@ namespace GameTests {
 		}
 
 		private static RectTransform Rect(Component parent, string name) {
-			return Node(name, parent.transform).AddComponent<RectTransform>();
+			return (RectTransform)Ui.Node(name, parent.transform).transform;
 		}
 
 		private static Text Label(Component parent, string name) {

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Example.Ui;
 
 namespace GameTests {
 	/// <summary>The screens shown during a level (jobs 16-23), each opened from its start in a Game scene.</summary>

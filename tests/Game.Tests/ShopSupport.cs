@@ -30,8 +30,7 @@ namespace GameTests {
 
 		/// <summary>UI manager, message form and the persistent services, as the Main scene holds them.</summary>
 		protected void MainScene() {
-			root = new GameObject("UI", typeof(RectTransform), typeof(GraphicRaycaster));
-			root.AddComponent<UIManager>();
+			root = Example.MainScene.Canvas().gameObject;
 			foreach (Type t in new[] { typeof(IAPManager), typeof(Energy), typeof(AdsManager), typeof(Friends), typeof(GiftReward),
 				typeof(WebBackendHandler), typeof(FacebookLoginHandler), typeof(Leaderboard), typeof(Analytics) }) {
 				new GameObject(t.Name, t);
@@ -50,9 +49,7 @@ namespace GameTests {
 
 		/// <summary>A UI child with the component.</summary>
 		protected static T Child<T>(GameObject parent) where T : Component {
-			GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
-			go.transform.SetParent(parent.transform);
-			return go.AddComponent<T>();
+			return Example.Ui.Node(typeof(T).Name, parent.transform).AddComponent<T>();
 		}
 
 		/// <summary>Adds T to the inactive object, sets the fields (name, value pairs), then activates it.</summary>
@@ -76,11 +73,6 @@ namespace GameTests {
 			Array.Resize(ref all, all.Length + fields.Length);
 			fields.CopyTo(all, all.Length - fields.Length);
 			return Wake<T>(go, all);
-		}
-
-		/// <summary>A tap on a UIButton (its Button on the same object).</summary>
-		protected static void Click(Component c) {
-			c.GetComponent<Button>().onClick.Invoke();
 		}
 
 		/// <summary>A tap on a store tile's button.</summary>

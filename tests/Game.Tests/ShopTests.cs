@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Example.Ui;
 
 namespace GameTests {
 	/// <summary>Jobs 29-33: shop products, reward video, friends, game services, small widgets.</summary>

@@ -5,6 +5,7 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Example.Ui;
 
 namespace GameTests {
 	/// <summary>Jobs 39-40: the in-level tutorial at its wave, and the menu tutorials (level opener, free energy, weapon gift).</summary>
@@ -43,12 +44,6 @@ namespace GameTests {
 			if (start) EngineHost.Step();
 		}
 
-		static Component Canvas() {
-			GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
-			canvas.AddComponent<GraphicRaycaster>();
-			return canvas.AddComponent<UIManager>();
-		}
-
 		static object Element(Transform t, float delay, float visible) {
 			object e = Activator.CreateInstance(typeof(TutorialText).GetNestedType("TextElement", BindingFlags.NonPublic), true);
 			Set(e, "transform", t);
@@ -63,12 +58,8 @@ namespace GameTests {
 			return a;
 		}
 
-		static void Click(Component c) {
-			c.GetComponent<Button>().onClick.Invoke();
-		}
-
 		static void RunUntil(Func<bool> done) {
-			for (int i = 0; i < 3000 && !done(); i++) EngineHost.Step();
+			Example.Session.RunUntil(done, 50f);
 			Assert.True(done());
 		}
 
@@ -92,7 +83,7 @@ namespace GameTests {
 				cam.AddComponent<Camera>().orthographicSize = 10f;
 				new GameObject("Level").AddComponent<LevelController>();
 				game = new GameObject("Game").AddComponent<Game>();
-				Component canvas = Canvas();
+				Component canvas = Example.MainScene.Canvas();
 				formGame = Ui<UIFormGame>(canvas);
 				formTutorial = Ui<UIFormTutorial>(canvas, "_isVisible", false);
 				Ui<UIFormNarrator>(canvas, "_isVisible", false);
@@ -190,7 +181,7 @@ namespace GameTests {
 			Scene(() => {
 				Example.Prefabs.Register();
 				new GameObject("Energy").AddComponent<Energy>();
-				Component canvas = Canvas();
+				Component canvas = Example.MainScene.Canvas();
 				reposition = Get<RectTransform>(Ui<UIFormBase>(canvas, "_ignoreOrderLookup", true), "repositionTransform");
 				Ui<UIFormPlay>(canvas, "_isVisible", false);
 				Ui<UIFormShopEnergy>(canvas, "_isVisible", false);
