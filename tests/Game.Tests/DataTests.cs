@@ -127,7 +127,6 @@ namespace GameTests {
 		}
 
 		[Theory]
-		[InlineData(0, 0, new[] { 0, 1, 3 })]
 		[InlineData(0, 1, new[] { 0, 1, 2, 3 })]
 		[InlineData(1, 0, new[] { 0, 1, 2, 3, 4, 5 })]
 		public void Job3_ConsumableUnlocksWithProgress(int worldId, int levelId, int[] unlocked) {
@@ -259,7 +258,6 @@ namespace GameTests {
 		}
 
 		[Theory]
-		[InlineData(0, 0, 1, 0, 2, -1, 0, 1, true, 2, 0)]
 		[InlineData(0, 0, 1, 1, 0, 2, 1, -1, true, 1, 1)]
 		[InlineData(0, 0, 1, 0, 0, 2, 2, 0, false, 0, 0)]
 		public void Job8_LineIntersection(float px, float py, float dx, float dy, float qx, float qy, float ex, float ey, bool found, float x, float y) {

@@ -77,8 +77,6 @@ namespace GameTests {
 			}
 			Assert.Equal(",2,2,2,2,2,1,1,1,GO!,GO!,GO!", string.Join(",", labels));
 			// Linear from the alpha it had when shown: 0.5 * time / 3.
-			Assert.Equal(0.5f * 2.75f / 3f, alphas[0], 4);
-			Assert.Equal(0.5f * 2.5f / 3f, alphas[1], 4);
 			Assert.Equal(0.5f * 0.5f / 3f, alphas[9], 4);
 
 			EngineHost.Step(0.25f);

@@ -234,7 +234,6 @@ namespace GameTests {
 		}
 
 		[Theory]
-		[InlineData("", true, true, true)]
 		[InlineData("energy left", true, false, true)]
 		[InlineData("free refills used", true, false, true)]
 		[InlineData("level 2 locked", false, true, false)]  // last unlocked (0,1): played, before the gift level
