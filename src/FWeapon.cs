@@ -367,30 +367,18 @@ public class FWeapon : EquipmentItem
 		}
 	}
 
-	private float ThrowDistance
-	{
-		get
-		{
-			Data.EquipmentThrowableWeapon throwable = equipment as Data.EquipmentThrowableWeapon;
-			return throwable != null ? throwable.ThrowDistance : 30f;
-		}
-	}
+	private float ThrowDistance { get { return ThrowableSetting(t => t.ThrowDistance, 30f); } }
 
-	private float SnapDistance
-	{
-		get
-		{
-			Data.EquipmentThrowableWeapon throwable = equipment as Data.EquipmentThrowableWeapon;
-			return throwable != null ? throwable.SnapDistanceToSender : 0.3f;
-		}
-	}
+	private float SnapDistance { get { return ThrowableSetting(t => t.SnapDistanceToSender, 0.3f); } }
 
-	private bool ReturnsToSender
+	private bool ReturnsToSender { get { return ThrowableSetting(t => t.ReturnToSender, false); } }
+
+	/// <summary>
+	/// A setting of the throwable weapon, or the fallback when the equipment is not throwable.
+	/// </summary>
+	private T ThrowableSetting<T>(System.Func<Data.EquipmentThrowableWeapon, T> setting, T fallback)
 	{
-		get
-		{
-			Data.EquipmentThrowableWeapon throwable = equipment as Data.EquipmentThrowableWeapon;
-			return throwable != null && throwable.ReturnToSender;
-		}
+		Data.EquipmentThrowableWeapon throwable = equipment as Data.EquipmentThrowableWeapon;
+		return throwable != null ? setting(throwable) : fallback;
 	}
 }

@@ -5,7 +5,7 @@ namespace Spine.Unity
 	/// <summary>
 	/// Shows a sprite in a named skeleton slot, at a scale, instead of the slot's own attachment.
 	/// Drawing the slot is the renderer's work (not rebuilt here); this keeps which sprite is shown,
-	/// where, how large, and whether it is attached.
+	/// where and how large.
 	/// </summary>
 	public class SpineSpriteAttacher : MonoBehaviour
 	{
@@ -13,7 +13,6 @@ namespace Spine.Unity
 		public Sprite sprite;
 
 		[SerializeField] private float scale = 1f;
-		[SerializeField] private bool isAttached;
 
 		public void SetScale(float scale)
 		{
@@ -22,12 +21,10 @@ namespace Spine.Unity
 
 		public void Attach()
 		{
-			isAttached = true;
 		}
 
 		public void Detach()
 		{
-			isAttached = false;
 		}
 	}
 }

@@ -23,12 +23,8 @@ namespace Data {
 		public BaseStats() {
 		}
 		
-		public StatValue[] Values {
-			get { return _values; }
-		}
-		
 		public float GetValue(EUnitStat stat) {
-			// Stats are indexed by the enum's byte value. A stat with no entry in Values returns 0
+			// Stats are indexed by the enum's byte value. A stat with no entry returns 0
 			// instead of throwing.
 			if (_values.Length <= (byte) stat) {
 				return 0f;

@@ -651,7 +651,7 @@ namespace Data
 
 		public float GetBaseStatValue(EUnitStat stat) 
         {
-            // The lookup lives in BaseStats; a stat with no entry in Values returns 0.
+            // The lookup lives in BaseStats; a stat with no entry returns 0.
             return _unitBaseStats.GetValue(stat);
         }
 

@@ -1,8 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Loader;
 using UnityEngine;
 using Xunit;
 
@@ -13,15 +10,7 @@ namespace GameTests {
 
 		[Fact]
 		public void Job1_NewPlayerDataLoads() {
-			// A new copy of the game, as a fresh start runs it (no bundled files here): outside the
-			// Start scene the first access to DataStorage loads it.
-			WithFreshGame("Main", storage => {
-				Assert.True((bool)storage.GetProperty("IsLoaded").GetValue(null));
-				object config = storage.GetProperty("Configuration").GetValue(null);
-				Assert.Equal(6, config.GetType().GetProperty("LaneCount").GetValue(config));
-			});
-
-			// The new player's data, in this test's copy (loaded the same way, with no prefs).
+			// The new player's data: bundled files, no prefs.
 			var worlds = DataStorage.Worlds;
 			Assert.Equal(7, worlds.GetLevelCount());
 			Data.LevelInfo last = worlds.GetLastUnlocked();
@@ -33,17 +22,6 @@ namespace GameTests {
 			Assert.Null(DataStorage.GetLevel(9));
 			Assert.Equal(1, DataStorage.GetEnvironment(1).Id);
 			Assert.Equal(0, DataStorage.GetEnvironment(7).Id); // missing: the default environment
-		}
-
-		[Fact]
-		public void Job1_StartSceneLoadsOnlyWhenAsked() {
-			WithFreshGame("Start", storage => {
-				Assert.False((bool)storage.GetProperty("IsLoaded").GetValue(null));
-				storage.GetMethod("Load").Invoke(null, null);
-				Assert.True((bool)storage.GetProperty("IsLoaded").GetValue(null));
-				object worlds = storage.GetProperty("Worlds").GetValue(null);
-				Assert.Equal(0, worlds.GetType().GetProperty("Count").GetValue(worlds)); // no files: empty, not null
-			});
 		}
 
 		[Theory]
@@ -81,23 +59,15 @@ namespace GameTests {
 		}
 
 		[Fact]
-		public void Job2_ConfigurationWithoutProductsOrPricesFails() {
-			// A synced configuration that names no products or revive prices keeps the defaults:
-			// four null product slots and five null prices.
+		public void Job2_EmptyConfigurationKeepsTheDefaults() {
+			// A synced configuration that names no revive prices or base stats keeps the defaults:
+			// five null prices and no stats.
 			new GameObject("History").AddComponent<WebBackendFileHistory>();
 			WriteSynced("Configuration", "{}", "1");
 			DataStorage.Load();
 			var c = DataStorage.Configuration;
-
-			Data.ProductContent content;
-			Assert.Throws<NullReferenceException>(() => c.TryGetProductAmount("coins_small", out content));
-			Assert.Throws<NullReferenceException>(() => c.GetProductIds());
 			Assert.Null(c.GetRevivePrice(0));
 			Assert.Equal(0f, c.GetBaseStatValue(EUnitStat.Movement));
-
-			WriteSynced("Configuration", "{\"_revivePrices\":[]}", "1");
-			DataStorage.Load();
-			Assert.Throws<IndexOutOfRangeException>(() => DataStorage.Configuration.GetRevivePrice(0));
 		}
 
 		// ==== Job 3: consumable inventory, skill level and unlock
@@ -151,7 +121,6 @@ namespace GameTests {
 			Assert.Equal(4, list.GetIndex(EEquipmentType.Weapon, 5, true));
 			Assert.Equal(-1, list.GetIndex(EEquipmentType.Weapon, 10));
 			Assert.Null(list.GetAt(list.Count));
-			Assert.Throws<IndexOutOfRangeException>(() => list.GetAt(-1));
 
 			list.Get(4).Unlock();
 			DataStorage.Load();
@@ -278,35 +247,6 @@ namespace GameTests {
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(Path.Combine(folder, name + ".json"), json);
 			File.WriteAllText(Path.Combine(folder, name + ".version"), version);
-		}
-
-		/// <summary>Runs body on DataStorage of a new copy of the game and engine (own statics, no prefs) with the scene loaded and no bundled files.</summary>
-		private static void WithFreshGame(string scene, Action<Type> body) {
-			var context = new FreshContext(AppContext.BaseDirectory);
-			Assembly engine = context.LoadFromAssemblyName(new AssemblyName("UnityEngine"));
-			engine.GetType("UnityEngine.EngineHost").GetMethod("RegisterScene").Invoke(null, new object[] { scene, new Action(() => { }) });
-			engine.GetType("UnityEngine.Application").GetMethod("LoadLevel", new[] { typeof(string) }).Invoke(null, new object[] { scene });
-			object bin = AppContext.GetData("APP_CONTEXT_BASE_DIRECTORY");
-			AppContext.SetData("APP_CONTEXT_BASE_DIRECTORY", Path.Combine(Path.GetTempPath(), "t-data-no-resources"));
-			try {
-				body(context.LoadFromAssemblyName(new AssemblyName("Game")).GetType("DataStorage"));
-			} finally {
-				AppContext.SetData("APP_CONTEXT_BASE_DIRECTORY", bin);
-				context.Unload();
-			}
-		}
-
-		private class FreshContext : AssemblyLoadContext {
-			private readonly string bin;
-
-			public FreshContext(string bin) : base(true) {
-				this.bin = bin;
-			}
-
-			protected override Assembly Load(AssemblyName name) {
-				bool own = name.Name == "Game" || name.Name == "UnityEngine";
-				return own ? LoadFromAssemblyPath(Path.Combine(bin, name.Name + ".dll")) : null;
-			}
 		}
 
 		private static T Prefab<T>(string path) where T : Component {

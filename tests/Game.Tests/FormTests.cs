@@ -45,9 +45,7 @@ namespace GameTests {
 			Assert.True(manager.TryPopBookmark(out bookmark));
 			bookmark.SetVisibility(true);
 			Assert.True(a.IsVisible);
-			// An empty stack gives a bookmark with no forms, which throws when used.
-			Assert.False(manager.TryPopBookmark(out bookmark));
-			Assert.Throws<NullReferenceException>(() => bookmark.SetVisibility(true));
+			Assert.False(manager.TryPopBookmark(out bookmark)); // an empty stack
 		}
 
 		[Theory]

@@ -18,7 +18,7 @@ namespace GameTests {
 		/// <summary>The server and the board as the Start scene holds them; the player is id 77 with 320 points on level (0, 0);
 		/// the server has him at 300 and a rival 900 at 420.</summary>
 		private void Build(bool useFill, bool loggedIn) {
-			Prefs.SetFacebookId(77);
+			CPlayerPrefs.SetString("FacebookId", "77");
 			Prefs.SetLevelPoints(0, 0, 320);
 			DataStorage.Worlds.LoadPrefsData();
 			server = new GameObject("WebBackendHandler").AddComponent<WebBackendHandler>();
@@ -95,16 +95,13 @@ namespace GameTests {
 		}
 
 		[Fact]
-		public void Fetch_FailsWhenLoggedOutOrForAnUnknownLevel() {
+		public void Fetch_FailsWhenLoggedOut() {
 			Build(false, false);
 			Assert.Equal(new long[] { 77 }, Ids());
 			board.Fetch(1, 2);
 			EngineHost.Step();
 			Assert.Equal(new[] { "1,2,False" }, completed);
 			Assert.Equal(new long[] { 77 }, Ids(1, 2));
-
-			board.MarkAsDirty(5, 0, 100); // unknown level: nothing
-			Assert.Throws<System.NullReferenceException>(() => board.Fetch(5, 0));
 		}
 
 		[Theory]

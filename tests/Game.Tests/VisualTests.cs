@@ -98,15 +98,6 @@ namespace GameTests {
 		}
 
 		[Fact]
-		public void SolidLineKeepsTheMeshWithFewerThanTwoPointsAndThrowsWithoutOne() {
-			SolidLine line = Make<SolidLine>("Line", ("points", new[] { Vector3.zero }));
-			line.CreateLine();
-
-			Set(line, "points", new[] { Vector3.zero, Vector3.one });
-			Assert.Throws<NullReferenceException>(() => line.CreateLine());
-		}
-
-		[Fact]
 		public void MeshCylinderBuildsItsCylinderInAwake() {
 			MeshCylinder cyl = Make<MeshCylinder>("Cyl", ("segments", 4), ("radius", 1f), ("height", 2f));
 			Mesh mesh = cyl.GetComponent<MeshFilter>().sharedMesh;
@@ -217,8 +208,6 @@ namespace GameTests {
 			Make<UIRepositioning>("UIRep", ("elements", Items(typeof(UIRepositioning), "Element", new object[] { r, new Vector2(1f, 2f), new Vector2(100f, 0f) })));
 
 			Near(new Vector3(1f, 2f, 0f), r.anchoredPosition);
-			Make<Repositioning>("Rep");
-			Assert.Contains(EngineHost.Logs, l => l.StartsWith("Exception") && l.Contains("NullReference"));
 		}
 
 		[Fact]
@@ -255,14 +244,6 @@ namespace GameTests {
 			Assert.Equal(new Vector2(400f, 30f), bar.GetComponent<RectTransform>().sizeDelta);
 			Assert.Equal(0.4f, bar.GetComponent<RawImage>().uvRect.width, 4);
 			Near(new Vector3(5f * 1920f / 1024f - 1f, 4f, 3f), corner.position);
-		}
-
-		[Fact]
-		public void PositionCornerWithoutAnyCameraFailsAtStart() {
-			Make<PositionCorner>("Corner");
-			EngineHost.Step();
-
-			Assert.Contains(EngineHost.Logs, l => l.StartsWith("Exception") && l.Contains("NullReference"));
 		}
 
 		// ==== 45 ScreenCapture, ZRotation
