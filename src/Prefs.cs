@@ -244,6 +244,11 @@ public static class Prefs
 		return long.TryParse(CPlayerPrefs.GetString("FacebookId", "0"), out id) ? id : 0;
 	}
 
+	public static void SetFacebookId(long id)
+	{
+		CPlayerPrefs.SetString("FacebookId", id.ToString());
+	}
+
 	public static string GetFacebookImage()
 	{
 		return CPlayerPrefs.GetString("FacebookImage", string.Empty);
@@ -252,6 +257,11 @@ public static class Prefs
 	public static bool GetIsLoggedInToGameService()
 	{
 		return CPlayerPrefs.GetBool("IsLoggedInToGameService", false);
+	}
+
+	public static void SetIsLoggedInToGameService(bool loggedIn)
+	{
+		CPlayerPrefs.SetBool("IsLoggedInToGameService", loggedIn);
 	}
 
 	// ================================================================================
@@ -303,6 +313,11 @@ public static class Prefs
 	public static int GetFreeEnergyCount()
 	{
 		return CPlayerPrefs.GetInt("FreeEnergyCount", 0);
+	}
+
+	public static void SetFreeEnergyCount(int count)
+	{
+		CPlayerPrefs.SetInt("FreeEnergyCount", count);
 	}
 
 	// ================================================================================

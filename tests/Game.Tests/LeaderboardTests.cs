@@ -18,7 +18,7 @@ namespace GameTests {
 		/// <summary>The server and the board as the Start scene holds them; the player is id 77 with 320 points on level (0, 0);
 		/// the server has him at 300 and a rival 900 at 420.</summary>
 		private void Build(bool useFill, bool loggedIn) {
-			CPlayerPrefs.SetString("FacebookId", "77");
+			Prefs.SetFacebookId(77);
 			Prefs.SetLevelPoints(0, 0, 320);
 			DataStorage.Worlds.LoadPrefsData();
 			server = new GameObject("WebBackendHandler").AddComponent<WebBackendHandler>();

@@ -239,7 +239,7 @@ namespace GameTests {
 		[InlineData("level 2 locked", false, true, false)]  // last unlocked (0,1): played, before the gift level
 		[InlineData("gifts unlocked", true, true, false)]
 		public void MenuTutorialsRefuseWhenTheirConditionsFail(string change, bool opens, bool refills, bool gifts) {
-			if (change == "free refills used") CPlayerPrefs.SetInt("FreeEnergyCount", 1);
+			if (change == "free refills used") Prefs.SetFreeEnergyCount(1);
 			UITutorialManager manager = MenuScene(change == "energy left" ? 1 : 0, false);
 			if (change == "level 2 locked") Prefs.SetLevelUnlocked(0, 2, false);
 			if (change == "gifts unlocked") foreach (int id in new[] { 1, 2, 3 }) Prefs.SetEquipmentUnlocked(id, true);
