@@ -181,7 +181,7 @@ namespace UnityEngine
 			return m_Components.OfType<T>().ToArray();
 		}
 
-		/// <summary>Depth first, this object first; without includeInactive only objects active in hierarchy are searched.</summary>
+		/// <summary>Depth first, this object first; without includeInactive only objects active in hierarchy are searched, though GetComponentsInChildren always searches this object, as Unity does.</summary>
 		public T GetComponentInChildren<T>()
 		{
 			return GetComponentInChildren<T>(false);
@@ -189,7 +189,7 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+			return includeInactive || activeInHierarchy ? GetComponentsInChildren<T>(includeInactive).FirstOrDefault() : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -204,7 +204,7 @@ namespace UnityEngine
 			List<T> found = new List<T>();
 			foreach (GameObject node in nodes)
 			{
-				if (includeInactive || node.activeInHierarchy)
+				if (includeInactive || node == this || node.activeInHierarchy)
 				{
 					found.AddRange(node.m_Components.OfType<T>());
 				}

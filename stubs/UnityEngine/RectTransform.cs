@@ -16,17 +16,21 @@ namespace UnityEngine
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 
-		/// <summary>With both anchors at one point, the size of the rectangle.</summary>
+		/// <summary>With both anchors at one point, the size of the rectangle; a root canvas's is the screen's (over its scale factor), as a screen-space canvas's.</summary>
 		public Vector2 sizeDelta
 		{
-			get { return m_SizeDelta; }
+			get
+			{
+				Canvas canvas = m_Parent == null ? GetComponent<Canvas>() : null;
+				return canvas != null ? new Vector2(Screen.width / canvas.scaleFactor, Screen.height / canvas.scaleFactor) : m_SizeDelta;
+			}
 			set { m_SizeDelta = value; }
 		}
 
 		/// <summary>The rectangle in local space: sizeDelta centred on the pivot.</summary>
 		public Rect rect
 		{
-			get { return new Rect(-m_SizeDelta.x * 0.5f, -m_SizeDelta.y * 0.5f, m_SizeDelta.x, m_SizeDelta.y); }
+			get { return new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y); }
 		}
 
 		internal override void CopyLocalTo(Transform other)

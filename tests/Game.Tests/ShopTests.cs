@@ -360,7 +360,7 @@ namespace GameTests {
 		[InlineData(50f, 100f, 1080f, 2160f)]
 		public void FillCoversTheCanvasKeepingAspect(float w, float h, float fillW, float fillH) {
 			var canvas = new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
-			((RectTransform)canvas.transform).sizeDelta = new Vector2(1080f, 1920f);
+			EngineHost.SetScreen(1080, 1920);
 			GameObject go = Node(canvas.gameObject);
 			var fill = Wake<UIFill>(go, "canvas", canvas, "size", new Vector2(w, h));
 			EngineHost.Step();
