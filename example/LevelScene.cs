@@ -30,6 +30,16 @@ namespace Example
 
 			Transform canvas = MainScene.Canvas();
 			UIFormGame hud = Ui.Form<UIFormGame>(canvas, true);
+			Data.Consumable[] boosts = DataStorage.Consumables.Consumables;
+			UILockableConsumable[] uses = new UILockableConsumable[boosts.Length];
+			for (int i = 0; i < boosts.Length; i++)
+			{
+				uses[i] = Ui.Node(boosts[i].Name, hud.transform).AddComponent<UILockableConsumable>();
+				Fields.Set(uses[i], "consumableId", boosts[i].Id);
+				Fields.Set(uses[i], "button", Ui.Button<UIButton>(uses[i].transform, "Use" + boosts[i].Id, boosts[i].Name));
+				Fields.Set(uses[i], "countText", Ui.Text(uses[i].transform, "Count"));
+			}
+			Fields.Set(hud, "consumableButtons", uses);
 			Fields.Set(hud, "pauseButton", Ui.Button<UIButton>(hud.transform, "Pause", "II"));
 
 			UIFormCountdown countdown = Ui.Form<UIFormCountdown>(canvas, false);

@@ -29,7 +29,7 @@ namespace Example
 				go.AddComponent<SpriteRenderer>();
 			}
 
-			Prefab("Consumables/Trap");
+			Prefab("Consumables/Trap").AddComponent<Trap>();
 			Prefab("Powers/Lightning").AddComponent<PowerAsset>();
 			foreach (string path in new[] { "Environments/Meadow", "Environments/Snow", "Props/Tree", "Props/Rock", "Effects/Spark" }) Prefab(path);
 			Prefab("Worlds/StartWorld").AddComponent<UIStartWorld>();

@@ -32,7 +32,6 @@ public class FWeapon : EquipmentItem
 	public event Action onThrown;
 
 	[Header("Throw")]
-	[SerializeField] private float _throwSpeed = 20f;
 	[SerializeField] private float _unitHitRadius = 0.5f;
 
 	private EState state = EState.None;
@@ -203,7 +202,7 @@ public class FWeapon : EquipmentItem
 
 	private void Fly(float dt)
 	{
-		float step = _throwSpeed * Speed * dt;
+		float step = Speed * dt;
 		Vector2 position = transform.position;
 
 		while (step > 0f && pathIndex < path.Count)
@@ -255,7 +254,7 @@ public class FWeapon : EquipmentItem
 		Vector2 hand = (Vector2)(lastAttachmentTransform != null ? lastAttachmentTransform.position + handPosition : (Vector3)throwOrigin);
 		Vector2 to = hand - position;
 		float length = to.magnitude;
-		float step = _throwSpeed * Speed * dt;
+		float step = Speed * dt;
 
 		if (length <= step || length <= SnapDistance)
 		{
@@ -358,13 +357,12 @@ public class FWeapon : EquipmentItem
 		if (follower != null) follower.enabled = following;
 	}
 
+	/// <summary>
+	/// The thrower's AttackSpeed, in units a second.
+	/// </summary>
 	private float Speed
 	{
-		get
-		{
-			Data.EquipmentWeapon weapon = equipment as Data.EquipmentWeapon;
-			return weapon != null ? weapon.Speed : 1f;
-		}
+		get { return stats.GetValue(EUnitStat.AttackSpeed); }
 	}
 
 	private float ThrowDistance { get { return ThrowableSetting(t => t.ThrowDistance, 30f); } }

@@ -2,13 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// The level HUD. Its pause button fills and opens the pause screen in place of the HUD; its
-/// consumables button opens the boost shop, which pauses the level itself.
+/// consumables button opens the boost shop, which pauses the level itself; a tap on a boost's
+/// button uses one of the boost and applies it (with none left nothing happens).
 /// </summary>
 public class UIFormGame : UIForm
 {
 	[Header("Buttons")]
 	[SerializeField] private UIButton pauseButton = null;
 	[SerializeField] private UIButton consumablesButton = null;
+	[SerializeField] private UILockableConsumable[] consumableButtons = new UILockableConsumable[0];
 
 	protected override void Awake()
 	{
@@ -21,6 +23,10 @@ public class UIFormGame : UIForm
 		if (consumablesButton != null)
 		{
 			consumablesButton.onClicked += OnConsumablesButtonClicked;
+		}
+		for (int i = 0; i < consumableButtons.Length; i++)
+		{
+			consumableButtons[i].onClicked += OnConsumableButtonClicked;
 		}
 	}
 
@@ -38,5 +44,14 @@ public class UIFormGame : UIForm
 	{
 		UIFormConsumables consumables = MonoSingleton<UIManager>.Instance.GetForm<UIFormConsumables>();
 		consumables.SetVisibility(true);
+	}
+
+	private void OnConsumableButtonClicked(UILockableConsumable button, int consumableId)
+	{
+		Data.Consumable consumable = DataStorage.Consumables.Get(consumableId);
+		if (consumable.UseItem())
+		{
+			consumable.Apply();
+		}
 	}
 }

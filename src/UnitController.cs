@@ -52,7 +52,8 @@ public class UnitController : MonoPoolable, IPausable
 		rigidbody2d.gravityScale = 0;
 	}
 
-	public IEnumerator Setup(Unit unit)
+	/// <param name="equipment">The equipment ids the unit wears; null for the unit data's.</param>
+	public IEnumerator Setup(Unit unit, int[] equipment = null)
 	{
 		_id = unit.Id;
 		// The hash code is offset by 1024 from the unit id.
@@ -74,7 +75,7 @@ public class UnitController : MonoPoolable, IPausable
 		_stats = new UnitStats(unit.Stats);
 
 		// finalize the controls
-		yield return StartCoroutine(_slots.Setup(this, obj, unit.Equipment));
+		yield return StartCoroutine(_slots.Setup(this, obj, equipment ?? unit.Equipment));
 
 		if (!string.IsNullOrEmpty(unit.Behaviour.ComponentName))
 		{

@@ -9,5 +9,9 @@ namespace Data {
 		
 		public Environment() {
 		}
+		
+		public int AssetId {
+			get { return _assetId; }
+		}
 	}
 }

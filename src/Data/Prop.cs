@@ -12,5 +12,9 @@ namespace Data {
 		public int AssetId {
 			get { return _assetId; }
 		}
+		
+		public UnityEngine.Vector3 Position {
+			get { return _position; }
+		}
 	}
 }

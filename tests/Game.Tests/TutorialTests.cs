@@ -139,7 +139,7 @@ namespace GameTests {
 
 			RunUntil(() => !formTutorial.IsVisible);
 			Assert.True(formGame.IsVisible && formGame.IsInputEnabled);
-			Assert.Equal(1f, player.Stats.GetValue(EUnitStat.AttackSpeed));
+			Assert.Equal(20f, player.Stats.GetValue(EUnitStat.AttackSpeed));
 			Assert.False(Get<bool>(caption, "isVisible"));
 			Assert.False(cursor.IsVisible);
 			Assert.False(tap.gameObject.activeSelf);
