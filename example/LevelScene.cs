@@ -45,6 +45,7 @@ namespace Example
 			BuildRevive(canvas);
 			BuildEndGame(canvas);
 			MainScene.AddBar(canvas);
+			Popups.Build(canvas);
 		}
 
 		private static void BuildPause(Transform canvas)
