@@ -14,11 +14,15 @@ namespace Example
 		public const string Leaderboard = "Starter/Leaderboard";
 		public const string Achievements = "Starter/AchievementManager";
 		public const string UnitIcon = "UI/UnitIcon";
+		public const string PointNote = "UI/PointNotification";
+		public const string QuestNote = "UI/QuestNotification";
 
 		public static void Register()
 		{
 			Prefab(Energy).AddComponent<Energy>();
-			Prefab(Leaderboard).AddComponent<Leaderboard>();
+			Leaderboard board = Prefab(Leaderboard).AddComponent<Leaderboard>();
+			Fields.Set(board, "useFill", true);
+			Fields.Set(board, "fillNames", new[] { "Astrid", "Bjorn", "Cnut", "Dagny", "Erik", "Freya" });
 			Prefab(Achievements).AddComponent<AchievementManager>();
 
 			foreach (string unit in new[] { "Viking", "Grunt", "Brute", "Runner" }) Unit("Units/" + unit);
@@ -38,6 +42,8 @@ namespace Example
 			icon.AddComponent<RectTransform>();
 			icon.AddComponent<Image>();
 			icon.AddComponent<LayoutElement>().preferredWidth = 100f;
+			Note(PointNote, true);
+			Note(QuestNote, false);
 		}
 
 		/// <summary>An empty prefab asset: registered before it gets components, so none of them wakes.</summary>
@@ -46,6 +52,20 @@ namespace Example
 			GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 			EngineHost.RegisterPrefab(path, go);
 			return go;
+		}
+
+		/// <summary>An objective notification: its value text and, for a point objective, its stars.</summary>
+		private static void Note(string path, bool isPoint)
+		{
+			GameObject go = Prefab(path);
+			go.AddComponent<RectTransform>();
+			UIObjectiveNotification note = go.AddComponent<UIObjectiveNotification>();
+			Fields.Set(note, "isPointNotification", isPoint);
+			Fields.Set(note, "valueText", Ui.Text(go.transform, "Value"));
+			if (isPoint)
+			{
+				Fields.Set(note, "stars", new[] { Ui.Node("Star0", go.transform), Ui.Node("Star1", go.transform), Ui.Node("Star2", go.transform) });
+			}
 		}
 
 		/// <summary>A Spine unit: skeleton with the Idle, Throw and Death clips, its animation and slot controllers.</summary>

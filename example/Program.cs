@@ -34,6 +34,8 @@ namespace Example
 			Session.Play();
 			Console.WriteLine(Report.Level());
 			Session.Countdown();
+			Console.WriteLine("== Level 1's tutorial: a hand draws a throw along an enemy's lane");
+			Session.Tutorial();
 
 			Console.WriteLine("== Playing for 2 seconds");
 			Session.Run(2f);

@@ -128,8 +128,8 @@ namespace Example
 			{
 				icons.Add(image.sprite != null ? image.sprite.name : "?");
 			}
-			return string.Format("  pause screen: level number \"{0}\", name \"{1}\", objectives {2}, enemy icons [{3}]; level {4}\n{5}",
-				texts[0].text, texts[1].text, Objectives(pause), string.Join(", ", icons), LevelController.Instance.PlayState, VisibleForms());
+			return string.Format("  pause screen: level number \"{0}\", name \"{1}\", objectives {2}, enemy icons [{3}]; level {4}\n{5}\n{6}",
+				texts[0].text, texts[1].text, Objectives(pause), string.Join(", ", icons), LevelController.Instance.PlayState, Board(pause), VisibleForms());
 		}
 
 		public static string EndScreen()
@@ -145,11 +145,28 @@ namespace Example
 				stars.Add(star.name + (star.gameObject.activeSelf ? " on" : " off"));
 			}
 			stars.Add("row " + (images[0].transform.parent.gameObject.activeSelf ? "shown" : "hidden"));
-			return string.Format("  end screen: banner \"{0}\" ({1} style), game {2}; reward page {3}, points \"{4}\"; highscore page {5}, points \"{6}\", stars [{7}]\n{8}\n{9}",
+			return string.Format("  end screen: banner \"{0}\" ({1} style), game {2}; reward page {3}, points \"{4}\"; highscore page {5}, points \"{6}\", stars [{7}]\n{8}\n{9}\n{10}",
 				banner.GetComponentInChildren<Text>().text, banner.transform.GetChild(1).gameObject.activeSelf ? "win" : "loss", Game.Instance.Current,
 				claim.IsVisible ? "shown" : "hidden", claim.GetComponentInChildren<Text>(true).text,
 				high.IsVisible ? "shown" : "hidden", high.GetComponentInChildren<Text>(true).text, string.Join(", ", stars),
-				Objectives(LevelController.Instance.CurrentInfo), VisibleForms());
+				Board(high), Objectives(LevelController.Instance.CurrentInfo), VisibleForms());
+		}
+
+		/// <summary>The shown rows of the leaderboard widget under the page: position, name, points.</summary>
+		public static string Board(Component page)
+		{
+			List<string> rows = new List<string>();
+			Transform board = page.GetComponentInChildren<UILeaderboardContent>(true).transform;
+			for (int i = 0; i < board.childCount; i++)
+			{
+				Transform row = board.GetChild(i);
+				if (row.gameObject.activeSelf)
+				{
+					Text[] texts = row.GetComponentsInChildren<Text>(true);
+					rows.Add(texts[0].text + ". " + texts[1].text + " " + texts[2].text + (row.GetChild(3).gameObject.activeSelf ? " (you)" : ""));
+				}
+			}
+			return "  leaderboard: " + string.Join(", ", rows);
 		}
 
 		/// <summary>The level's objectives: target, reached, collected.</summary>

@@ -43,6 +43,7 @@ namespace GameTests {
 			Assert.Same(DataStorage.Worlds.Get(0).Get(0), LevelController.Instance.CurrentInfo);
 			Assert.Equal(2, LevelController.Instance.WaveLoader.Count);
 			Assert.Equal(new[] { "3", "2", "1", "GO!" }, Session.Countdown());
+			Session.Tutorial();
 
 			Session.Run(1f);
 			Assert.Single(Session.Enemies());
