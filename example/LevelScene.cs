@@ -7,9 +7,10 @@ using UnityEngine.UI;
 namespace Example
 {
 	/// <summary>
-	/// The "Game" scene: the level's camera, the LevelController and the Game (which plays the level
-	/// SceneChanger's GameScene names), and the level canvas: HUD, countdown, pause, revive offer,
-	/// end screen and currency bar.
+	/// The "Game" scene: the level's camera, the LevelController, the Game (which plays the level
+	/// SceneChanger's GameScene names) and the TutorialController, and the level canvas: HUD,
+	/// challenge forms, objective notifications, tutorial, countdown, pause, boost shop, revive
+	/// offer, end screen, blink, achievement toast, currency bar and the shared popups.
 	/// </summary>
 	public static class LevelScene
 	{
@@ -94,7 +95,10 @@ namespace Example
 			Fields.Set(atlas, "sprites", sprites);
 			Fields.Set(pause, "unitAtlas", atlas);
 
-			Fields.Set(pause, "currentObjectives", Ui.Objectives(t, 3));
+			UILargeObjective[] objectives = Ui.Objectives(t, 4);
+			// The fourth slot starts hidden: Setup shows it only for a level with a fourth objective.
+			objectives[3].gameObject.SetActive(false);
+			Fields.Set(pause, "currentObjectives", objectives);
 			Fields.Set(pause, "leaderboardContent", Board(t));
 		}
 
@@ -212,7 +216,6 @@ namespace Example
 			Fields.Set(controller, "cursor", Child<TutorialCursor>(controller, "Cursor"));
 			EventCollider2D trigger = Child<CircleCollider2D>(controller, "Trigger").gameObject.AddComponent<EventCollider2D>();
 			trigger.GetComponent<CircleCollider2D>().isTrigger = true;
-			trigger.transform.position = new Vector3(-5f, 4.4f, 0f);
 			Fields.Set(controller, "trigger", trigger);
 			TutorialTap tap = Child<TutorialTap>(controller, "Tap");
 			Fields.Set(tap, "tapText", Child<SpriteRenderer>(tap, "TapText").transform);

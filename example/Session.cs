@@ -56,8 +56,21 @@ namespace Example
 		public static void Play()
 		{
 			Ui.Click(Button(Form<UIFormPlay>(), "Play"));
-			Require(RunUntil(() => Application.loadedLevelName == LevelScene.Name && LevelController.Instance != null
-				&& LevelController.Instance.CurrentInfo != null && !LevelController.Instance.IsLoading, 10f), "the level loads");
+			Require(RunUntil(LevelLoaded, 10f), "the level loads");
+		}
+
+		/// <summary>Starts the level as the play popup does (SceneChanger's GameScene, then the Game scene); runs until it has loaded.</summary>
+		public static void PlayLevel(int worldId, int levelId)
+		{
+			((GameScene)SceneChanger.Instance.GetScene(EScene.Game)).Set(DataStorage.Worlds.Get(worldId).Get(levelId), false);
+			SceneChanger.Instance.ChangeTo(EScene.Game, true);
+			Require(RunUntil(LevelLoaded, 10f), "the level loads");
+		}
+
+		private static bool LevelLoaded()
+		{
+			return Application.loadedLevelName == LevelScene.Name && LevelController.Instance != null
+				&& LevelController.Instance.CurrentInfo != null && !LevelController.Instance.IsLoading;
 		}
 
 		/// <summary>Runs the countdown until play resumes; the labels it showed, in order.</summary>
@@ -89,8 +102,11 @@ namespace Example
 			{
 				captions.Add("\"" + text.text + "\"");
 			}
-			if (Log != null) Log(string.Format("  tutorial: {0}; hand shown {1} at ({2:0.0}, {3:0.0}), axe {4}; tap Continue",
-				string.Join(", ", captions), hand.IsVisible, hand.transform.position.x, hand.transform.position.y, axe.State));
+			if (Log != null)
+			{
+				Log(string.Format("  tutorial: {0}; hand shown {1} at ({2:0.0}, {3:0.0}), axe {4}; tap Continue",
+					string.Join(", ", captions), hand.IsVisible, hand.transform.position.x, hand.transform.position.y, axe.State));
+			}
 			Ui.Click(Button(form, "Continue"));
 			Require(RunUntil(() => !form.IsVisible, 5f), "the tutorial closes");
 		}

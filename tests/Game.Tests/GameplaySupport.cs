@@ -1,32 +1,25 @@
-using System;
 using System.Collections.Generic;
-using Spine.Unity;
+using Example;
 using UnityEngine;
 
 namespace GameTests {
 	/// <summary>
-	/// What the Game scene would hold, built in code: a main camera over the lanes, the
-	/// LevelController and the Game, with the example's prefabs registered.
+	/// Levels played in the example's Game scene. Level 1-0 is the tests' plain level: no tutorial,
+	/// its first wave a Grunt on lane 2 (y 4.4) and a Brute one second later.
 	/// </summary>
 	static class GameplaySupport {
-		/// <summary>The Game scene: camera (x -17.8..17.8, y -5..15), LevelController, Game.</summary>
-		public static Game BuildScene() {
-			Example.Prefabs.Register();
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.transform.position = new Vector3(0f, 5f, -10f);
-			camera.AddComponent<Camera>().orthographicSize = 10f;
-			new GameObject("Level").AddComponent<LevelController>();
-			return new GameObject("Game").AddComponent<Game>();
-		}
-
-		/// <summary>Builds the scene, plays the level and steps until it plays and its first wave spawned.</summary>
+		/// <summary>
+		/// The example's session to the Game scene playing the level, as the play popup starts it (a
+		/// second call plays the level in the same scene); steps until the countdown has ended and the
+		/// first wave spawned. Data changes go after Session.Begin(), which loads the data.
+		/// </summary>
 		public static Game Play(int worldId, int levelId) {
-			Game game = Game.Instance ?? BuildScene();
-			game.Play(DataStorage.Worlds.Get(worldId).Get(levelId));
-			for (int i = 0; i < 200 && game.Current != Game.EState.Playing; i++) EngineHost.Step();
+			if (SceneChanger.Instance == null) Session.Begin();
+			if (Game.Instance == null) Session.PlayLevel(worldId, levelId);
+			else Game.Instance.Play(DataStorage.Worlds.Get(worldId).Get(levelId));
+			Session.RunUntil(() => Game.Instance.Current == Game.EState.Playing && LevelController.Instance.PlayState == EPlayState.Playing, 10f);
 			EngineHost.Step();
-			return game;
+			return Game.Instance;
 		}
 
 		/// <summary>The boosts locked at the start (power, traps, weapon element) unlocked, as later progress would.</summary>

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Example;
 using static Example.Ui;
 
 namespace GameTests {
@@ -9,6 +10,17 @@ namespace GameTests {
 	public class ScreenTests : ScreenSupport {
 		private string Text(Component form, string name) {
 			return Child<Text>(form, name).text;
+		}
+
+		/// <summary>A tap on the named button under the object; "Escape" is the back key.</summary>
+		private static void Tap(Component under, string button) {
+			if (button != "Escape") {
+				Click(Child<UIButton>(under, button));
+				return;
+			}
+			EngineHost.SetKey(KeyCode.Escape, true);
+			Frames(1);
+			EngineHost.SetKey(KeyCode.Escape, false);
 		}
 
 		private void NoExceptions() {
@@ -23,11 +35,11 @@ namespace GameTests {
 
 			Assert.True(pause.IsVisible && bar.IsVisible && !hud.IsVisible);
 			Assert.Equal(EPlayState.Paused, level.PlayState);
-			Assert.Equal("WORLD_1 2", Text(pause, "Name") + " " + Text(pause, "Number"));
+			Assert.Equal("WORLD_1 2", Text(pause, "LevelName") + " " + Text(pause, "LevelNumber"));
 			Assert.Equal("150 400 700 5", string.Join(" ", pause.GetComponentsInChildren<UILargeObjective>().Select(o => Text(o, "Value"))));
-			Image[] icons = Child<RectTransform>(pause, "Icons").GetComponentsInChildren<Image>();
+			Image[] icons = Child<RectTransform>(pause, "Content").GetComponentsInChildren<Image>();
 			Assert.Equal("Grunt Brute", string.Join(" ", icons.Select(i => i.sprite.name)));
-			Assert.Equal(4f * 1 + 100f * 2 + 24f, Child<RectTransform>(pause, "Strip").sizeDelta.x);
+			Assert.Equal(4f * 1 + 100f * 2 + 24f, Child<RectTransform>(pause, "Units").sizeDelta.x);
 
 			Click(Child<UIButton>(pause, "Resume"));
 			Assert.True(!pause.IsVisible && hud.IsVisible && countdown.IsVisible);
@@ -40,27 +52,30 @@ namespace GameTests {
 
 		[Fact]
 		public void PauseStripCountsGapsBetweenShownIconsOnly() {
-			StartLevel(0, 1, maxUnitCount: 1);
+			StartLevel(0, 1);
+			Set(pause, "maxUnitCount", 1);
 			Click(Child<UIButton>(hud, "Pause"));
 			// Two icons, one shown: no gap, 100 + 2 * 12.
-			Assert.Equal(124f, Child<RectTransform>(pause, "Strip").sizeDelta.x);
+			Assert.Equal(124f, Child<RectTransform>(pause, "Units").sizeDelta.x);
 		}
 
 		[Theory]
 		[InlineData("Replay", 0, "pause True shopEnergy True hud False Paused energy 0")]
 		[InlineData("Replay", 5, "pause False shopEnergy False hud True Playing energy 4")]
 		[InlineData("Home", 5, "Main")]
-		public void PauseReplayNeedsEnergyAndHomeLeaves(string button, int energy, string expected) {
+		[InlineData("Escape", 5, "pause False shopEnergy False hud True Paused energy 5")]
+		public void PauseReplayNeedsEnergyHomeLeavesAndBackResumes(string button, int energy, string expected) {
 			PlayerPrefs.SetInt("Energy.Value", energy);
 			StartLevel(0, 1);
 			Frames(13, 0.25f);
 			Click(Child<UIButton>(hud, "Pause"));
-			Click(Child<UIButton>(pause, button));
+			Tap(pause, button);
 			Frames(60);
 
 			string result = button == "Home" ? Application.loadedLevelName : "pause " + pause.IsVisible + " shopEnergy " + shopEnergy.IsVisible
 				+ " hud " + hud.IsVisible + " " + level.PlayState + " energy " + Energy.Instance.Value;
 			Assert.Equal(expected, result);
+			NoExceptions();
 		}
 
 		[Fact]
@@ -75,7 +90,7 @@ namespace GameTests {
 				alphas.Add(overlay.color.a);
 				Assert.Equal(EPlayState.Paused, level.PlayState);
 			}
-			Assert.Equal(",2,2,2,2,2,1,1,1,GO!,GO!,GO!", string.Join(",", labels));
+			Assert.Equal("3,2,2,2,2,2,1,1,1,GO!,GO!,GO!", string.Join(",", labels));
 			// Linear from the alpha it had when shown: 0.5 * time / 3.
 			Assert.Equal(0.5f * 0.5f / 3f, alphas[9], 4);
 
@@ -145,29 +160,30 @@ namespace GameTests {
 		[Fact]
 		public void EndOfLevelClaimsTheRewardsThenShowsTheHighscorePageAndTheNextLevel() {
 			StartLevel(0, 0);
+			Click(Child<UIButton>(Session.Form<UIFormTutorial>(), "Continue"));  // the tutorial counts no points
 			Win(400);
 			Assert.True(endGame.IsVisible);
 			Assert.Equal("You did it!", Text(endGame, "Text"));
-			Assert.True(Child<Transform>(endGame, "WinLook").gameObject.activeSelf);
+			Assert.True(Child<Transform>(endGame, "Win").gameObject.activeSelf);
 			Assert.True(claim.IsVisible && !highscore.IsVisible);
 			Assert.Equal("400", Text(claim, "Points"));
 			Assert.False(bar.IsInputEnabled);
 
-			// Fade in 1 s, two claims 0.5 s apart, then 2 s until the highscore page.
+			// Fade in 1 s, two claims 0.5 s apart that pop for 0.3 s, then 2 s until the highscore page.
 			Frames(25, 0.1f);
 			Assert.True(Prefs.GetObjectiveCollected(0, 0, 1) && !Prefs.GetObjectiveCollected(0, 0, 2));
 			Assert.False(highscore.IsVisible);
-			Frames(20, 0.1f);
+			Frames(22, 0.1f);
 			Assert.True(highscore.IsVisible);
 			Assert.Equal("400", Text(highscore, "Points"));
-			Assert.True(Child<Transform>(highscore, "Won").gameObject.activeSelf && !Child<Transform>(highscore, "Lost").gameObject.activeSelf);
+			Assert.True(Child<Transform>(highscore, "ButtonsSuccess").gameObject.activeSelf && !Child<Transform>(highscore, "ButtonsFailure").gameObject.activeSelf);
 
-			Click(Child<UIButton>(Child<Transform>(highscore, "Won"), "Next"));
+			Click(Child<UIButton>(Child<Transform>(highscore, "ButtonsSuccess"), "NextLevel"));
 			Frames(5);
 			Assert.Equal("Game", Application.loadedLevelName);
 			Assert.True(AdsManager.Instance.ShowOnLoad);
-			RunUntil("Playing");
-			Assert.Equal(1, level.CurrentInfo.Id);
+			Session.RunUntil(() => LevelController.Instance != null && LevelController.Instance.CurrentInfo != null, 10f);
+			Assert.Equal(1, LevelController.Instance.CurrentInfo.Id);
 			NoExceptions();
 		}
 
@@ -183,13 +199,7 @@ namespace GameTests {
 			Assert.Equal("You failed me!", Text(endGame, "Text"));
 			Assert.True(highscore.IsVisible && !claim.IsVisible);
 
-			if (button == "Escape") {
-				EngineHost.SetKey(KeyCode.Escape, true);
-				Frames(1);
-				EngineHost.SetKey(KeyCode.Escape, false);
-			} else {
-				Click(Child<UIButton>(Child<Transform>(highscore, "Lost"), button));
-			}
+			Tap(Child<Transform>(highscore, "ButtonsFailure"), button);
 			Frames(60);
 			string result = Application.loadedLevelName;
 			if (button == "Replay") {
@@ -248,9 +258,9 @@ namespace GameTests {
 			Click(Child<UIButton>(hud, "Boosts"));
 			Assert.True(boosts.IsVisible && bar.IsVisible);
 			Assert.Equal(EPlayState.Paused, level.PlayState);
-			Assert.Equal(300f, Child<RectTransform>(boosts, "Content").sizeDelta.x);
+			Assert.Equal(600f, Child<RectTransform>(boosts, "Content").sizeDelta.x);
 
-			Click(Child<UIButton>(Child<Transform>(boosts, "Item" + item), "Buy"));
+			Click(Child<UIButton>(Child<Transform>(boosts, DataStorage.Consumables.Get(item).Name), "Buy"));
 			Assert.Equal(expected, "soft " + Prefs.GetSoftCurrency() + " items " + Prefs.GetInventoryItem(item) + " shop " + shopIAP.IsVisible);
 
 			Click(Child<UIButton>(boosts, "Back"));
