@@ -5,9 +5,10 @@ using UnityEngine.UI;
 namespace Example
 {
 	/// <summary>
-	/// The "Main" scene: the world map (camera, worlds, islands, levels, animator, chests, player
-	/// icon) and the menu canvas with the title screen, its overlay, the map form, the play popup
-	/// and the currency bar. Its start-up script sets the title screen up (start world).
+	/// The "Main" scene: the world map (camera, worlds, islands, levels, animator, player icon and
+	/// the objects of MapObjects) and the menu canvas with the title screen, its overlay, the map
+	/// form, the play popup, the currency bar, the menus of MainMenus and the popups. Its start-up
+	/// script sets the title screen up (start world).
 	/// </summary>
 	public static class MainScene
 	{
@@ -20,6 +21,7 @@ namespace Example
 		public static void Register()
 		{
 			EngineHost.RegisterScene(Name, Build);
+			MainMenus.RegisterPrefabs();
 		}
 
 		public static void Build()
@@ -28,7 +30,7 @@ namespace Example
 			MapRoot root = BuildMap();
 
 			Transform canvas = Canvas();
-			UIFormMain main = Ui.Form<UIFormMain>(canvas, true);
+			UIFormMain main = MainMenus.Closable(Ui.Form<UIFormMain>(canvas, true));
 			Fields.Set(main, "buttonTapToStart", Ui.Button<UIButton>(main.transform, "TapToStart", "TAP TO START"));
 			Fields.Set(main, "devButtonUnlock", Ui.Button<UIButton>(main.transform, "DevUnlock", "UNLOCK"));
 			Fields.Set(main, "devButtonClear", Ui.Button<UIButton>(main.transform, "DevClear", "CLEAR"));
@@ -36,9 +38,12 @@ namespace Example
 			Ui.Transitions(main, null, Ui.Modifier<UIModifier>(main.gameObject, 0.5f));
 
 			Ui.Form<UIFormMainOverlay>(canvas, false);
-			Fields.Set(Ui.Form<UIFormMap>(canvas, false), "root", root);
+			UIFormMap map = Ui.Form<UIFormMap>(canvas, false);
+			Fields.Set(map, "root", root);
+			// The map and the bar stay out of the draw-order lookups (the level opener waits for a clear view).
+			Fields.Set(map, "_ignoreOrderLookup", true);
 
-			UIFormPlay play = Ui.Form<UIFormPlay>(canvas, false);
+			UIFormPlay play = MainMenus.Closable(Ui.Form<UIFormPlay>(canvas, false));
 			Fields.Set(play, "levelNumber", Ui.Text(play.transform, "LevelNumber"));
 			Fields.Set(play, "levelName", Ui.Text(play.transform, "LevelName"));
 			Fields.Set(play, "objectives", Ui.Objectives(play.transform, 4));
@@ -46,6 +51,8 @@ namespace Example
 			Fields.Set(play, "closeButton", Ui.Button<UIButton>(play.transform, "Close", "X"));
 
 			AddBar(canvas);
+			MainMenus.Build(canvas, map, play);
+			Popups.Build(canvas);
 
 			new GameObject("Bootstrap").AddComponent<Bootstrap>().onStart = () => main.StartCoroutine(main.Setup());
 		}
@@ -60,10 +67,11 @@ namespace Example
 			return canvas.transform;
 		}
 
-		/// <summary>The currency bar (coins, gems, energy and the shop buttons), hidden at first.</summary>
+		/// <summary>The currency bar (coins, gems, energy and the shop buttons), hidden at first and left out of draw-order lookups.</summary>
 		public static UIFormBase AddBar(Transform canvas)
 		{
 			UIFormBase bar = Ui.Form<UIFormBase>(canvas, false);
+			Fields.Set(bar, "_ignoreOrderLookup", true);
 			Fields.Set(bar, "softCurrencyText", Ui.Text(bar.transform, "Coins"));
 			Fields.Set(bar, "hardCurrencyText", Ui.Text(bar.transform, "Gems"));
 			Fields.Set(bar, "energyText", Ui.Text(bar.transform, "Energy"));
@@ -116,7 +124,8 @@ namespace Example
 
 			Fields.Set(root, "mapCamera", mapCamera);
 			Fields.Set(root, "animator", animator);
-			Fields.Set(root, "chests", chests.AddComponent<MapChests>());
+			MapChests mapChests = chests.AddComponent<MapChests>();
+			Fields.Set(root, "chests", mapChests);
 			Fields.Set(root, "playerIcons", playerIcons);
 			Fields.Set(root, "restrictions", restrictions);
 
@@ -128,6 +137,7 @@ namespace Example
 
 				MapWorld world = Area<MapWorld>("World" + data.Id, root.transform, center, size);
 				Fields.Set(world, "_worldId", data.Id);
+				Fields.Set(world, "_oceanColor", w == 0 ? Color.blue : Color.white);
 				MapBoat boat = new GameObject("Boat").AddComponent<MapBoat>();
 				boat.transform.SetParent(world.transform);
 				MapBoat.Route route = new MapBoat.Route();
@@ -142,6 +152,7 @@ namespace Example
 					Level(island.transform, data.Id, data.GetAt(i).Id, new Vector3(center.x - 10f + i * LevelSpacing, i % 2 == 0 ? -1f : 1f, 0f));
 				}
 			}
+			MapObjects.Build(root, mapChests, camera);
 			return root;
 		}
 

@@ -145,7 +145,9 @@ public class UIProductSocialGiftSend : UIProduct {
 		if(success) {
 			// Fires the base click event before the dialog opens, and only when the inviter
 			// reports success.
-			onClicked.Invoke();
+			if(onClicked != null) {
+				onClicked();
+			}
 			lastSendIds = ids;
 
 			// The dialog takes friend ids as strings.

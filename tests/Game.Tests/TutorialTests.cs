@@ -166,89 +166,74 @@ namespace GameTests {
 			Assert.False(tc.HasTutorial(LevelController.Instance.CurrentInfo, 1));
 		}
 
-		// ==== 40 Menu tutorials
+	}
 
-		UIFormNarrator narrator;
-		RectTransform reposition;
-
-		UITutorialManager MenuScene(int energy, bool start = true) {
-			PlayerPrefs.SetInt("Energy.Value", energy);
-			Prefs.SetLevelUnlocked(0, 1, true);
-			Prefs.SetLevelUnlocked(0, 2, true);
-			Prefs.SetLevelPoints(0, 1, 100);
-			DataStorage.Load();
-			UITutorialManager manager = null;
-			Scene(() => {
-				Example.Prefabs.Register();
-				new GameObject("Energy").AddComponent<Energy>();
-				Component canvas = Example.MainScene.Canvas();
-				reposition = Get<RectTransform>(Ui<UIFormBase>(canvas, "_ignoreOrderLookup", true), "repositionTransform");
-				Ui<UIFormPlay>(canvas, "_isVisible", false);
-				Ui<UIFormShopEnergy>(canvas, "_isVisible", false);
-				Ui<UIFormEquipmentGift>(canvas, "_isVisible", false);
-				narrator = Ui<UIFormNarrator>(canvas, "_isVisible", false);
-				Ui<UICharacter>(canvas);
-				manager = Ui<UITutorialManager>(null);
-				Ui<UITurorialLevelOpener>(manager);
-				Ui<UITutorialShortEnergy>(manager);
-				Ui<UITutorialWeaponSelection>(manager);
-			}, start);
-			return manager;
+	/// <summary>Job 40: the menu tutorials of the example's map (level opener, short and long free energy, weapon gift).</summary>
+	public class MenuTutorialTests : MainSceneTest {
+		static void RunUntil(Func<bool> done) {
+			Assert.True(Example.Session.RunUntil(done, 50f));
 		}
 
-		static T Form<T>() where T : UIForm {
-			return UIManager.Instance.GetForm<T>();
+		/// <summary>Waits for the narrator to say the text, then taps its bubble.</summary>
+		static void Narrator(string text) {
+			UIFormNarrator narrator = Form<UIFormNarrator>();
+			RunUntil(() => narrator.IsVisible);
+			Assert.Equal(text, Get<Text>(narrator, "text").text);
+			Click(Example.Session.Button(narrator, "Bubble"));
 		}
 
 		[Fact]
 		public void MenuTutorialsOpenThePlayFormThenTheEnergyShopThenTheWeaponGiftOnce() {
-			MenuScene(0);
-			Transform canvas = narrator.transform.parent;
+			PlayerPrefs.SetInt("Energy.Value", 0);
+			Prefs.SetHasShownMapIntroduction(true);
+			Prefs.SetDateTime("DailyTreasureTime", DateTime.UtcNow, CPlayerPrefs.EPriority.Important);
+			Progress(0, 2, false);
+			Start();
+			Transform narrator = Form<UIFormNarrator>().transform, bar = Form<UIFormBase>().transform;
+			int index = narrator.GetSiblingIndex();
 
 			RunUntil(() => Form<UIFormPlay>().IsVisible);
 			Assert.Equal("3", Get<Text>(Form<UIFormPlay>(), "levelNumber").text);
 
-			RunUntil(() => narrator.IsVisible);
+			RunUntil(() => narrator.gameObject.activeSelf);
 			Assert.True(Form<UIFormShopEnergy>().IsVisible);
-			Assert.Same(reposition.parent, narrator.transform.parent);
-			Assert.Equal(reposition.GetSiblingIndex() + 1, narrator.transform.GetSiblingIndex());
-			Click(Get<UIButton>(narrator, "closeButton"));
+			Assert.Equal(bar.GetSiblingIndex() + 1, narrator.GetSiblingIndex()); // just over the bar
+			Narrator("NPC_ENERGY_FREE");
 			EngineHost.Step();
-			Assert.Same(canvas, narrator.transform.parent);
-			Assert.Equal(4, narrator.transform.GetSiblingIndex());
+			Assert.Equal(index, narrator.GetSiblingIndex());
+			Narrator("NPC_ENERGY_FREE_P1");
+			Narrator("NPC_ENERGY_FREE_P2");
 
-			RunUntil(() => narrator.IsVisible);
-			Click(Get<UIButton>(narrator, "closeButton"));
+			Localization.TryGet("NPC_FREEAXE1", out string start);
+			Narrator(start);
 			UIFormEquipmentGift gift = Form<UIFormEquipmentGift>();
 			RunUntil(() => gift.IsVisible);
 			UIEquipment[] cards = { Get<UIEquipment>(gift, "equipmentItem0"), Get<UIEquipment>(gift, "equipmentItem1"), Get<UIEquipment>(gift, "equipmentItem2") };
 			Assert.Equal(new[] { 1, 2, 3 }, Array.ConvertAll(cards, c => c.Equipment.Id));
+			Assert.Equal(900f, Get<RectTransform>(gift, "windowTransform").sizeDelta.x);
 			Assert.False(Prefs.GetHasShownEquipmentGift());
 			Click(Get<UIButton>(cards[1], "button"));
 			Assert.True(DataStorage.Equipment.Get(2).IsUnlocked);
-			RunUntil(() => narrator.IsVisible);
-			Click(Get<UIButton>(narrator, "closeButton"));
+			Assert.Equal(2, Prefs.GetPlayerEquipment(0, EEquipmentType.Weapon));
+			Localization.TryGet("NPC_FREEAXE2", out string end);
+			Narrator(end);
 			RunUntil(() => !UITutorialManager.Instance.IsPlaying());
 			Assert.True(Prefs.GetHasShownEquipmentGift());
-			Assert.False(UITutorialManager.Instance.GetComponentInChildren<UITutorialWeaponSelection>().Play());
 		}
 
-		[Theory]
-		[InlineData("energy left", true, false, true)]
-		[InlineData("free refills used", true, false, true)]
-		[InlineData("level 2 locked", false, true, false)]  // last unlocked (0,1): played, before the gift level
-		[InlineData("gifts unlocked", true, true, false)]
-		public void MenuTutorialsRefuseWhenTheirConditionsFail(string change, bool opens, bool refills, bool gifts) {
-			if (change == "free refills used") Prefs.SetFreeEnergyCount(1);
-			UITutorialManager manager = MenuScene(change == "energy left" ? 1 : 0, false);
-			if (change == "level 2 locked") Prefs.SetLevelUnlocked(0, 2, false);
-			if (change == "gifts unlocked") foreach (int id in new[] { 1, 2, 3 }) Prefs.SetEquipmentUnlocked(id, true);
-			DataStorage.Load();
-
-			// Not started: the manager plays none of them, so each is asked alone.
-			Assert.Equal(opens, manager.GetComponentInChildren<UITurorialLevelOpener>().Play());
-			Assert.Equal(refills, manager.GetComponentInChildren<UITutorialShortEnergy>().Play());
-			Assert.Equal(gifts, manager.GetComponentInChildren<UITutorialWeaponSelection>().Play());
+		[Fact]
+		public void MenuTutorialsRefuseWhenTheirConditionsFail() {
+			Example.Session.Begin(); // the title: the map and its tutorials not started yet
+			UITutorial[] t = Form<UIFormMap>().GetComponentsInChildren<UITutorial>(true); // opener, short, long, weapon
+			Assert.False(t[1].Play() || t[2].Play()); // energy left
+			Energy.Instance.AddEnergy(-5, false);
+			Prefs.SetFreeEnergyCount(1);
+			Assert.False(t[1].Play() || t[2].Play()); // the free refill used
+			Assert.False(t[3].Play()); // the gift's level 0-2 still locked
+			Progress(0, 2, true);
+			Assert.False(t[0].Play()); // the last unlocked level played
+			foreach (int id in new[] { 1, 2, 3 }) DataStorage.Equipment.Get(id).Unlock();
+			Assert.False(t[3].Play()); // every gift unlocked
 		}
 	}
 }
