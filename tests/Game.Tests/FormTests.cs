@@ -54,21 +54,16 @@ namespace GameTests {
 		[InlineData(false, true, false)]
 		[InlineData(true, false, false)]
 		public void EscapeClosesOnlyTheTopmostClosableFormAndOnlyWhileItTakesInput(bool formInput, bool managerInput, bool closes) {
-			UIFormDailyReward daily = PlayAndDaily();
+			Quiet();
+			Start();
+			Session.TapLevel(0, 0);
+			Ui.Click(Session.Button(Form<UIFormMap>(), "Daily")); // the daily reward over the play popup
+			UIFormDailyReward daily = Form<UIFormDailyReward>();
 			daily.SetInputEnabled(formInput);
 			UIManager.Instance.SetInputEnabled(managerInput);
 			Escape();
 			Assert.Equal(!closes, daily.IsVisible);
 			Assert.True(Form<UIFormPlay>().IsVisible);
-		}
-
-		/// <summary>The map with the play popup, and the daily reward opened over it by the map's button.</summary>
-		static UIFormDailyReward PlayAndDaily() {
-			Quiet();
-			Start();
-			Session.TapLevel(0, 0);
-			Ui.Click(Session.Button(Form<UIFormMap>(), "Daily"));
-			return Form<UIFormDailyReward>();
 		}
 
 		[Fact]
