@@ -7,10 +7,9 @@ namespace GameTests {
 	/// Playing levels from the example's start: boosts used from the HUD, the throw's speed, traps,
 	/// the level's scenery, the worn equipment and the map's replay move.
 	/// </summary>
-	public class PlayTests : EngineTest {
+	public class PlayTests : MainSceneTest {
 		/// <summary>Levels up to 0-last unlocked; from the title, level 0-level is played until its countdown ends.</summary>
 		static Game Start(int last, int level) {
-			MapScene.ResetStatics();
 			Prefs.SetHasShownMapIntroduction(true);
 			for (int l = 1; l <= last; l++) { Prefs.SetLevelUnlocked(0, l, true); }
 			Session.Begin();

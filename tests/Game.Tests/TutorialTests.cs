@@ -10,38 +10,8 @@ using static Example.Ui;
 namespace GameTests {
 	/// <summary>Jobs 39-40: the in-level tutorial at its wave, and the menu tutorials (level opener, free energy, weapon gift).</summary>
 	public class TutorialTests : EngineTest {
-		// ==== Scene building, as Unity's loader would fill the serialized fields
-
-		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-		/// <summary>A UI child with T: the given (name, value) fields first, then the loader's defaults (empty arrays, new serializable objects) and a child for every unset reference.</summary>
-		static T Ui<T>(Component parent, params object[] fields) where T : Component {
-			return (T)Ui(typeof(T), parent, 2, fields);
-		}
-
-		static Component Ui(Type type, Component parent, int depth, params object[] fields) {
-			GameObject go = new GameObject(type.Name, typeof(RectTransform));
-			if (parent != null) go.transform.SetParent(parent.transform, false);
-			Component c = go.GetComponent(type) ?? go.AddComponent(type);
-			for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
-			for (Type t = type; t.Assembly == typeof(UIForm).Assembly; t = t.BaseType) {
-				foreach (FieldInfo f in t.GetFields(All)) {
-					if (f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
-					Type ft = f.FieldType;
-					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft == typeof(GameObject)) f.SetValue(c, Ui(typeof(RectTransform), c, 0).gameObject);
-					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(MonoBehaviour) && depth > 0) f.SetValue(c, Ui(ft, c, depth - 1));
-					else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute)) && ft.Assembly == t.Assembly) f.SetValue(c, Activator.CreateInstance(ft, true));
-				}
-			}
-			return c;
-		}
-
-		/// <summary>Objects made in build wake once it returns, in the order they were made.</summary>
-		static void Scene(Action build, bool start = true) {
-			EngineHost.RegisterScene("Test", build);
-			Application.LoadLevel("Test");
-			if (start) EngineHost.Step();
+		static T Form<T>() where T : UIForm {
+			return UIManager.Instance.GetForm<T>();
 		}
 
 		static void RunUntil(Func<bool> done) {
