@@ -23,6 +23,7 @@ public class EquipmentAbilityControlBash : EquipmentAbilityControl
 
 			StartCoroutine(DoBash(targets[i], bash.Value));
 			Game.AddPoints(DataStorage.Configuration.PointBash);
+			Game.AddKills(0, 1);
 
 			if (bash.Type == Data.EquipmentAbilityBash.EType.First) break;
 		}
