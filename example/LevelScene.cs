@@ -172,7 +172,7 @@ namespace Example
 			Fields.Set(end, "subHighscore", high);
 		}
 
-		/// <summary>The unit-drag challenge's bar: a draggable button for every unit of the data.</summary>
+		/// <summary>The unit-drag challenge's bar: a draggable button for every unit of the data, side by side at the bottom left.</summary>
 		private static void BuildDragUnits(Transform canvas)
 		{
 			UIFormGMDragUnit drag = Ui.Form<UIFormGMDragUnit>(canvas, false);
@@ -181,6 +181,7 @@ namespace Example
 			for (int i = 0; i < units.Length; i++)
 			{
 				buttons[i] = Ui.Node(units[i].Name, drag.transform).AddComponent<UIDraggableUnit>();
+				buttons[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(60f + 110f * i, 60f);
 				Fields.Set(buttons[i], "unitId", units[i].Id);
 				Fields.Set(buttons[i], "countText", Ui.Text(buttons[i].transform, "Count"));
 			}

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Controller of the target challenge (Data.GMTarget): the player has a fixed number of throws,
-/// and each throw of the player's weapon uses one and reports how many are left.
+/// and each throw of the player's weapon uses one and reports how many are left. With none left the
+/// weapon is disabled, so it takes no touch (PlayerControls), until the level restarts.
 /// </summary>
 public class GMCTargets : MonoBehaviour
 {
@@ -35,7 +36,11 @@ public class GMCTargets : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if (weapon != null) weapon.onThrown -= OnThrown;
+		if (weapon != null)
+		{
+			weapon.onThrown -= OnThrown;
+			weapon.enabled = true;
+		}
 		if (LevelController.Instance != null) LevelController.Instance.onLevelRestarted -= OnLevelRestarted;
 	}
 
@@ -47,6 +52,10 @@ public class GMCTargets : MonoBehaviour
 		if (mode == null) return;
 
 		throwsRemaining = mode.ThrowsAvailable;
+		if (weapon != null)
+		{
+			weapon.enabled = true;
+		}
 		if (throwUsed != null) throwUsed(throwsRemaining);
 	}
 
@@ -55,6 +64,7 @@ public class GMCTargets : MonoBehaviour
 		if (throwsRemaining <= 0) return;
 
 		throwsRemaining -= 1;
+		weapon.enabled = throwsRemaining > 0;
 		if (throwUsed != null) throwUsed(throwsRemaining);
 	}
 }

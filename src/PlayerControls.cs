@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The player: stands still and throws the weapon it holds. A touch that starts while the weapon
 /// is in hand aims it, the finger draws the path, and lifting the finger throws it (see FWeapon).
-/// Touches come from CInput while the unit plays; tutorials feed SetWeaponInput directly.
+/// Touches come from CInput while the unit plays and the weapon is enabled; tutorials feed
+/// SetWeaponInput directly.
 /// </summary>
 public class PlayerControls : Controls, IInput
 {
@@ -72,6 +73,6 @@ public class PlayerControls : Controls, IInput
 
 	bool IInput.Usable(CTouch touch)
 	{
-		return _weapon != null && touch.Phase == TouchPhase.Began && _weapon.State == FWeapon.EState.None;
+		return _weapon != null && _weapon.enabled && touch.Phase == TouchPhase.Began && _weapon.State == FWeapon.EState.None;
 	}
 }

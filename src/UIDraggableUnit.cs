@@ -30,6 +30,11 @@ public class UIDraggableUnit : MonoBehaviour, IInput
 		get { return unitId; }
 	}
 
+	public int Count
+	{
+		get { return count; }
+	}
+
 	public void SetValue(int count)
 	{
 		this.count = count;

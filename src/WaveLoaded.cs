@@ -4,23 +4,26 @@ using UnityEngine;
 /// <summary>
 /// One wave of the current level: the wave objects it spawns and the units it has spawned. Each
 /// object spawns once, Delay game seconds after the wave starts, in its lane: x at LaneXLength plus
-/// the lane times LaneXDistance, y at LaneYStartPosition plus the lane times LaneYDistance (from
-/// the Configuration). The wave is cleared when everything has spawned and no enemy of it is alive.
+/// the lane times LaneXDistance plus the wave's x offset (a target level's XOffset), y at
+/// LaneYStartPosition plus the lane times LaneYDistance (from the Configuration). The wave is
+/// cleared when everything has spawned and no enemy of it is alive.
 /// </summary>
 public class WaveLoaded
 {
 	private readonly int index;
 	private readonly Data.WaveObject[] objects;
 	private readonly bool[] spawned;
+	private readonly float xOffset;
 	/// <summary>
 	/// The spawned units not yet back in their pool.
 	/// </summary>
 	private readonly List<UnitController> units = new List<UnitController>();
 
-	public WaveLoaded(int index, Data.WaveObject[] objects)
+	public WaveLoaded(int index, Data.WaveObject[] objects, float xOffset)
 	{
 		this.index = index;
 		this.objects = objects;
+		this.xOffset = xOffset;
 		spawned = new bool[objects.Length];
 	}
 
@@ -65,7 +68,7 @@ public class WaveLoaded
 				continue;
 			}
 
-			unit.transform.position = new Vector3(config.LaneXLength + obj.Lane * config.LaneXDistance, config.LaneYStartPosition + obj.Lane * config.LaneYDistance, 0f);
+			unit.transform.position = new Vector3(config.LaneXLength + obj.Lane * config.LaneXDistance + xOffset, config.LaneYStartPosition + obj.Lane * config.LaneYDistance, 0f);
 			unit.onReturned += OnUnitReturned;
 			units.Add(unit);
 		}

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Runs the waves of the current level one after another. Starting a wave raises
 /// onWavePreStarted with its index; its units then spawn by their delays in game time while the
 /// level plays, and once the wave is cleared the next one starts. After the last wave the loader is
-/// done.
+/// done, but on an endless level (Data.GMEndless) a wave made from its patterns comes next each time.
 /// </summary>
 public class WaveLoader
 {
@@ -14,6 +14,7 @@ public class WaveLoader
 	private readonly List<WaveLoaded> waves = new List<WaveLoaded>();
 	private int currentIndex = -1;
 	private float time;
+	private Data.GMEndless endless;
 
 	/// <summary>
 	/// -1 before the first wave; Count once every wave is done.
@@ -35,9 +36,11 @@ public class WaveLoader
 	internal void Load(Data.Level level, Data.LevelInfo info)
 	{
 		Unload();
+		Data.GMTarget target = level.GameMode as Data.GMTarget;
+		endless = level.GameMode as Data.GMEndless;
 		for (int i = 0; i < info.Waves.Length; i++)
 		{
-			waves.Add(new WaveLoaded(i, level.GetWaveObjects(info.Waves[i])));
+			waves.Add(new WaveLoaded(i, level.GetWaveObjects(info.Waves[i]), target != null ? target.XOffset : 0f));
 		}
 	}
 
@@ -64,8 +67,37 @@ public class WaveLoader
 
 		currentIndex = waveIndex;
 		time = 0f;
+		if (endless != null && currentIndex == waves.Count)
+		{
+			waves.Add(new WaveLoaded(currentIndex, Generate(currentIndex), 0f));
+		}
 
 		if (currentIndex < waves.Count && onWavePreStarted != null) onWavePreStarted(currentIndex);
+	}
+
+	/// <summary>
+	/// An endless wave: AmountOfIndividualPatterns patterns picked at random from one collection of
+	/// the Patterns, from the first at wave 0 up to the last (the hardest) from wave
+	/// WavesUntilHardestDifficulty on; with UseLayerTypes a pattern of a layer type (id) the wave
+	/// already holds is left out.
+	/// </summary>
+	private Data.WaveObject[] Generate(int waveIndex)
+	{
+		Data.PatternCollection[] collections = endless.Patterns;
+		int hardest = collections.Length - 1;
+		Data.WaveObjectLayer[] patterns = collections[Math.Min(waveIndex * hardest / Math.Max(endless.WavesUntilHardestDifficulty, 1), hardest)].Patterns;
+		List<Data.WaveObject> objects = new List<Data.WaveObject>();
+		List<int> types = new List<int>();
+		for (int i = 0; i < endless.AmountOfIndividualPatterns; i++)
+		{
+			Data.WaveObjectLayer pattern = patterns[UnityEngine.Random.Range(0, patterns.Length)];
+			if (!endless.UseLayerTypes || !types.Contains(pattern.Id))
+			{
+				types.Add(pattern.Id);
+				objects.AddRange(pattern.Objects);
+			}
+		}
+		return objects.ToArray();
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ namespace GameTests {
 		public void Job1_NewPlayerDataLoads() {
 			// The new player's data: bundled files, no prefs.
 			var worlds = DataStorage.Worlds;
-			Assert.Equal(7, worlds.GetLevelCount());
+			Assert.Equal(8, worlds.GetLevelCount());
 			Data.LevelInfo last = worlds.GetLastUnlocked();
 			Assert.Equal((0, 0), (last.WorldId, last.Id));
 			Assert.Equal(new[] { 0, 1, 3 }, Ids(DataStorage.Consumables.GetAvailable(false)));

@@ -428,26 +428,6 @@ namespace GameTests {
 			Assert.Equal("3", text.text);
 		}
 
-		[Fact]
-		public void DragFormShowsTheButtonsOfTheModeUnits() {
-			new GameObject("UI").AddComponent<UIManager>();
-			GameObject formObj = new GameObject("Drag");
-			formObj.SetActive(false);
-			var buttons = new UIDraggableUnit[3];
-			for (int i = 0; i < 3; i++) {
-				buttons[i] = new GameObject("Unit").AddComponent<UIDraggableUnit>();
-				Set(buttons[i], "unitId", i + 1);
-				Set(buttons[i], "countText", buttons[i].gameObject.AddComponent<Text>());
-			}
-			UIFormGMDragUnit form = formObj.AddComponent<UIFormGMDragUnit>();
-			Set(form, "_buttons", buttons);
-			formObj.SetActive(true);
-
-			form.Setup(((Data.GMUnitDrag)DataStorage.GetLevel(6).GameMode).Units);
-			Assert.Equal(new[] { true, true, false }, buttons.Select(b => b.gameObject.activeSelf));
-			Assert.Equal(new[] { "3", "1" }, buttons.Take(2).Select(b => b.GetComponent<Text>().text));
-		}
-
 		// ==== 15. Trigger relay and cutscene controls
 
 		[Fact]

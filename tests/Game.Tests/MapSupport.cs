@@ -15,8 +15,8 @@ namespace GameTests {
 	/// animator, player icon, level chests, daily treasure and two worlds.
 	/// World 0 (y -10..10): island A (-8,0) levels 0:(-12,-3) 1:(-6,0); island B (8,0) levels
 	/// 2:(6,0) 3:(12,3); boat at (12,6) sailing to world 1 in 2 s. World 1 (y 10..30): island C
-	/// (0,20) levels 0:(-8,18) 1:(0,20) 2:(8,22). Restrictions 40x40 around (0,10).
-	/// Chests: "c0" (w0 l1, chest_0), world chest "w0" (w0 l3, world_chest_0), "c2" (w1 l2, chest_1).
+	/// (0,20) levels 0:(-8,18) 1:(0,20) 2:(8,22) 3:(16,24). Restrictions 40x40 around (0,10).
+	/// Chests: "c0" (w0 l1, chest_0), world chest "w0" (w0 l3, world_chest_0), "c2" (w1 l3, chest_1).
 	/// Daily spots: world 0 (-2,-4), world 0 (2,-4), world 1 (4,16).
 	/// </summary>
 	public class MapScene {
@@ -131,7 +131,7 @@ namespace GameTests {
 			LevelChests = new[] {
 				Chest(Chests, "c0", "chest_0", false, 0, 1, new Vector3(-3, 2)),
 				Chest(Chests, "w0", "world_chest_0", true, 0, 3, new Vector3(14, 6)),
-				Chest(Chests, "c2", "chest_1", false, 1, 2, new Vector3(10, 24)) };
+				Chest(Chests, "c2", "chest_1", false, 1, 3, new Vector3(10, 24)) };
 			Set(Chests, "mapChests", LevelChests);
 			Set(Root, "mapCamera", Cam);
 			Set(Root, "animator", Animator);
@@ -144,7 +144,7 @@ namespace GameTests {
 				Island(Worlds[1], new Vector2(0, 20), new Vector2(30, 10)) };
 			Level(Islands[0], 0, 0, -12, -3); Level(Islands[0], 0, 1, -6, 0);
 			Level(Islands[1], 0, 2, 6, 0); Level(Islands[1], 0, 3, 12, 3);
-			Level(Islands[2], 1, 0, -8, 18); Level(Islands[2], 1, 1, 0, 20); Level(Islands[2], 1, 2, 8, 22);
+			Level(Islands[2], 1, 0, -8, 18); Level(Islands[2], 1, 1, 0, 20); Level(Islands[2], 1, 2, 8, 22); Level(Islands[2], 1, 3, 16, 24);
 			Boat = Go(Worlds[0].transform, "Boat", new Vector3(12, 6)).AddComponent<MapBoat>();
 			Set(Boat, "routes", new[] { new MapBoat.Route { toWorldId = 1, duration = 2f, points = new[] { new Vector3(12, 6), new Vector3(-8, 16) } } });
 			Set(Worlds[0], "_boat", Boat);

@@ -180,7 +180,7 @@ namespace GameTests {
 		[Fact]
 		public void Job35_FinalLevelCompleted_CollectsLastChestAfterOneSecond() {
 			Prefs.SetHasShownMapIntroduction(true);
-			MapScene s = Advance(1, 2, 1, 2, true);
+			MapScene s = Advance(1, 3, 1, 3, true);
 			EngineHost.Run(0.9f, 0.1f);
 			Assert.False(Prefs.GetMapChestCollected("c2", false));
 			EngineHost.Step(0.1f);
@@ -207,7 +207,7 @@ namespace GameTests {
 			Assert.Equal(soft, Prefs.GetSoftCurrency());
 			Assert.False(s.Gift.IsVisible);
 			Assert.True(s.LevelChests[2].gameObject.activeSelf);
-			Progress(1, 2, true);
+			Progress(1, 3, true);
 			s.Load();
 			Assert.True(s.LevelChests[2].gameObject.activeSelf); // later loads catch nothing up
 		}

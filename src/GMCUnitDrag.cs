@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// Controller of the unit drag challenge (Data.GMUnitDrag): its form shows a button for each unit of
+/// the mode with how many are left. A unit dragged from its button and dropped on the field is taken
+/// from its pool and placed where it was dropped, in the nearest lane, and its button counts one
+/// less (a button at 0 takes no drag). A restarted level gives every unit back.
+/// </summary>
+public class GMCUnitDrag : MonoBehaviour
+{
+	private Data.GMUnitDrag mode;
+	private UIFormGMDragUnit form;
+
+	public void Setup(Data.GMUnitDrag mode)
+	{
+		this.mode = mode;
+		form = UIManager.Instance != null ? UIManager.Instance.GetForm<UIFormGMDragUnit>() : null;
+		if (form == null)
+		{
+			return;
+		}
+
+		form.onDrag += OnDrag;
+		form.Setup(mode.Units);
+		form.SetVisibility(true);
+		LevelController.Instance.onLevelRestarted += OnLevelRestarted;
+	}
+
+	private void OnDestroy()
+	{
+		if (form != null)
+		{
+			form.onDrag -= OnDrag;
+		}
+		if (LevelController.Instance != null)
+		{
+			LevelController.Instance.onLevelRestarted -= OnLevelRestarted;
+		}
+	}
+
+	private void OnLevelRestarted()
+	{
+		form.Setup(mode.Units);
+	}
+
+	private void OnDrag(UIDraggableUnit.EDrag state, int unitId, Vector2 position)
+	{
+		if (state != UIDraggableUnit.EDrag.End)
+		{
+			return;
+		}
+
+		Data.Configuration config = DataStorage.Configuration;
+		Vector3 world = Camera.main.ScreenToWorldPoint(position);
+		int lane = Mathf.Clamp(Mathf.RoundToInt((world.y - config.LaneYStartPosition) / config.LaneYDistance), 0, config.LaneCount - 1);
+		UnitController unit = (UnitController)Pool.Get(1024 + unitId);
+		unit.transform.position = new Vector3(world.x, config.LaneYStartPosition + lane * config.LaneYDistance, 0f);
+
+		UIDraggableUnit button = form.GetButton(unitId);
+		button.SetValue(button.Count - 1);
+	}
+}
