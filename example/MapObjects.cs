@@ -4,14 +4,14 @@ namespace Example
 {
 	/// <summary>
 	/// The map's objects beside its worlds and levels: a chest a chest content of the data (the
-	/// level chests at levels 0-1, 1-1 and 1-2, a world's chest at its last level), the daily
+	/// level chests at levels 0-1, 1-1 and 1-3, a world's chest at its last level), the daily
 	/// treasure with its spots (two in the first world, one in the second) and the clouds on the
 	/// map camera.
 	/// </summary>
 	public static class MapObjects
 	{
 		private static readonly int[] ChestWorlds = { 0, 1, 1 };
-		private static readonly int[] ChestLevels = { 1, 1, 2 };
+		private static readonly int[] ChestLevels = { 1, 1, 3 };
 		private static readonly Vector3 AboveLevel = new Vector3(0f, 2.5f, 0f);
 
 		public static void Build(MapRoot root, MapChests chests, Camera camera)

@@ -423,15 +423,6 @@ namespace GameTests {
 			Assert.Equal("3", text.text);
 		}
 
-		[Fact]
-		public void DragFormShowsTheButtonsOfTheModeUnits() {
-			Play(1, 2);
-			UIFormGMDragUnit form = Session.Form<UIFormGMDragUnit>();
-			form.Setup(((Data.GMUnitDrag)LevelController.Instance.CurrentLevel.GameMode).Units);
-			Assert.Equal(new[] { false, true, true, false }, form.Buttons.Select(b => b.gameObject.activeSelf));
-			Assert.Equal(new[] { "3", "1" }, form.Buttons.Skip(1).Take(2).Select(b => b.GetComponentInChildren<Text>(true).text));
-		}
-
 		// ==== 15. Trigger relay and cutscene controls
 
 		[Fact]

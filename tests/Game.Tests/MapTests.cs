@@ -141,7 +141,7 @@ namespace GameTests {
 
 		[Fact]
 		public void Job35_FinalLevelCompleted_CollectsLastChestAfterOneSecond() {
-			Advance(1, 2, 1, 2, true);
+			Advance(1, 3, 1, 3, true);
 			EngineHost.Run(0.9f, 0.1f);
 			Assert.False(Prefs.GetMapChestCollected("chest_2", false));
 			EngineHost.Step(0.1f);
