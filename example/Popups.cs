@@ -57,8 +57,7 @@ namespace Example
 			Fields.Set(video, "placement", placement);
 			Fields.Set(video, "cooldownText", Ui.Text(go.transform, "Cooldown"));
 			Fields.Set(video, "incentiveText", Ui.Text(go.transform, "Incentive"));
-			// Unity loads an unset serialized string as "", never null.
-			Fields.Set(video, "incentiveKey", "");
+			Fields.Set(video, "incentiveKey", "VIDEO_INCENTIVE");
 			UILockable lockable = Ui.Node("Lock", go.transform).AddComponent<UILockable>();
 			Fields.Set(lockable, "lockedObj", Ui.Node("Locked", lockable.transform));
 			Fields.Set(video, "lockable", lockable);

@@ -306,6 +306,7 @@ public class TutorialController : MonoSingleton<TutorialController>
         t.Stop();
 
         ReEnableUI();
+        Game.Instance.Statistics.isEnabled = true;
         ResetPlayers();
 
         yield return null;

@@ -61,8 +61,8 @@ public class TutorialDraw : Tutorial
     {
         if (player != null)
         {
-            // Resets the player only when the tutorial ran and the weapon is idle.
-            if (state != EState.None && weapon.State == FWeapon.EState.None)
+            // Resets the player only when the tutorial ran and the weapon is in hand (idle or aimed).
+            if (state != EState.None && (weapon.State == FWeapon.EState.None || weapon.State == FWeapon.EState.Aiming))
             {
                 player.Reset();
                 player.PlayAnimation("Idle");

@@ -95,6 +95,8 @@ public class UITutorialLongEnergy : UITutorial {
 		}
 
 		// Complete
+		MonoSingleton<Energy>.Instance.AddEnergy(MonoSingleton<Energy>.Instance.Maximum, false);
+		Prefs.SetFreeEnergyCount(Prefs.GetFreeEnergyCount() + 1);
 		rt.SetParent(parentRt, false);
 		rt.localScale = Vector3.one;
 		rt.SetSiblingIndex(siblingIndex);

@@ -14,7 +14,7 @@ namespace Data {
 		private bool _isUnlockedInPrefs;
 		
 		public string Title {
-			get { return _title; }
+			get { string title; return Localization.TryGet(_title, out title) ? title : _title; }
 		}
 		
 		/// <summary>

@@ -35,7 +35,7 @@ namespace GameTests {
 
 			Assert.True(pause.IsVisible && bar.IsVisible && !hud.IsVisible);
 			Assert.Equal(EPlayState.Paused, level.PlayState);
-			Assert.Equal("WORLD_1 2", Text(pause, "LevelName") + " " + Text(pause, "LevelNumber"));
+			Assert.Equal("Green Meadows 2", Text(pause, "LevelName") + " " + Text(pause, "LevelNumber"));
 			Assert.Equal("150 400 700 5", string.Join(" ", pause.GetComponentsInChildren<UILargeObjective>().Select(o => Text(o, "Value"))));
 			Image[] icons = Child<RectTransform>(pause, "Content").GetComponentsInChildren<Image>();
 			Assert.Equal("Grunt Brute", string.Join(" ", icons.Select(i => i.sprite.name)));

@@ -78,23 +78,26 @@ namespace GameTests {
 			Assert.True(formGame.IsVisible && formGame.IsInputEnabled);
 			Assert.Equal(20f, player.Stats.GetValue(EUnitStat.AttackSpeed));
 			Assert.False(Get<bool>(caption, "isVisible"));
+			Assert.Equal(0f, Get<Transform>(caption, "transform").GetComponent<CanvasGroup>().alpha); // faded out by its modifier
 			Assert.False(cursor.IsVisible);
 			Assert.False(tap.gameObject.activeSelf);
 			Assert.Equal(EPlayState.Playing, LevelController.Instance.PlayState);
 			Assert.Equal("Playing", game.Current.ToString());
-			// First commit: only Hide and ForceHide turn statistics and the tutorial camera back.
-			Assert.False((bool)game.Statistics.isEnabled);
-			Assert.True(tc.TutorialCamera.enabled);
+			Assert.True(tc.TutorialCamera.enabled); // first commit: only Hide and ForceHide turn it off
+			Example.Session.FinishLevel(); // points count once the game is handed back
+			Assert.True(game.Statistics.Points.Value > 0);
 		}
 
 		[Fact]
 		public void ContinueButtonEndsTheTutorialAtOnceAndTurnsStatisticsBackOn() {
 			Game game = PlayTutorialLevel();
-			RunUntil(() => draw.IsPlaying);
+			FWeapon weapon = ((PlayerControls)game.GetPlayer(0).Controls).Weapon;
+			RunUntil(() => weapon.State == FWeapon.EState.Aiming); // the hand is drawing
 
 			Click(Get<UIButton>(formTutorial, "continueButton"));
 
 			Assert.False(draw.IsPlaying);
+			Assert.Equal(FWeapon.EState.None, weapon.State); // back in hand, so touches throw it again
 			Assert.True((bool)game.Statistics.isEnabled);
 			Assert.False(tc.GetComponentInChildren<CircleCollider2D>().enabled);
 			RunUntil(() => !formTutorial.IsVisible);
@@ -135,11 +138,12 @@ namespace GameTests {
 			RunUntil(() => narrator.gameObject.activeSelf);
 			Assert.True(Form<UIFormShopEnergy>().IsVisible);
 			Assert.Equal(bar.GetSiblingIndex() + 1, narrator.GetSiblingIndex()); // just over the bar
-			Narrator("NPC_ENERGY_FREE");
+			Localization.TryGet("NPC_ENERGY_FREE", out string free);
+			Narrator(free);
 			EngineHost.Step();
 			Assert.Equal(index, narrator.GetSiblingIndex());
-			Narrator("NPC_ENERGY_FREE_P1");
-			Narrator("NPC_ENERGY_FREE_P2");
+			Assert.Equal(5, Energy.Instance.Value); // the free refill, counted: the long narration is not needed
+			Assert.Equal(1, Prefs.GetFreeEnergyCount());
 
 			Localization.TryGet("NPC_FREEAXE1", out string start);
 			Narrator(start);

@@ -1,0 +1,14 @@
+using UnityEngine.UI;
+using Xunit;
+
+namespace GameTests {
+	/// <summary>Issue 21: the menus from the example's Main scene (the world's name: ScreenTests' pause screen).</summary>
+	public class MenuTests : MainSceneTest {
+		[Fact]
+		public void RewardVideoTileOnTheMapShowsItsIncentive() {
+			Start(); // the tile wakes after the language has loaded
+			UIProductRewardVideo video = Form<UIFormMap>().GetComponentInChildren<UIProductRewardVideo>();
+			Assert.Equal("Watch a video for a reward!", Get<Text>(video, "incentiveText").text);
+		}
+	}
+}
