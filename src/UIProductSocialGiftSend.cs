@@ -145,9 +145,7 @@ public class UIProductSocialGiftSend : UIProduct {
 		if(success) {
 			// Fires the base click event before the dialog opens, and only when the inviter
 			// reports success.
-			if(onClicked != null) {
-				onClicked();
-			}
+			onClicked.Invoke();
 			lastSendIds = ids;
 
 			// The dialog takes friend ids as strings.
