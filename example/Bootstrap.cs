@@ -13,7 +13,10 @@ namespace Example
 
 		private void Start()
 		{
-			if (onStart != null) onStart();
+			if (onStart != null)
+			{
+				onStart();
+			}
 		}
 	}
 }

@@ -22,7 +22,10 @@ namespace Example
 			for (Type t = type; t != null; t = t.BaseType)
 			{
 				FieldInfo f = t.GetField(field, Flags);
-				if (f != null) return f;
+				if (f != null)
+				{
+					return f;
+				}
 			}
 			throw new ArgumentException(type.Name + " has no field " + field);
 		}

@@ -25,7 +25,10 @@ namespace Example
 			Fields.Set(board, "fillNames", new[] { "Astrid", "Bjorn", "Cnut", "Dagny", "Erik", "Freya" });
 			Prefab(Achievements).AddComponent<AchievementManager>();
 
-			foreach (string unit in new[] { "Viking", "Grunt", "Brute", "Runner" }) Unit("Units/" + unit);
+			foreach (string unit in new[] { "Viking", "Grunt", "Brute", "Runner" })
+			{
+				Unit("Units/" + unit);
+			}
 			foreach (string item in new[] { "Axe", "Hammer", "Spear", "StormAxe", "Boomerang", "GoldenAxe", "Tunic", "Armor" })
 			{
 				GameObject go = Prefab("Equipment/" + item);
@@ -35,7 +38,10 @@ namespace Example
 
 			Prefab("Consumables/Trap").AddComponent<Trap>();
 			Prefab("Powers/Lightning").AddComponent<PowerAsset>();
-			foreach (string path in new[] { "Environments/Meadow", "Environments/Snow", "Props/Tree", "Props/Rock", "Effects/Spark" }) Prefab(path);
+			foreach (string path in new[] { "Environments/Meadow", "Environments/Snow", "Props/Tree", "Props/Rock", "Effects/Spark" })
+			{
+				Prefab(path);
+			}
 			Prefab("Worlds/StartWorld").AddComponent<UIStartWorld>();
 
 			GameObject icon = Prefab(UnitIcon);

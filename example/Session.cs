@@ -80,10 +80,16 @@ namespace Example
 			Text label = Form<UIFormCountdown>().GetComponentInChildren<Text>();
 			Require(RunUntil(() =>
 			{
-				if (label != null && label.isActiveAndEnabled && (labels.Count == 0 || labels[labels.Count - 1] != label.text)) labels.Add(label.text);
+				if (label != null && label.isActiveAndEnabled && (labels.Count == 0 || labels[labels.Count - 1] != label.text))
+				{
+					labels.Add(label.text);
+				}
 				return LevelController.Instance.PlayState == EPlayState.Playing;
 			}, 6f), "the countdown ends");
-			if (Log != null) Log("  countdown: " + string.Join(" ", labels) + " -> " + LevelController.Instance.PlayState);
+			if (Log != null)
+			{
+				Log("  countdown: " + string.Join(" ", labels) + " -> " + LevelController.Instance.PlayState);
+			}
 			return labels;
 		}
 
@@ -137,7 +143,10 @@ namespace Example
 				UnitController target = null;
 				foreach (UnitController unit in Enemies())
 				{
-					if (target == null || unit.transform.position.x < target.transform.position.x) target = unit;
+					if (target == null || unit.transform.position.x < target.transform.position.x)
+					{
+						target = unit;
+					}
 				}
 
 				if (target == null || axe.State != FWeapon.EState.None || LevelController.Instance.PlayState != EPlayState.Playing)
@@ -185,7 +194,10 @@ namespace Example
 			foreach (UnitController unit in Pool.GetAllUsed<UnitController>())
 			{
 				AiControls ai = unit.Controls as AiControls;
-				if (ai != null && ai.State == AiControls.EState.Alive) list.Add(unit);
+				if (ai != null && ai.State == AiControls.EState.Alive)
+				{
+					list.Add(unit);
+				}
 			}
 			return list;
 		}
@@ -200,7 +212,10 @@ namespace Example
 		{
 			foreach (UIButton button in under.GetComponentsInChildren<UIButton>(true))
 			{
-				if (button.name == name) return button;
+				if (button.name == name)
+				{
+					return button;
+				}
 			}
 			throw new InvalidOperationException("no button " + name + " under " + under.name);
 		}
@@ -210,7 +225,10 @@ namespace Example
 		{
 			for (float t = 0f; t < maxSeconds; t += Frame)
 			{
-				if (done()) return true;
+				if (done())
+				{
+					return true;
+				}
 				EngineHost.Step(Frame);
 			}
 			return done();
@@ -259,7 +277,10 @@ namespace Example
 
 		private static void Require(bool ok, string what)
 		{
-			if (!ok) throw new InvalidOperationException("The session stalled: " + what + " did not happen.");
+			if (!ok)
+			{
+				throw new InvalidOperationException("The session stalled: " + what + " did not happen.");
+			}
 		}
 	}
 }

@@ -13,7 +13,10 @@ namespace Example
 		{
 			GameObject go = new GameObject(name);
 			go.AddComponent<RectTransform>();
-			if (parent != null) go.transform.SetParent(parent, false);
+			if (parent != null)
+			{
+				go.transform.SetParent(parent, false);
+			}
 			return go;
 		}
 
@@ -34,7 +37,10 @@ namespace Example
 		{
 			GameObject go = Node(name, parent);
 			T button = go.AddComponent<T>();
-			if (label != null) Text(go.transform, "Label", label);
+			if (label != null)
+			{
+				Text(go.transform, "Label", label);
+			}
 			return button;
 		}
 
@@ -73,7 +79,10 @@ namespace Example
 		public static UILargeObjective[] Objectives(Transform parent, int count)
 		{
 			UILargeObjective[] list = new UILargeObjective[count];
-			for (int i = 0; i < count; i++) list[i] = Objective(parent, "Objective" + i);
+			for (int i = 0; i < count; i++)
+			{
+				list[i] = Objective(parent, "Objective" + i);
+			}
 			return list;
 		}
 

@@ -18,14 +18,20 @@ public class ConsumableLoader : MonoBehaviour
 		{
 			Data.Consumable consumable = consumables[i];
 			yield return StartCoroutine(consumable.Setup(this));
-			while (consumable.IsLoading) yield return null;
+			while (consumable.IsLoading)
+			{
+				yield return null;
+			}
 		}
 
 		for (int i = 0; i < consumables.Length; i++)
 		{
 			Data.Consumable consumable = consumables[i];
 			yield return StartCoroutine(consumable.PostSetup(this));
-			while (consumable.IsLoading) yield return null;
+			while (consumable.IsLoading)
+			{
+				yield return null;
+			}
 		}
 	}
 

@@ -14,18 +14,27 @@ public class EquipmentAbilityControlBash : EquipmentAbilityControl
 		base.OnUnitHit(unit);
 
 		Data.EquipmentAbilityBash bash = ability as Data.EquipmentAbilityBash;
-		if (bash == null) return;
+		if (bash == null)
+		{
+			return;
+		}
 
 		List<UnitController> targets = GetLiveUnits(unit);
 		for (int i = 0; i < targets.Count; i++)
 		{
-			if (!IsListed(targets[i], bash.AffectsSpecificUnits, bash.UnitIds)) continue;
+			if (!IsListed(targets[i], bash.AffectsSpecificUnits, bash.UnitIds))
+			{
+				continue;
+			}
 
 			StartCoroutine(DoBash(targets[i], bash.Value));
 			Game.AddPoints(DataStorage.Configuration.PointBash);
 			Game.AddKills(0, 1);
 
-			if (bash.Type == Data.EquipmentAbilityBash.EType.First) break;
+			if (bash.Type == Data.EquipmentAbilityBash.EType.First)
+			{
+				break;
+			}
 		}
 	}
 

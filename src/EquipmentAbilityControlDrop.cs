@@ -20,7 +20,10 @@ public class EquipmentAbilityControlDrop : EquipmentAbilityControl
 		base.OnUnitHit(unit);
 
 		Data.EquipmentAbilityDrop drop = ability as Data.EquipmentAbilityDrop;
-		if (drop == null || Random.Range(0, 100) >= drop.Percentage) return;
+		if (drop == null || Random.Range(0, 100) >= drop.Percentage)
+		{
+			return;
+		}
 
 		switch (drop.DropType)
 		{

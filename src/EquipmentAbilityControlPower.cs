@@ -12,10 +12,16 @@ public class EquipmentAbilityControlPower : EquipmentAbilityControl
 		base.OnUnitHit(unit);
 
 		Data.EquipmentAbilityPower data = ability as Data.EquipmentAbilityPower;
-		if (data == null) return;
+		if (data == null)
+		{
+			return;
+		}
 
 		Data.ConsumablePower power = DataStorage.Consumables.Get(data.ConsumableId) as Data.ConsumablePower;
-		if (power == null) return;
+		if (power == null)
+		{
+			return;
+		}
 
 		if (data.Type == Data.EquipmentAbilityPower.EType.All)
 		{
@@ -26,7 +32,10 @@ public class EquipmentAbilityControlPower : EquipmentAbilityControl
 		List<UnitController> targets = GetLiveUnits(unit);
 		for (int i = 0; i < targets.Count; i++)
 		{
-			if (!IsListed(targets[i], data.AffectsSpecificUnits, data.UnitIds)) continue;
+			if (!IsListed(targets[i], data.AffectsSpecificUnits, data.UnitIds))
+			{
+				continue;
+			}
 
 			power.Apply(targets[i]);
 			break;

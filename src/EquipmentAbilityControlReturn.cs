@@ -10,7 +10,10 @@ public class EquipmentAbilityControlReturn : EquipmentAbilityControl
 
 		Data.EquipmentAbilityReturn data = ability as Data.EquipmentAbilityReturn;
 		FWeapon weapon = item as FWeapon;
-		if (data == null || weapon == null || !IsListed(unit, data.AffectsSpecificUnits, data.UnitIds)) return;
+		if (data == null || weapon == null || !IsListed(unit, data.AffectsSpecificUnits, data.UnitIds))
+		{
+			return;
+		}
 
 		if (data.Type == Data.EquipmentAbilityReturn.EType.All || hitCount == 1)
 		{

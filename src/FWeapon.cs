@@ -52,14 +52,23 @@ public class FWeapon : EquipmentItem
 	{
 		base.DoUpdate(dt);
 
-		if (elements.Count == 0) return;
+		if (elements.Count == 0)
+		{
+			return;
+		}
 
 		for (int i = elements.Count - 1; i >= 0; i--)
 		{
 			elements[i].time -= dt;
-			if (elements[i].time <= 0f) elements.RemoveAt(i);
+			if (elements[i].time <= 0f)
+			{
+				elements.RemoveAt(i);
+			}
 		}
-		if (elements.Count == 0) ResetColliderScale();
+		if (elements.Count == 0)
+		{
+			ResetColliderScale();
+		}
 	}
 
 	public override void DoFixedUpdate(float dt)
@@ -87,7 +96,10 @@ public class FWeapon : EquipmentItem
 		switch (phase)
 		{
 			case TouchPhase.Began:
-				if (state != EState.None) return false;
+				if (state != EState.None)
+				{
+					return false;
+				}
 				state = EState.Aiming;
 				path.Clear();
 				path.Add(position);
@@ -95,16 +107,25 @@ public class FWeapon : EquipmentItem
 
 			case TouchPhase.Moved:
 			case TouchPhase.Stationary:
-				if (state == EState.Aiming) AddSample(position);
+				if (state == EState.Aiming)
+				{
+					AddSample(position);
+				}
 				return false;
 
 			case TouchPhase.Ended:
-				if (state != EState.Aiming) return false;
+				if (state != EState.Aiming)
+				{
+					return false;
+				}
 				AddSample(position);
 				return Throw();
 
 			default:
-				if (state == EState.Aiming) CancelAim();
+				if (state == EState.Aiming)
+				{
+					CancelAim();
+				}
 				return false;
 		}
 	}
@@ -114,7 +135,10 @@ public class FWeapon : EquipmentItem
 	/// </summary>
 	public void ReturnToSender()
 	{
-		if (state == EState.Thrown) state = EState.Returning;
+		if (state == EState.Thrown)
+		{
+			state = EState.Returning;
+		}
 	}
 
 	/// <summary>
@@ -127,7 +151,10 @@ public class FWeapon : EquipmentItem
 		TimedElement timed = null;
 		for (int i = 0; i < elements.Count; i++)
 		{
-			if (elements[i].element == element) timed = elements[i];
+			if (elements[i].element == element)
+			{
+				timed = elements[i];
+			}
 		}
 
 		if (timed == null)
@@ -150,7 +177,10 @@ public class FWeapon : EquipmentItem
 		base.Reset();
 
 		elements.Clear();
-		if (state == EState.Thrown || state == EState.Returning) Catch(false);
+		if (state == EState.Thrown || state == EState.Returning)
+		{
+			Catch(false);
+		}
 		CancelAim();
 	}
 
@@ -165,7 +195,10 @@ public class FWeapon : EquipmentItem
 	private void CancelAim()
 	{
 		path.Clear();
-		if (state == EState.Aiming) state = EState.None;
+		if (state == EState.Aiming)
+		{
+			state = EState.None;
+		}
 	}
 
 	private bool Throw()
@@ -196,7 +229,10 @@ public class FWeapon : EquipmentItem
 		SetBoneFollowing(false);
 		state = EState.Thrown;
 
-		if (onThrown != null) onThrown();
+		if (onThrown != null)
+		{
+			onThrown();
+		}
 		return true;
 	}
 
@@ -209,7 +245,10 @@ public class FWeapon : EquipmentItem
 		{
 			Vector2 to = (path[pathIndex] + pathOffset) - position;
 			float length = to.magnitude;
-			if (length > 0f) direction = to * (1f / length);
+			if (length > 0f)
+			{
+				direction = to * (1f / length);
+			}
 
 			if (length <= step)
 			{
@@ -265,7 +304,10 @@ public class FWeapon : EquipmentItem
 		MoveTo(position + to * (step / length), dt);
 		CheckHits();
 
-		if ((hand - (Vector2)transform.position).magnitude <= SnapDistance) Catch(true);
+		if ((hand - (Vector2)transform.position).magnitude <= SnapDistance)
+		{
+			Catch(true);
+		}
 	}
 
 	private void MoveTo(Vector2 position, float dt)
@@ -273,7 +315,10 @@ public class FWeapon : EquipmentItem
 		transform.position = new Vector3(position.x, position.y, transform.position.z);
 
 		Data.EquipmentThrowableWeapon throwable = equipment as Data.EquipmentThrowableWeapon;
-		if (throwable != null) transform.Rotate(new Vector3(0f, 0f, 1f), -throwable.RotationSpeed * dt);
+		if (throwable != null)
+		{
+			transform.Rotate(new Vector3(0f, 0f, 1f), -throwable.RotationSpeed * dt);
+		}
 	}
 
 	/// <summary>
@@ -294,8 +339,14 @@ public class FWeapon : EquipmentItem
 		{
 			UnitController unit = units[i];
 			AiControls ai = unit.Controls as AiControls;
-			if (ai == null || ai.State != AiControls.EState.Alive || hitUnits.Contains(unit)) continue;
-			if (((Vector2)unit.transform.position - center).magnitude > radius) continue;
+			if (ai == null || ai.State != AiControls.EState.Alive || hitUnits.Contains(unit))
+			{
+				continue;
+			}
+			if (((Vector2)unit.transform.position - center).magnitude > radius)
+			{
+				continue;
+			}
 
 			Hit(unit, ai);
 		}
@@ -314,8 +365,14 @@ public class FWeapon : EquipmentItem
 		ai.Kill();
 
 		int points = kills * config.PointIncreasePerExtraKill;
-		if (((Vector2)unit.transform.position - throwOrigin).magnitude >= config.LongThrowDistance) points += config.PointLongshot;
-		if (unit.transform.position.x <= config.FlowerXPosition + config.FlowerCloseEncounter) points += config.PointCloseEncounter;
+		if (((Vector2)unit.transform.position - throwOrigin).magnitude >= config.LongThrowDistance)
+		{
+			points += config.PointLongshot;
+		}
+		if (unit.transform.position.x <= config.FlowerXPosition + config.FlowerCloseEncounter)
+		{
+			points += config.PointCloseEncounter;
+		}
 		Game.AddPoints(points);
 
 		OnUnitHit(unit);
@@ -334,7 +391,10 @@ public class FWeapon : EquipmentItem
 		state = EState.None;
 		path.Clear();
 
-		if (!scoreThrow) return;
+		if (!scoreThrow)
+		{
+			return;
+		}
 
 		Data.Configuration config = DataStorage.Configuration;
 		if (kills >= config.PointUltraKillCount)
@@ -354,7 +414,10 @@ public class FWeapon : EquipmentItem
 	private void SetBoneFollowing(bool following)
 	{
 		Spine.Unity.BoneFollower follower = GetComponent<Spine.Unity.BoneFollower>();
-		if (follower != null) follower.enabled = following;
+		if (follower != null)
+		{
+			follower.enabled = following;
+		}
 	}
 
 	/// <summary>

@@ -26,12 +26,18 @@ public class GMCTargets : MonoBehaviour
 		this.weapon = weapon;
 		throwsRemaining = mode.ThrowsAvailable;
 
-		if (weapon != null) weapon.onThrown += OnThrown;
+		if (weapon != null)
+		{
+			weapon.onThrown += OnThrown;
+		}
 	}
 
 	private void Start()
 	{
-		if (LevelController.Instance != null) LevelController.Instance.onLevelRestarted += OnLevelRestarted;
+		if (LevelController.Instance != null)
+		{
+			LevelController.Instance.onLevelRestarted += OnLevelRestarted;
+		}
 	}
 
 	private void OnDestroy()
@@ -41,7 +47,10 @@ public class GMCTargets : MonoBehaviour
 			weapon.onThrown -= OnThrown;
 			weapon.enabled = true;
 		}
-		if (LevelController.Instance != null) LevelController.Instance.onLevelRestarted -= OnLevelRestarted;
+		if (LevelController.Instance != null)
+		{
+			LevelController.Instance.onLevelRestarted -= OnLevelRestarted;
+		}
 	}
 
 	/// <summary>
@@ -49,22 +58,34 @@ public class GMCTargets : MonoBehaviour
 	/// </summary>
 	private void OnLevelRestarted()
 	{
-		if (mode == null) return;
+		if (mode == null)
+		{
+			return;
+		}
 
 		throwsRemaining = mode.ThrowsAvailable;
 		if (weapon != null)
 		{
 			weapon.enabled = true;
 		}
-		if (throwUsed != null) throwUsed(throwsRemaining);
+		if (throwUsed != null)
+		{
+			throwUsed(throwsRemaining);
+		}
 	}
 
 	private void OnThrown()
 	{
-		if (throwsRemaining <= 0) return;
+		if (throwsRemaining <= 0)
+		{
+			return;
+		}
 
 		throwsRemaining -= 1;
 		weapon.enabled = throwsRemaining > 0;
-		if (throwUsed != null) throwUsed(throwsRemaining);
+		if (throwUsed != null)
+		{
+			throwUsed(throwsRemaining);
+		}
 	}
 }

@@ -25,7 +25,10 @@ public static class GameTime
 	public static void SetTimeScale(float timeScale)
 	{
 		GameTime.timeScale = timeScale;
-		if (timeScale != 0f) originalTimeScale = timeScale;
+		if (timeScale != 0f)
+		{
+			originalTimeScale = timeScale;
+		}
 
 		UnitController[] units = Pool.GetAllUsed<UnitController>();
 		for (int i = 0; i < units.Length; i++)
@@ -34,7 +37,10 @@ public static class GameTime
 		}
 
 		Game game = Game.Instance;
-		if (game == null) return;
+		if (game == null)
+		{
+			return;
+		}
 		for (int i = 0; i < game.PlayerCount; i++)
 		{
 			game.GetPlayer(i).SetTimeScale(timeScale);

@@ -27,13 +27,22 @@ public class PlayerControls : Controls, IInput
 	public override void DoUpdate(float dt)
 	{
 		// Nothing is read while the unit is paused.
-		if (dt <= 0f) return;
+		if (dt <= 0f)
+		{
+			return;
+		}
 
 		CTouch touch;
-		if (!CInput.TryGetTouch(this, out touch, false)) return;
+		if (!CInput.TryGetTouch(this, out touch, false))
+		{
+			return;
+		}
 
 		Camera camera = Camera.main;
-		if (camera == null) return;
+		if (camera == null)
+		{
+			return;
+		}
 
 		touch.Use(this);
 		SetWeaponInput(touch.Phase, camera.ScreenToWorldPoint(touch.Position));
@@ -45,12 +54,18 @@ public class PlayerControls : Controls, IInput
 	/// </summary>
 	public void SetWeaponInput(TouchPhase phase, Vector2 position)
 	{
-		if (_weapon == null) return;
+		if (_weapon == null)
+		{
+			return;
+		}
 
 		if (_weapon.SetInput(phase, position) && !string.IsNullOrEmpty(_throwClip))
 		{
 			controller.Animator.Play(_throwClip);
-			if (!string.IsNullOrEmpty(_idleClip)) controller.Animator.Queue(_idleClip, true);
+			if (!string.IsNullOrEmpty(_idleClip))
+			{
+				controller.Animator.Queue(_idleClip, true);
+			}
 		}
 	}
 
@@ -68,7 +83,10 @@ public class PlayerControls : Controls, IInput
 	public override void Reset()
 	{
 		base.Reset();
-		if (_weapon != null) _weapon.Reset();
+		if (_weapon != null)
+		{
+			_weapon.Reset();
+		}
 	}
 
 	bool IInput.Usable(CTouch touch)

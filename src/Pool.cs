@@ -58,7 +58,10 @@ public static class Pool
 		Prune();
 
 		Entry entry;
-		if (!pools.TryGetValue(hashCode, out entry)) return null;
+		if (!pools.TryGetValue(hashCode, out entry))
+		{
+			return null;
+		}
 
 		MonoPoolable item;
 		if (entry.available.Count > 0)
@@ -94,7 +97,10 @@ public static class Pool
 		{
 			for (int i = 0; i < entry.used.Count; i++)
 			{
-				if (entry.used[i] is T item) result.Add(item);
+				if (entry.used[i] is T item)
+				{
+					result.Add(item);
+				}
 			}
 		}
 		return result.ToArray();
@@ -107,10 +113,16 @@ public static class Pool
 	public static void Return(IPoolable obj)
 	{
 		MonoPoolable item = obj as MonoPoolable;
-		if (item == null) return;
+		if (item == null)
+		{
+			return;
+		}
 
 		Entry entry;
-		if (!pools.TryGetValue(item.PoolHashCode, out entry) || !entry.used.Remove(item)) return;
+		if (!pools.TryGetValue(item.PoolHashCode, out entry) || !entry.used.Remove(item))
+		{
+			return;
+		}
 
 		entry.available.Add(item);
 		item.PostPoolReturned();
@@ -130,7 +142,10 @@ public static class Pool
 		{
 			for (int i = 0; i < entry.used.Count; i++)
 			{
-				if (includePersistent || !entry.used[i].IsPersistent) items.Add(entry.used[i]);
+				if (includePersistent || !entry.used[i].IsPersistent)
+				{
+					items.Add(entry.used[i]);
+				}
 			}
 		}
 
@@ -160,7 +175,10 @@ public static class Pool
 			Entry entry = pair.Value;
 			if (entry.template == null)
 			{
-				if (gone == null) gone = new List<int>();
+				if (gone == null)
+				{
+					gone = new List<int>();
+				}
 				gone.Add(pair.Key);
 				continue;
 			}
@@ -169,7 +187,10 @@ public static class Pool
 			entry.used.RemoveAll(item => item == null);
 		}
 
-		if (gone == null) return;
+		if (gone == null)
+		{
+			return;
+		}
 		for (int i = 0; i < gone.Count; i++)
 		{
 			pools.Remove(gone[i]);

@@ -35,13 +35,19 @@ public class WaveLoaded
 		{
 			for (int i = 0; i < spawned.Length; i++)
 			{
-				if (!spawned[i]) return false;
+				if (!spawned[i])
+				{
+					return false;
+				}
 			}
 
 			for (int i = 0; i < units.Count; i++)
 			{
 				AiControls ai = units[i].Controls as AiControls;
-				if (ai != null && ai.State == AiControls.EState.Alive) return false;
+				if (ai != null && ai.State == AiControls.EState.Alive)
+				{
+					return false;
+				}
 			}
 			return true;
 		}
@@ -57,7 +63,10 @@ public class WaveLoaded
 
 		for (int i = 0; i < objects.Length; i++)
 		{
-			if (spawned[i] || objects[i].Delay > time) continue;
+			if (spawned[i] || objects[i].Delay > time)
+			{
+				continue;
+			}
 			spawned[i] = true;
 
 			Data.WaveObject obj = objects[i];

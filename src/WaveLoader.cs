@@ -72,7 +72,10 @@ public class WaveLoader
 			waves.Add(new WaveLoaded(currentIndex, Generate(currentIndex), 0f));
 		}
 
-		if (currentIndex < waves.Count && onWavePreStarted != null) onWavePreStarted(currentIndex);
+		if (currentIndex < waves.Count && onWavePreStarted != null)
+		{
+			onWavePreStarted(currentIndex);
+		}
 	}
 
 	/// <summary>
@@ -105,12 +108,18 @@ public class WaveLoader
 	/// </summary>
 	internal void DoUpdate(float dt)
 	{
-		if (dt <= 0f || currentIndex < 0 || currentIndex >= waves.Count) return;
+		if (dt <= 0f || currentIndex < 0 || currentIndex >= waves.Count)
+		{
+			return;
+		}
 
 		WaveLoaded wave = waves[currentIndex];
 		time += dt;
 		wave.Spawn(time);
 
-		if (wave.IsCleared) StartAt(currentIndex + 1);
+		if (wave.IsCleared)
+		{
+			StartAt(currentIndex + 1);
+		}
 	}
 }

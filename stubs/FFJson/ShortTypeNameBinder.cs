@@ -37,16 +37,25 @@ namespace FFJson
 			{
 				foreach (Assembly assembly in assemblies)
 				{
-					if (assembly.GetName().Name != assemblyName) continue;
+					if (assembly.GetName().Name != assemblyName)
+					{
+						continue;
+					}
 					Type named = assembly.GetType(typeName);
-					if (named != null) return named;
+					if (named != null)
+					{
+						return named;
+					}
 				}
 			}
 
 			foreach (Assembly assembly in assemblies)
 			{
 				Type full = assembly.GetType(typeName);
-				if (full != null) return full;
+				if (full != null)
+				{
+					return full;
+				}
 			}
 
 			var matches = new List<Type>();
@@ -54,7 +63,10 @@ namespace FFJson
 			{
 				foreach (Type type in LoadableTypes(assembly))
 				{
-					if (type.Name == typeName) matches.Add(type);
+					if (type.Name == typeName)
+					{
+						matches.Add(type);
+					}
 				}
 			}
 			if (matches.Count == 0)

@@ -23,9 +23,18 @@ namespace FFJson
 			{
 				foreach (FieldInfo field in type.GetFields(flags))
 				{
-					if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					if (!field.IsPublic && !field.IsDefined(typeof(UnityEngine.SerializeField), true)) continue;
-					if (!names.Add(field.Name)) continue;
+					if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false))
+					{
+						continue;
+					}
+					if (!field.IsPublic && !field.IsDefined(typeof(UnityEngine.SerializeField), true))
+					{
+						continue;
+					}
+					if (!names.Add(field.Name))
+					{
+						continue;
+					}
 					members.Add(field);
 				}
 			}

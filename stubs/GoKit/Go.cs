@@ -11,7 +11,10 @@ public static class Go
 	/// </summary>
 	public static void addTween(AbstractGoTween tween)
 	{
-		if (tweens.Contains(tween)) return;
+		if (tweens.Contains(tween))
+		{
+			return;
+		}
 		tweens.Add(tween);
 
 		// Removing first keeps exactly one subscription, also after the host dropped its handlers.
@@ -34,8 +37,14 @@ public static class Go
 		for (int i = 0; i < running.Length; i++)
 		{
 			AbstractGoTween tween = running[i];
-			if (!tweens.Contains(tween)) continue;
-			if (tween.update(deltaTime)) tweens.Remove(tween);
+			if (!tweens.Contains(tween))
+			{
+				continue;
+			}
+			if (tween.update(deltaTime))
+			{
+				tweens.Remove(tween);
+			}
 		}
 	}
 }

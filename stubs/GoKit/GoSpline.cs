@@ -64,7 +64,10 @@ public class GoSpline
 		{
 			t = Mathf.Clamp01(t);
 		}
-		if (pathLength <= 0f) return nodes[0];
+		if (pathLength <= 0f)
+		{
+			return nodes[0];
+		}
 
 		float length = t * pathLength;
 		// Last sample whose length does not exceed the wanted length.
@@ -73,9 +76,19 @@ public class GoSpline
 		while (low < high)
 		{
 			int mid = (low + high + 1) / 2;
-			if (sampleLengths[mid] <= length) low = mid; else high = mid - 1;
+			if (sampleLengths[mid] <= length)
+			{
+				low = mid;
+			}
+			else
+			{
+				high = mid - 1;
+			}
 		}
-		if (low == sampleLengths.Length - 1) return GetPoint((float)low / samplesPerSegment);
+		if (low == sampleLengths.Length - 1)
+		{
+			return GetPoint((float)low / samplesPerSegment);
+		}
 
 		float span = sampleLengths[low + 1] - sampleLengths[low];
 		float fraction = span > 0f ? (length - sampleLengths[low]) / span : 0f;
@@ -89,7 +102,10 @@ public class GoSpline
 	private Vector3 GetPoint(float u)
 	{
 		int segmentCount = SegmentCount;
-		if (segmentCount < 1) return nodes[0];
+		if (segmentCount < 1)
+		{
+			return nodes[0];
+		}
 
 		int segment = Mathf.Min((int)u, segmentCount - 1);
 		float t = u - segment;
@@ -110,7 +126,10 @@ public class GoSpline
 
 	private Vector3 Node(int index)
 	{
-		if (!closed) return nodes[index];
+		if (!closed)
+		{
+			return nodes[index];
+		}
 		int count = nodes.Count;
 		return nodes[((index % count) + count) % count];
 	}

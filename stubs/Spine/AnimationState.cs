@@ -37,7 +37,10 @@ namespace Spine
 			for (int i = 0; i < tracks.Count; i++)
 			{
 				TrackEntry current = tracks[i];
-				if (current == null) continue;
+				if (current == null)
+				{
+					continue;
+				}
 
 				float lastTime = current.lastTime;
 				float time = current.time + delta;
@@ -52,15 +55,24 @@ namespace Spine
 						int loopsNow = (int)(time / endTime);
 						for (int loop = loopsBefore + 1; loop <= loopsNow; loop++)
 						{
-							if (Complete != null) Complete(this, i, loop);
+							if (Complete != null)
+							{
+								Complete(this, i, loop);
+							}
 							// A handler may have replaced or cleared the entry.
-							if (i >= tracks.Count || tracks[i] != current) break;
+							if (i >= tracks.Count || tracks[i] != current)
+							{
+								break;
+							}
 						}
 					}
 				}
 				else if (lastTime < endTime && time >= endTime)
 				{
-					if (Complete != null) Complete(this, i, endTime > 0f ? (int)(time / endTime) : 1);
+					if (Complete != null)
+					{
+						Complete(this, i, endTime > 0f ? (int)(time / endTime) : 1);
+					}
 				}
 				else if (lastTime >= endTime)
 				{
@@ -68,7 +80,10 @@ namespace Spine
 					continue;
 				}
 
-				if (i < tracks.Count && tracks[i] == current) current.lastTime = time;
+				if (i < tracks.Count && tracks[i] == current)
+				{
+					current.lastTime = time;
+				}
 			}
 		}
 
@@ -78,23 +93,41 @@ namespace Spine
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
 			Animation animation = data.skeletonData.FindAnimation(animationName);
-			if (animation == null) throw new ArgumentException("Animation not found: " + animationName);
+			if (animation == null)
+			{
+				throw new ArgumentException("Animation not found: " + animationName);
+			}
 
 			// The replaced entry ends first; its End handlers may clear tracks.
 			ClearTrack(trackIndex);
 			TrackEntry entry = new TrackEntry(animation, loop);
-			while (tracks.Count <= trackIndex) tracks.Add(null);
+			while (tracks.Count <= trackIndex)
+			{
+				tracks.Add(null);
+			}
 			tracks[trackIndex] = entry;
 			return entry;
 		}
 
 		public void ClearTrack(int trackIndex)
 		{
-			if (trackIndex >= tracks.Count) return;
-			if (tracks[trackIndex] == null) return;
+			if (trackIndex >= tracks.Count)
+			{
+				return;
+			}
+			if (tracks[trackIndex] == null)
+			{
+				return;
+			}
 
-			if (End != null) End(this, trackIndex);
-			if (trackIndex < tracks.Count) tracks[trackIndex] = null;
+			if (End != null)
+			{
+				End(this, trackIndex);
+			}
+			if (trackIndex < tracks.Count)
+			{
+				tracks[trackIndex] = null;
+			}
 		}
 
 		public void ClearTracks()
@@ -108,7 +141,10 @@ namespace Spine
 
 		public TrackEntry GetCurrent(int trackIndex)
 		{
-			if (trackIndex >= tracks.Count) return null;
+			if (trackIndex >= tracks.Count)
+			{
+				return null;
+			}
 			return tracks[trackIndex];
 		}
 	}

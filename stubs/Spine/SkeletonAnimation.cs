@@ -18,7 +18,10 @@ namespace Spine.Unity
 		public override void Reset()
 		{
 			base.Reset();
-			if (!valid) return;
+			if (!valid)
+			{
+				return;
+			}
 
 			state = new AnimationState(new AnimationStateData(skeletonDataAsset.skeletonData));
 		}
@@ -30,7 +33,10 @@ namespace Spine.Unity
 
 		public virtual void Update(float deltaTime)
 		{
-			if (!valid) return;
+			if (!valid)
+			{
+				return;
+			}
 
 			state.Update(deltaTime * timeScale);
 		}

@@ -20,7 +20,10 @@ namespace Spine
 		{
 			for (int i = 0; i < animations.Count; i++)
 			{
-				if (animations[i].name == animationName) return animations[i];
+				if (animations[i].name == animationName)
+				{
+					return animations[i];
+				}
 			}
 			return null;
 		}

@@ -25,7 +25,10 @@ namespace Spine.Unity
 		public virtual void Reset()
 		{
 			valid = false;
-			if (skeletonDataAsset == null || skeletonDataAsset.skeletonData == null) return;
+			if (skeletonDataAsset == null || skeletonDataAsset.skeletonData == null)
+			{
+				return;
+			}
 
 			valid = true;
 			skeleton = new Skeleton();
