@@ -173,6 +173,7 @@ namespace Example
 			Fields.Set(high, "buttonSuccesNextLevel", MainScene.EnergyButton(won.transform, "NextLevel", "NEXT"));
 			Fields.Set(high, "buttonFailureHome", Ui.Button<UIButtonBehaviour>(lost.transform, "Home", "HOME"));
 			Fields.Set(high, "buttonFailureReplay", MainScene.EnergyButton(lost.transform, "Replay", "REPLAY"));
+			Popups.RewardVideo(h, Data.EAdPlacement.endGame);
 			Fields.Set(end, "subHighscore", high);
 		}
 

@@ -51,7 +51,7 @@ namespace Example
 			Fields.Set(play, "closeButton", Ui.Button<UIButton>(play.transform, "Close", "X"));
 
 			AddBar(canvas);
-			MainMenus.Build(canvas, map, play);
+			MainMenus.Build(canvas, map);
 			Popups.Build(canvas);
 
 			new GameObject("Bootstrap").AddComponent<Bootstrap>().onStart = () => main.StartCoroutine(main.Setup());
