@@ -16,14 +16,8 @@ public class UIFormGame : UIForm
 	{
 		base.Awake();
 
-		if (pauseButton != null)
-		{
-			pauseButton.onClicked += OnPauseButtonClicked;
-		}
-		if (consumablesButton != null)
-		{
-			consumablesButton.onClicked += OnConsumablesButtonClicked;
-		}
+		pauseButton.onClicked += OnPauseButtonClicked;
+		consumablesButton.onClicked += OnConsumablesButtonClicked;
 		for (int i = 0; i < consumableButtons.Length; i++)
 		{
 			consumableButtons[i].onClicked += OnConsumableButtonClicked;
@@ -48,8 +42,9 @@ public class UIFormGame : UIForm
 
 	private void OnConsumableButtonClicked(UILockableConsumable button, int consumableId)
 	{
+		// Only a boost the ConsumableLoader set up (enabled and unlocked) is used.
 		Data.Consumable consumable = DataStorage.Consumables.Get(consumableId);
-		if (consumable.UseItem())
+		if (System.Array.IndexOf(DataStorage.Consumables.GetAvailable(false), consumable) >= 0 && consumable.UseItem())
 		{
 			consumable.Apply();
 		}

@@ -27,10 +27,6 @@ namespace Data {
 			get { return _environmentId; }
 		}
 		
-		public WaveObjectLayer[] WaveLayers {
-			get { return _waveLayers; }
-		}
-		
 		public PropLayer[] PropLayers {
 			get { return _propLayers; }
 		}

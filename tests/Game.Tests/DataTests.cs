@@ -155,7 +155,7 @@ namespace GameTests {
 			// Layers C and A on, B off, an unknown 9 on: objects in the information's order.
 			var wave = FFJson.Json.Deserialize<Data.WaveLayerInformation>("{\"_information\":{\"_layers\":[" +
 				"{\"_id\":2,\"_active\":true},{\"_id\":0,\"_active\":true},{\"_id\":1,\"_active\":false},{\"_id\":9,\"_active\":true}]}}");
-			var layers = level.WaveLayers;
+			var layers = Get<Data.WaveObjectLayer[]>(level, "_waveLayers");
 			Assert.Equal(new[] { layers[2].Objects[0], layers[0].Objects[0] }, level.GetWaveObjects(wave));
 			Assert.Equal(new[] { layers[0], layers[2] }, Data.LayerUtility.GetAvailableLayers(layers, wave.Information));
 			Assert.True(Data.LayerUtility.Exists(layers, 1));

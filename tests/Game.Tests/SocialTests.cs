@@ -59,10 +59,10 @@ namespace GameTests {
 			Assert.Equal("GS_LOGIN", TextOf(content, "gameServiceText"));
 
 			Tap(content, "Button");
-			Assert.Equal(new[] { "Login()", "GetAchievements()" }, GameServices.Calls);
+			Assert.Equal(new[] { "Login()", "GetAchievements()", "GetAchievements()" }, GameServices.Calls); // settings and achievements each hold the content
 			Assert.Equal("GS_ACHIEVEMENTS", TextOf(content, "gameServiceText"));
 			Tap(content, "Button");
-			Assert.Equal("ShowAchievements()", GameServices.Calls[2]);
+			Assert.Equal("ShowAchievements()", GameServices.Calls[3]);
 
 			GameServices.Reset(); // the next start: signed out
 			Reload();
