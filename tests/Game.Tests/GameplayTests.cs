@@ -373,6 +373,7 @@ namespace GameTests {
 			var (hammer, hit, others) = ArmedWith(1);
 			hammer.OnUnitHit(hit);
 			Assert.Equal(20, (int)Game.Instance.Statistics.Points.Value);
+			Assert.Equal(2, Game.Instance.Statistics.bashes); // each bashed enemy counts for the bash objectives
 			Assert.Equal(new[] { 6f, 7f }, others.Select(u => u.transform.position.x));
 			EngineHost.Run(1.4f);
 			Assert.Equal(new[] { 6f, 7f }, others.Select(u => u.transform.position.x));
