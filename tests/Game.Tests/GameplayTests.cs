@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Example;
 using static GameTests.GameplaySupport;
@@ -407,20 +406,6 @@ namespace GameTests {
 			boomerang.useAbilities = useAbilities;
 			boomerang.OnUnitHit(hit);
 			Assert.Equal(state, boomerang.State);
-		}
-
-		// ==== 14. Game modes
-
-		[Fact]
-		public void TargetChallengeCountsThrowsInItsForm() {
-			Game game = Play(1, 1);
-			Text text = Session.Form<UIFormGMTargets>().GetComponentInChildren<Text>();
-			Assert.Equal("3", text.text);
-			Throw();
-			Assert.Equal("2", text.text);
-			EngineHost.Run(2f);
-			game.Restart();
-			Assert.Equal("3", text.text);
 		}
 
 		// ==== 15. Trigger relay and cutscene controls

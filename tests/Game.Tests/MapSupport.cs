@@ -78,6 +78,18 @@ namespace GameTests {
 			TapTitle();
 		}
 
+		/// <summary>Levels up to 0-last unlocked; from the title, level 0-level is played until its countdown ends.</summary>
+		protected static Game Start(int last, int level) {
+			Prefs.SetHasShownMapIntroduction(true);
+			for (int l = 1; l <= last; l++) { Prefs.SetLevelUnlocked(0, l, true); }
+			Session.Begin();
+			Session.TapToStart();
+			Session.TapLevel(0, level);
+			Session.Play();
+			Session.Countdown();
+			return Game.Instance;
+		}
+
 		protected static void TapTitle() {
 			Session.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIStartWorld>().HasIntroPlayed, 5f);
 			Ui.Click(Session.Button(Form<UIFormMain>(), "TapToStart"));

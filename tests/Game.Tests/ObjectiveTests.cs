@@ -11,13 +11,7 @@ namespace GameTests {
 	public class ObjectiveTests : MainSceneTest {
 		/// <summary>From the title, level 0-1 is played out until its end screen shows (1050 points, 6 kills).</summary>
 		static Data.LevelInfo FinishLevel1() {
-			Prefs.SetHasShownMapIntroduction(true);
-			Prefs.SetLevelUnlocked(0, 1, true);
-			Session.Begin();
-			Session.TapToStart();
-			Session.TapLevel(0, 1);
-			Session.Play();
-			Session.Countdown();
+			Start(1, 1);
 			Session.FinishLevel();
 			return LevelController.Instance.CurrentInfo;
 		}
@@ -43,7 +37,7 @@ namespace GameTests {
 			foreach (int l in new[] { 0, 2, 3 }) { Prefs.SetLevelStars(0, l, 3); } // the world's other stars
 			FinishLevel1();
 			UIFormAchievementNotification toast = Session.Form<UIFormAchievementNotification>();
-			Assert.Equal("First victory", Get<UnityEngine.UI.Text>(toast, "titleText").text);
+			Assert.Equal("First victory / Win your first level.", Get<UnityEngine.UI.Text>(toast, "titleText").text + " / " + Get<UnityEngine.UI.Text>(toast, "descriptionText").text);
 			Session.Run(1.1f);
 			Assert.Equal("Star collector", Get<UnityEngine.UI.Text>(toast, "titleText").text);
 			Assert.Equal(new[] { "UnlockAchievement(0)", "UnlockAchievement(1)" }, GameServices.Calls.Where(c => c.StartsWith("Unlock")));

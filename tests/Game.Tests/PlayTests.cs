@@ -8,18 +8,6 @@ namespace GameTests {
 	/// the level's scenery, the worn equipment and the map's replay move.
 	/// </summary>
 	public class PlayTests : MainSceneTest {
-		/// <summary>Levels up to 0-last unlocked; from the title, level 0-level is played until its countdown ends.</summary>
-		static Game Start(int last, int level) {
-			Prefs.SetHasShownMapIntroduction(true);
-			for (int l = 1; l <= last; l++) { Prefs.SetLevelUnlocked(0, l, true); }
-			Session.Begin();
-			Session.TapToStart();
-			Session.TapLevel(0, level);
-			Session.Play();
-			Session.Countdown();
-			return Game.Instance;
-		}
-
 		static void Use(int boost) { Ui.Click(Session.Button(Session.Form<UIFormGame>(), "Use" + boost)); }
 
 		static AiControls.EState State(UnitController unit) { return ((AiControls)unit.Controls).State; }

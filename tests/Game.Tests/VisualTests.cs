@@ -120,23 +120,19 @@ namespace GameTests {
 
 		[Fact]
 		public void ImageCutterClampsTheQuadToItsRectangle() {
-			GameObject go = new GameObject("Img", typeof(RectTransform));
-			go.AddComponent<Image>();
-			UIImageCutter cut = go.AddComponent<UIImageCutter>();
+			Image img = Example.Ui.Image(Example.MainScene.Canvas(), "Img");
+			UIImageCutter cut = img.gameObject.AddComponent<UIImageCutter>();
 			cut.normalizedLeftValue = 0.25f;
 			cut.normalizedRightValue = 0.75f;
 			cut.normalizedTopValue = 0.5f;
-			var quad = new List<UIVertex>();
-			foreach (var p in new[] { new Vector2(-50, -50), new Vector2(-50, 50), new Vector2(50, 50), new Vector2(50, -50) })
-				quad.Add(new UIVertex { position = p, uv0 = p });
-
-			cut.ModifyVertices(quad);
+			EngineHost.Step();
+			var quad = Get<List<UIVertex>>(img, "m_Vertices");
 
 			Near(new Vector3(-25, -50), quad[0].position);
 			Near(new Vector3(-25, 0), quad[1].position);
 			Near(new Vector3(25, 0), quad[2].position);
 			Near(new Vector3(25, -50), quad[3].position);
-			Assert.Equal(new Vector2(50, 50), quad[2].uv0);
+			Assert.Equal(new Vector2(1, 1), quad[2].uv0);
 
 			cut.normalizedRightValue = 0.5f;
 			cut.normalizedLeftValue = 0.8f;
