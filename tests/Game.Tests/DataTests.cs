@@ -167,21 +167,12 @@ namespace GameTests {
 
 		[Fact]
 		public void Job7_StarterCreatesServicesOnce() {
-			new GameObject("WebBackendHandler").AddComponent<WebBackendHandler>();
-			EngineHost.RegisterScene("Start", () => {
-				var starter = new GameObject("Starter").AddComponent<Starter>();
-				Set(starter, "prefabEnergy", Prefab<Energy>("Energy"));
-				Set(starter, "prefabLeaderboard", Prefab<Leaderboard>("Leaderboard"));
-				Set(starter, "prefabAchievement", Prefab<AchievementManager>("AchievementManager"));
-			});
-			EngineHost.RegisterScene("Main", () => { });
-			Application.LoadLevel("Start");
-			var s = UnityEngine.Object.FindObjectOfType<Starter>();
-
-			s.Create();
-			s.Create();
-			EngineHost.Step();
-			Application.LoadLevel("Main");
+			Example.Prefabs.Register();
+			Example.StartScene.Register();
+			Example.MainScene.Register();
+			Application.LoadLevel(Example.StartScene.Name);
+			UnityEngine.Object.FindObjectOfType<Starter>().Create(); // before the scene's start-up creates them again
+			Example.Session.RunUntil(() => Application.loadedLevelName == Example.MainScene.Name, 5f);
 			EngineHost.Step();
 
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<Energy>());
@@ -247,12 +238,6 @@ namespace GameTests {
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(Path.Combine(folder, name + ".json"), json);
 			File.WriteAllText(Path.Combine(folder, name + ".version"), version);
-		}
-
-		private static T Prefab<T>(string path) where T : Component {
-			var go = new GameObject(path);
-			EngineHost.RegisterPrefab(path, go);
-			return go.AddComponent<T>();
 		}
 	}
 }
