@@ -227,8 +227,10 @@ namespace Example
 			Fields.Set(controller, "_tutorialCamera", camera);
 			Fields.Set(controller, "grayscale", grayscale);
 			Fields.Set(controller, "cursor", Child<TutorialCursor>(controller, "Cursor"));
-			EventCollider2D trigger = Child<CircleCollider2D>(controller, "Trigger").gameObject.AddComponent<EventCollider2D>();
-			trigger.GetComponent<CircleCollider2D>().isTrigger = true;
+			CircleCollider2D triggerCollider = Child<CircleCollider2D>(controller, "Trigger");
+			triggerCollider.isTrigger = true;
+			EventCollider2D trigger = triggerCollider.gameObject.AddComponent<EventCollider2D>();
+			Fields.Set(trigger, "myCollider", triggerCollider); // serialized, as a scene holds it before the controller's Awake
 			Fields.Set(controller, "trigger", trigger);
 			TutorialTap tap = Child<TutorialTap>(controller, "Tap");
 			Fields.Set(tap, "tapText", Child<SpriteRenderer>(tap, "TapText").transform);

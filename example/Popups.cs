@@ -6,8 +6,10 @@ namespace Example
 {
 	/// <summary>
 	/// The popups the Main and Game scenes both hold, on top of their other forms: the IAP shop
-	/// (a tile per configured product and a reward-video tile), the energy shop, the confirmation
-	/// dialog, the narrator and the message popup. Each can be closed with the back key.
+	/// (the coin and starter tiles and the shop's reward-video tile), the energy shop (the energy
+	/// increase tile and the map placement's reward-video tile), the confirmation dialog, the
+	/// narrator and the message popup. Each can be closed with the back key. A scene holds one tile
+	/// per product id or placement: every tile hears every purchase or video of its own.
 	/// </summary>
 	public static class Popups
 	{
@@ -16,16 +18,17 @@ namespace Example
 			UIFormShopIAP shop = MainMenus.Closable(Ui.Form<UIFormShopIAP>(canvas, false));
 			Tile<UIProductIAPCoins>(shop.transform, "coins_small", "COINS");
 			Tile<UIProductIAPCoins>(shop.transform, "coins_large", "COINS");
-			UIProductIAPEnergyIncrease energy = Tile<UIProductIAPEnergyIncrease>(shop.transform, "energy_increase", "ENERGY");
-			Fields.Set(energy, "_energyText", Ui.Text(energy.transform, "Energy"));
-			Fields.Set(energy, "_usePrefix", true);
-			Fields.Set(energy, "_prefix", "+");
 			UIProductIAPStarter starter = Tile<UIProductIAPStarter>(shop.transform, "starter_pack", "COINS");
 			Fields.Set(starter, "onlyBuyableOnce", true);
 			Fields.Set(starter, "consumableTexts", new[] { Ui.Text(starter.transform, "Consumable0"), Ui.Text(starter.transform, "Consumable1") });
 			RewardVideo(shop.transform, Data.EAdPlacement.shop);
 
-			MainMenus.Closable(Ui.Form<UIFormShopEnergy>(canvas, false));
+			UIFormShopEnergy energyShop = MainMenus.Closable(Ui.Form<UIFormShopEnergy>(canvas, false));
+			UIProductIAPEnergyIncrease energy = Tile<UIProductIAPEnergyIncrease>(energyShop.transform, "energy_increase", "ENERGY");
+			Fields.Set(energy, "_energyText", Ui.Text(energy.transform, "Energy"));
+			Fields.Set(energy, "_usePrefix", true);
+			Fields.Set(energy, "_prefix", "+");
+			RewardVideo(energyShop.transform, Data.EAdPlacement.map);
 			MainMenus.Closable(Ui.Form<UIFormConfirmation>(canvas, false));
 
 			UIFormNarrator narrator = MainMenus.Closable(Ui.Form<UIFormNarrator>(canvas, false));

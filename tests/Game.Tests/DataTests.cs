@@ -25,17 +25,23 @@ namespace GameTests {
 		}
 
 		[Theory]
-		[InlineData("2", 1, 1)]
-		[InlineData("0", 6, 0)]
-		public void Job1_SyncedFileWinsOnlyWithPositiveVersion(string version, int consumables, int environment) {
+		[InlineData("2", 1, 1, 2)]
+		[InlineData("0", 6, 0, 8)]
+		public void Job1_SyncedFileWinsOnlyWithPositiveVersion(string version, int consumables, int environment, int levels) {
 			new GameObject("History").AddComponent<WebBackendFileHistory>();
 			WriteSynced("ConsumableList", "{\"_consumables\":[{\"$type\":\"Data.ConsumableRecall\",\"_id\":7}]}", version);
 			WriteSynced("Level3", "{\"_id\":3,\"_environmentId\":1}", version);
+			WriteSynced("WorldList", "{\"_worlds\":[{\"_id\":0,\"_isUnlocked\":true,\"_levels\":[{\"_id\":0,\"_isUnlocked\":true},{\"_id\":1}]}]}", version);
 
 			DataStorage.Load();
 
 			Assert.Equal(consumables, DataStorage.Consumables.Count);
 			Assert.Equal(environment, DataStorage.GetLevel(3).EnvironmentId);
+
+			// The map holds the data's levels, with chests and treasure spots only at those.
+			Example.Session.Begin();
+			Example.Session.TapToStart();
+			Assert.Equal(levels, Example.Session.Map.GetComponentsInChildren<MapLevel>().Length);
 		}
 
 		// ==== Job 2: configuration queries

@@ -35,7 +35,7 @@ namespace GameTests {
 			GiftReward.Instance.AddGift(1001, 1);
 			Reload();
 			var claim = Form<UIFormMap>().GetComponentInChildren<UIProductSocialGiftClaim>();
-			Assert.Equal("ANN", TextOf(claim, "receivedGiftText"));
+			Assert.Equal("A GIFT FROM ANN", TextOf(claim, "receivedGiftText"));
 			Energy.AddEnergy(-2, false);
 
 			Tap(claim, "Claim");
@@ -56,18 +56,18 @@ namespace GameTests {
 			Start();
 			Tap(Form<UIFormMap>(), "Settings");
 			var content = Form<UIFormSettings>().GetComponentInChildren<UIGameServicesContent>();
-			Assert.Equal("GS_LOGIN", TextOf(content, "gameServiceText"));
+			Assert.Equal("Sign in", TextOf(content, "gameServiceText"));
 
 			Tap(content, "Button");
 			Assert.Equal(new[] { "Login()", "GetAchievements()", "GetAchievements()" }, GameServices.Calls); // settings and achievements each hold the content
-			Assert.Equal("GS_ACHIEVEMENTS", TextOf(content, "gameServiceText"));
+			Assert.Equal("Achievements", TextOf(content, "gameServiceText"));
 			Tap(content, "Button");
 			Assert.Equal("ShowAchievements()", GameServices.Calls[3]);
 
 			GameServices.Reset(); // the next start: signed out
 			Reload();
 			Assert.Equal(new[] { "Login()" }, GameServices.Calls); // at Awake, before it listens
-			Assert.Equal("GS_ACHIEVEMENTS", TextOf(Find<UIGameServicesContent>("GameServices"), "gameServiceText"));
+			Assert.Equal("Achievements", TextOf(Find<UIGameServicesContent>("GameServices"), "gameServiceText"));
 		}
 	}
 }
