@@ -174,6 +174,7 @@ namespace GameTests {
 			Frames(22, 0.1f);
 			Assert.True(highscore.IsVisible);
 			Assert.Equal("400", Text(highscore, "Points"));
+			Assert.Equal(new[] { false, true, false }, new[] { "Star0", "Star1", "Star2" }.Select(s => Child<Transform>(highscore, s).gameObject.activeSelf));  // two stars
 			Assert.True(Child<Transform>(highscore, "ButtonsSuccess").gameObject.activeSelf && !Child<Transform>(highscore, "ButtonsFailure").gameObject.activeSelf);
 
 			Click(Child<UIButton>(Child<Transform>(highscore, "ButtonsSuccess"), "NextLevel"));
