@@ -153,13 +153,13 @@ public static class ArrayUtility
 
 	public static void Shuffle<T>(T[] arr)
 	{
-		Shuffle(arr, UnityEngine.Random.seed);
+		Shuffle(arr, UnityEngine.Random.Range(0, int.MaxValue));
 	}
 
 	public static void Shuffle<T>(T[] arr, int seed)
 	{
-		// The global random seed is restored afterwards so other users of Random are unaffected.
-		int oldSeed = UnityEngine.Random.seed;
+		// The global random state is restored afterwards so other users of Random are unaffected.
+		UnityEngine.Random.State oldState = UnityEngine.Random.state;
 		UnityEngine.Random.seed = seed;
 
 		// Fisher-Yates: each step swaps a random earlier-or-same item into the last unsettled
@@ -172,7 +172,7 @@ public static class ArrayUtility
 			arr[i - 1] = tmp;
 		}
 
-		UnityEngine.Random.seed = oldSeed;
+		UnityEngine.Random.state = oldState;
 	}
 
 	public static T GetRandom<T>(T[] arr)

@@ -60,7 +60,7 @@ public class EquipmentItem : MonoBehaviour
 		this.equipment = equipment;
 
 		// Attach runs before the abilities list is rebuilt, so Equip is called on whatever
-		// abilities already existed.
+		// abilities already existed; each new ability is equipped below once it is set up.
 		if (controller != null)
 		{
 			Attach(controller, controller.transform);
@@ -94,7 +94,7 @@ public class EquipmentItem : MonoBehaviour
 			}
 
 			System.Type type = System.Type.GetType(ability.ComponentName);
-			EquipmentAbilityControl eac = gameObject.AddComponent(type) as EquipmentAbilityControl;
+			EquipmentAbilityControl eac = type != null ? gameObject.AddComponent(type) as EquipmentAbilityControl : null;
 			if (eac == null)
 			{
 				Debug.LogWarning("Couldn't find component <" + ability.ComponentName + "> for equipment ability <" + ability.GetType().Name + ">");
@@ -104,6 +104,7 @@ public class EquipmentItem : MonoBehaviour
 			// Abilities set up one after another; a failed component lookup is logged and skipped,
 			// not added.
 			yield return StartCoroutine(eac.Setup(this, ability));
+			if (controller != null && useAbilities) eac.Equip(controller);
 			arr.Add(eac);
 		}
 		abilities = arr.ToArray();

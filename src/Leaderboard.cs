@@ -242,8 +242,8 @@ public class Leaderboard : MonoSingleton<Leaderboard>
             freshEntry.Sort();
 
             var entry = GetEntry(worldId, levelId);
-            // A false return means the same ids in the same order; nothing is saved and the
-            // listener is not notified.
+            // A false return means the same ids and points in the same order; nothing is saved
+            // and the listener is not notified.
             if (!entry.Set(freshEntry.Entries, useCustomPlayerName, customPlayerName))
             {
                 return;
@@ -339,8 +339,8 @@ public class Leaderboard : MonoSingleton<Leaderboard>
         /// <param name="customPlayerName">Custom player name.</param>
         public bool Set(WebDataLevelGet.Entry[] entries, bool useCustomPlayerName, string customPlayerName)
         {
-            // Equality compares ids position by position only, so a score change with unchanged
-            // order counts as equal.
+            // Equality compares ids and points position by position, so a score change with
+            // unchanged order counts as a change.
             if (IsEqual(_entries, entries))
             {
                 return false;
@@ -474,7 +474,7 @@ public class Leaderboard : MonoSingleton<Leaderboard>
             {
                 var b = before[i];
                 var a = after[i];
-                if (!b.Id.Equals(a.Id))
+                if (!b.Id.Equals(a.Id) || b.Points != a.Points)
                 {
                     return false;
                 }

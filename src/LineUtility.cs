@@ -18,7 +18,7 @@ public static class LineUtility
 		float num7 = num * num5 - num4 * num2;
 		if (isDebugEnabled)
 		{
-			Debug.DrawLine(p0, p0 - d0, Color.red);
+			Debug.DrawLine(p0, p0 + d0, Color.red);
 			Debug.DrawLine(p1, p1 + d1, Color.blue);
 		}
 		// A zero determinant means the directions are parallel or zero-length, so there is no

@@ -190,6 +190,7 @@ public class MapAnimator : MonoBehaviour
         to.Show();
 
         icon.SetPosition(to);
+        icon.Set(to.WorldId, to.LevelId);
         icon.Show();
 
         while (icon.IsAnimating()) { yield return null; }
@@ -209,6 +210,8 @@ public class MapAnimator : MonoBehaviour
     /// </summary>
     private IEnumerator DoUnlockLevel(MapLevel to, MapLevel from, float delay, MapPlayerIcon icon, MapIcon unitIcon, bool shouldFollow)
     {
+        yield return new WaitForSeconds(delay);
+
         //we only animate the map's introduction in case it reaches a new level from the user's current saved progress, 
         //whose turns the flag hasAnimatedIntroduction to true, preventing the animation to play again
         if (!Prefs.GetHasShownMapIntroduction())
@@ -318,6 +321,8 @@ public class MapAnimator : MonoBehaviour
 
     private IEnumerator DoAnimateFirstEnter(MapLevel to, float delay, MapPlayerIcon icon, bool shouldFollow)
     {
+        yield return new WaitForSeconds(delay);
+
         if (!Prefs.GetHasShownMapIntroduction())
         {
             yield return StartCoroutine(DoMapIntroduction(delay));

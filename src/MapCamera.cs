@@ -259,7 +259,7 @@ public class MapCamera : MonoBehaviour, IInput
             if (touch.Phase == TouchPhase.Ended)
             {
                 //Does not execute the tap if over the UI.
-                if (EventSystem.current.IsPointerOverGameObject(touch.FingerId))
+                if (eventSystem != null && eventSystem.IsPointerOverGameObject(touch.FingerId))
                 {
                     if (pressedElement != null)
                     {

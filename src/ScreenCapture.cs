@@ -19,6 +19,10 @@ public class ScreenCapture : MonoBehaviour
 
 	private bool uiEnabled = true;
 
+	private bool isCapturing;
+
+	private float timeScale;
+
 	private void Awake()
 	{
 		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
@@ -38,8 +42,8 @@ public class ScreenCapture : MonoBehaviour
 
 	public void Capture()
 	{
-		// A new capture cancels any capture in progress. The time scale that capture saved is then
-		// not restored by it.
+		// A new capture cancels any capture in progress. The time scale that capture saved is kept
+		// and restored by the new one.
 		StopAllCoroutines();
 		StartCoroutine(Go());
 	}
@@ -56,7 +60,8 @@ public class ScreenCapture : MonoBehaviour
 
 	private IEnumerator Go()
 	{
-		float timeScale = Time.timeScale;
+		if (!isCapturing) timeScale = Time.timeScale;
+		isCapturing = true;
 		float originalTimeScale = GameTime.OriginalTimeScale;
 		// The game is frozen during captures, and both the engine and GameTime scales are saved to
 		// be restored at the end.
@@ -78,6 +83,7 @@ public class ScreenCapture : MonoBehaviour
 			yield return null;
 		}
 		Time.timeScale = timeScale;
+		isCapturing = false;
 		GameTime.SetTimeScale(originalTimeScale);
 	}
 

@@ -51,11 +51,12 @@ public class SolidLine : MonoBehaviour
 		{
 			num2 /= (float)(samples - 1);
 		}
-		// The starting "previous" points only seed the U distances. Their offset into the first
-		// row is added after that row's UVs are written, so the first row's U is always 0.
-		Vector2 vector = -goSpline.getPointOnPath(num2);
-		Vector2 vector2 = -goSpline.getPointOnPath(num2);
-		Vector2 vector3 = -goSpline.getPointOnPath(num2);
+		// The starting "previous" points mirror the second sample about the first, so the first
+		// row's direction is the path's. Their offset into the first row is added after that
+		// row's UVs are written, so the first row's U is always 0.
+		Vector2 vector = goSpline.getPointOnPath(0f) * 2f - goSpline.getPointOnPath(num2);
+		Vector2 vector2 = goSpline.getPointOnPath(0f) * 2f - goSpline.getPointOnPath(num2);
+		Vector2 vector3 = goSpline.getPointOnPath(0f) * 2f - goSpline.getPointOnPath(num2);
 		float num3 = 0f;
 		float num4 = 0f;
 		float num5 = 0f;

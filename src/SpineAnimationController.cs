@@ -136,8 +136,11 @@ public class SpineAnimationController : AnimationController
 
 		ClearTracks();
 
-		// need to re-add these values that are cleared by resetting the skeleton
+		// need to re-add these values that are cleared by resetting the skeleton; removed first,
+		// as the state kept here still holds them
+		skeletonAnimation.state.End -= OnAnimationEnded;
 		skeletonAnimation.state.End += OnAnimationEnded;
+		skeletonAnimation.state.Complete -= OnAnimationComplete;
 		skeletonAnimation.state.Complete += OnAnimationComplete;
 
 		skeletonAnimation.skeleton.SetToSetupPose();

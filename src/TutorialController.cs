@@ -336,9 +336,8 @@ public class TutorialController : MonoSingleton<TutorialController>
             for (int j = 0; j < player.Slots.Count; ++j)
             {
                 EquipmentItem item = player.Slots.GetAt(j);
-                // Abilities stay off after the reset as well; this method does not turn them back
-                // on.
-                item.useAbilities = false;
+                // Show turned the abilities off; the reset turns them back on.
+                item.useAbilities = true;
             }
         }
     }

@@ -102,7 +102,8 @@ public class TutorialTap : MonoBehaviour
         gameObject.SetActive(true);
 
         // The tween loops ping-pong without end (iterations -1) and lasts until Hide removes it.
-        // Each Show builds a new tween.
+        // Each Show builds a new tween and removes the one an earlier Show left running.
+        Go.removeTween(tween);
         GoTweenConfig config = new GoTweenConfig();
         config.loopType = GoLoopType.PingPong;
         config.easeType = GoEaseType.SineInOut;

@@ -90,7 +90,7 @@ public class TutorialText : MonoBehaviour
             // With no modifiers, an element is only deactivated. Show never activates it again.
             if (modifiers == null)
             {
-                transform.gameObject.SetActive(false);
+                if (transform != null) transform.gameObject.SetActive(false);
                 return;
             }
 

@@ -90,7 +90,7 @@ public class Value
 	{
 		useTemporaryValue = enabled;
 		temporaryValue = value;
-		if (onValueChanged != null) onValueChanged(temporaryValue);
+		if (onValueChanged != null) onValueChanged(useTemporaryValue ? temporaryValue : current);
 	}
 
 	public void AddModifier(Modifier modifier)
@@ -129,14 +129,14 @@ public class Value
 			// With includePermanents every modifier goes; otherwise permanent ones stay and are
 			// re-applied.
 			if (includePermanents) modifiers.Clear();
-			// Walks backwards so RemoveAt does not skip entries; permanents are therefore
-			// re-applied in reverse order.
+			// Walks backwards so RemoveAt does not skip entries; the permanents left are then
+			// re-applied in their order.
 			for (int a = modifiers.Count - 1; a >= 0; a--)
 			{
 				Modifier m = modifiers[a];
 				if (!m.Permanent) modifiers.RemoveAt(a);
-				else current = m.Add(current);
 			}
+			for (int a = 0; a < modifiers.Count; a++) current = modifiers[a].Add(current);
 		}
 
 		if (onValueChanged != null) onValueChanged(useTemporaryValue ? temporaryValue : current);

@@ -9,10 +9,9 @@ namespace Data
         private EUnitStat _statToModify = EUnitStat.AttackSpeed;
 
         /// <summary>
-        /// Without SerializeField this private field is not saved, so _modType always stays
-        /// Multiplication.
+        /// Multiplication unless the data sets another type.
         /// </summary>
-        [Header("Modifier type")]
+        [SerializeField, Header("Modifier type")]
         private Modifier.ModType _modType = Modifier.ModType.Multiplication;
 
         private Modifier modifier;
@@ -69,7 +68,7 @@ namespace Data
 
             // Removes the same Modifier instance Apply added. Clear without an earlier successful
             // Apply passes null.
-            stat.RemoveModifier(modifier);
+            if (stat != null) stat.RemoveModifier(modifier);
         }
     }
 }

@@ -51,8 +51,7 @@ namespace Data
         }
 
         /// <summary>
-        /// Returns every available consumable in shuffled order. The count parameter only sizes the
-        /// list and does not limit the result.
+        /// Returns up to count available consumables in shuffled order.
         /// </summary>
         public Consumable[] GetRandom(int count)
         {
@@ -61,7 +60,7 @@ namespace Data
             List<Consumable> result = new List<Consumable>(count);
 
             // Shuffle the result
-            while (copy.Count > 0)
+            while (copy.Count > 0 && result.Count < count)
             {
                 // UnityEngine.Random.Range with int arguments excludes the max, so index stays
                 // within the copy.

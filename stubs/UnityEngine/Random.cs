@@ -28,6 +28,27 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The generator's whole state; setting it goes on from where it was read.</summary>
+		public static State state
+		{
+			get { return new State { seed = s_Seed, x = s_X, y = s_Y, z = s_Z, w = s_W }; }
+			set
+			{
+				s_Seed = value.seed;
+				s_X = value.x;
+				s_Y = value.y;
+				s_Z = value.z;
+				s_W = value.w;
+			}
+		}
+
+		[System.Serializable]
+		public struct State
+		{
+			internal int seed;
+			internal uint x, y, z, w;
+		}
+
 		/// <summary>A float in [0, 1], both ends included.</summary>
 		public static float value
 		{

@@ -145,7 +145,7 @@ namespace GameTests {
 		public void Job4_ConsumableCatalogueQueries() {
 			var list = DataStorage.Consumables;
 			Assert.Equal(6, list.GetAvailable().Length); // locked ones included
-			Assert.Equal(6, list.GetRandom(1).Length); // the count does not limit
+			Assert.Equal(3, list.GetRandom(3).Distinct().Count()); // three of the six
 			Assert.Null(list.Get(42));
 			Assert.Null(list.GetAt(-1));
 		}
@@ -221,6 +221,17 @@ namespace GameTests {
 			Assert.Equal(s1, s2);
 			Assert.NotEqual(new[] { 1, 2, 3, 4, 5, 6 }, s1);
 			Assert.Equal(42, UnityEngine.Random.seed);
+			UnityEngine.Random.seed = 42;
+			int[] draws = { UnityEngine.Random.Range(0, 1000), UnityEngine.Random.Range(0, 1000) };
+			UnityEngine.Random.seed = 42;
+			UnityEngine.Random.Range(0, 1000);
+			ArrayUtility.Shuffle(s1, 7);
+			Assert.Equal(draws[1], UnityEngine.Random.Range(0, 1000)); // the global sequence goes on
+			var s3 = new[] { 1, 2, 3, 4, 5, 6 };
+			var s4 = new[] { 1, 2, 3, 4, 5, 6 };
+			ArrayUtility.Shuffle(s3);
+			ArrayUtility.Shuffle(s4);
+			Assert.NotEqual(s3, s4); // each seedless shuffle draws its own order
 		}
 
 		[Theory]

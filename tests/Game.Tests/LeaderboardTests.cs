@@ -74,9 +74,9 @@ namespace GameTests {
 		}
 
 		[Theory]
-		[InlineData(430, new long[] { 4, 900, 3, 77, 2 }, 420)] // same order: the new scores are dropped
+		[InlineData(430, new long[] { 4, 900, 3, 77, 2 }, 430)] // same order, a new score
 		[InlineData(600, new long[] { 900, 4, 3, 77, 2 }, 600)]
-		public void Fetch_MergesOnlyWhenTheOrderChanges(int rivalPoints, long[] ids, int shown) {
+		public void Fetch_MergesChangedScoresAndOrder(int rivalPoints, long[] ids, int shown) {
 			Build(true, true);
 			board.Fetch(0, 0);
 			EngineHost.Step();
@@ -90,8 +90,8 @@ namespace GameTests {
 			Assert.Equal(shown, board.GetEntry(0, 0).Entries.Single(e => e.Id == 900).Points);
 			WebDataLevelGet.Entry[] saved;
 			Prefs.TryGetLeaderboardEntry(0, 0, out saved);
-			Assert.Equal(shown == 420 ? 0 : 5, saved.Length);
-			Assert.Equal(shown == 420 ? 1 : 2, completed.Count);
+			Assert.Equal(5, saved.Length);
+			Assert.Equal(2, completed.Count);
 		}
 
 		[Fact]

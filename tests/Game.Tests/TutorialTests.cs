@@ -50,6 +50,7 @@ namespace GameTests {
 			Game game = PlayTutorialLevel();
 			UnitController player = game.GetPlayer(0);
 			FWeapon weapon = ((PlayerControls)player.Controls).Weapon;
+			Set(Get<object>(Get<TutorialText[]>(formTutorial, "texts")[0], "headline"), "visibleTime", 1f); // a headline with no transform, shown for 1 s
 
 			Assert.True(tc.TutorialCamera.enabled);
 			Assert.True(tc.GetComponentInChildren<CircleCollider2D>().enabled);
@@ -63,6 +64,7 @@ namespace GameTests {
 			RunUntil(() => draw.IsPlaying);
 			RunUntil(() => Get<bool>(prompt, "isVisible"));
 			Assert.True(tap.gameObject.activeSelf);
+			tap.Show(); // shown again before any Hide
 			RunUntil(() => cursor.IsVisible);
 			Assert.True(cursor.IsPressed);
 			Assert.True(Get<bool>(caption, "isVisible"));
@@ -77,10 +79,15 @@ namespace GameTests {
 			RunUntil(() => !formTutorial.IsVisible);
 			Assert.True(formGame.IsVisible && formGame.IsInputEnabled);
 			Assert.Equal(20f, player.Stats.GetValue(EUnitStat.AttackSpeed));
+			Assert.True(player.Slots.GetAt(0).useAbilities && player.Slots.GetAt(1).useAbilities);
 			Assert.False(Get<bool>(caption, "isVisible"));
 			Assert.Equal(0f, Get<Transform>(caption, "transform").GetComponent<CanvasGroup>().alpha); // faded out by its modifier
 			Assert.False(cursor.IsVisible);
 			Assert.False(tap.gameObject.activeSelf);
+			Vector3 tapAt = tap.transform.position;
+			EngineHost.Run(0.3f);
+			Assert.Equal(tapAt, tap.transform.position); // no bounce left running
+			Assert.DoesNotContain(EngineHost.Logs, l => l.StartsWith("Exception"));
 			Assert.Equal(EPlayState.Playing, LevelController.Instance.PlayState);
 			Assert.Equal("Playing", game.Current.ToString());
 			Assert.True(tc.TutorialCamera.enabled); // first commit: only Hide and ForceHide turn it off

@@ -95,6 +95,11 @@ namespace GameTests {
 			Assert.Equal(10f, mesh.uv[8].x, 4);
 			Assert.Equal(new[] { 6, 1, 0, 1, 6, 7, 9, 3, 2, 2, 8, 9, 10, 5, 4, 5, 10, 11 }, mesh.triangles.AsSpan(0, 18).ToArray());
 			Assert.Equal(36, mesh.triangles.Length);
+
+			Set(line, "points", new[] { new Vector3(5f, 3f, 0f), new Vector3(15f, 3f, 0f) }); // away from the origin
+			line.CreateLine();
+			Near(new Vector3(5f, 3.1f, 0f), mesh.vertices[0]);
+			Assert.Equal(10f, mesh.uv[8].x, 4);
 		}
 
 		[Fact]
@@ -286,7 +291,7 @@ namespace GameTests {
 		}
 
 		[Fact]
-		public void CaptureRestartedMidwayLeavesTheEngineFrozen() {
+		public void CaptureRestartedMidwayGivesTimeBack() {
 			ScreenCapture sc = Capturer();
 
 			sc.Capture();
@@ -295,7 +300,7 @@ namespace GameTests {
 			EngineHost.Run(1f);
 
 			Assert.Equal(2, EngineHost.Screenshots.Count);
-			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(1f, Time.timeScale); // the first capture's saved scale
 			Assert.Equal(1f, GameTime.TimeScale);
 		}
 
