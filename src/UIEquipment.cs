@@ -32,8 +32,12 @@ public class UIEquipment : MonoBehaviour {
             button.onClicked += OnButtonClicked;
         }
         Localization.AddListener(OnLanguageUpdated);
-        // Hidden from Awake on, so an unset card is never visible.
-        gameObject.SetActive(false);
+        // Hidden from Awake on, so an unset card is never visible; a card Set fills before its
+        // first activation stays shown.
+        if (Equipment == null)
+        {
+            gameObject.SetActive(false);
+        }
     }
 
     private void OnDestroy()

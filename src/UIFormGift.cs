@@ -200,7 +200,7 @@ public class UIFormGift : UIForm
 
             for (int i = 0; i < chestPingPong.Length; i++)
             {
-                chestPingPong[i].SetPauseState(false);
+                chestPingPong[i].SetPauseState(true);
             }
 
             if (softCurrency != 0)
@@ -227,6 +227,10 @@ public class UIFormGift : UIForm
             for (int i = 0; i < consumables.Length; i++)
             {
                 UIChest.ConsumableContent c = consumables[i];
+                if (c == null)
+                {
+                    continue;
+                }
                 Prefs.AddInventoryItem(c.consumableId, c.value);
             }
 

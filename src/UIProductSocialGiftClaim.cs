@@ -173,7 +173,7 @@ public class UIProductSocialGiftClaim : UIProduct
 		Friends.Friend friend = MonoSingleton<Friends>.Instance.List.GetFriend( this._gift.From );
 		// Only rebuilds when a picture is shown that no longer matches the friend's texture; if
 		// the texture is missing a load starts and the default shows meanwhile.
-		if ( this.profilePicture.sprite != null && this.profilePicture.sprite.texture != friend.Texture )
+		if ( friend != null && this.profilePicture.sprite != null && this.profilePicture.sprite.texture != friend.Texture )
 		{
 			if ( friend.Texture == null )
 			{
@@ -297,6 +297,10 @@ public class UIProductSocialGiftClaim : UIProduct
 			Prefs.AddSoftCurrency( this._gift.Product.GetSoftCurrency() );
 			// Assumes an Energy instance exists, unlike the reward-video grant that checks for it.
 			MonoSingleton<Energy>.Instance.AddEnergy( this._gift.Product.GetEnergy(), false );
+			foreach ( Data.DailyConsumable consumable in this._gift.Product.Consumables )
+			{
+				Prefs.AddInventoryItem( consumable.Id, consumable.GetAmount() );
+			}
 		}
 		else if ( respons == GiftReward.ERespons.AlreadyCollected )
 		{

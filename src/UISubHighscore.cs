@@ -219,8 +219,12 @@ public class UISubHighscore : MonoBehaviour
 
 	private void OnButtonNextLevelClickedSuccess(object[] objs)
 	{
+		// Without a next level GoToNextLevel changes nothing, so no energy is spent on it.
+		Data.World world = null;
+		Data.LevelInfo levelInfo = null;
 		if (!LevelController.Instance.CurrentInfo.RequiresEnergy ||
-		    Energy.Instance == null)
+		    Energy.Instance == null ||
+		    !DataStorage.Worlds.TryGetNext(LevelController.Instance.CurrentInfo, out world, out levelInfo))
 		{
 			GoToNextLevel();
 			return;
@@ -256,8 +260,8 @@ public class UISubHighscore : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns false and changes nothing when there is no next level; the caller ignores the
-	/// result, so input may stay disabled after an energy-spending click.
+	/// Returns false and changes nothing when there is no next level; the click handler then
+	/// spends no energy and leaves input as it is.
 	/// </summary>
 	private bool GoToNextLevel()
 	{
@@ -316,8 +320,7 @@ public class UISubHighscore : MonoBehaviour
 	{
 		yield return new WaitForSeconds(delay);
 
-		// Only fading in is animated; a non-forced hide leaves the alpha and the active state
-		// unchanged.
+		// Only fading in is animated; a non-forced hide clears the alpha and deactivates the page.
 		if (isVisible)
 		{
 			float time = 0f;
@@ -337,6 +340,11 @@ public class UISubHighscore : MonoBehaviour
 
 				yield return null;
 			}
+		}
+		else
+		{
+			group.alpha = 0f;
+			gameObject.SetActive(false);
 		}
 	}
 

@@ -271,6 +271,15 @@ namespace GameTests {
 			Assert.False(gift.IsVisible);
 			Assert.Null(card.Equipment);
 			Assert.Equal(soft + 300, Prefs.GetSoftCurrency());
+
+			// A chest naming a boost the data does not hold (id 99) still opens and closes.
+			gift.Setup(new Data.ProductContent { currencySoftAmount = 50, consumables = new[] { new Data.ConsumableContent(99, 1) } }, false);
+			gift.SetVisibility(true);
+			EngineHost.Run(1.5f, 0.5f);
+			Ui.Click(button);
+			EngineHost.Run(5f, 0.5f);
+			Assert.False(gift.IsVisible);
+			Assert.Equal(soft + 350, Prefs.GetSoftCurrency());
 		}
 
 		[Theory]

@@ -176,6 +176,10 @@ namespace GameTests {
 			Assert.Equal("400", Text(highscore, "Points"));
 			Assert.Equal(new[] { false, true, false }, new[] { "Star0", "Star1", "Star2" }.Select(s => Child<Transform>(highscore, s).gameObject.activeSelf));  // two stars
 			Assert.True(Child<Transform>(highscore, "ButtonsSuccess").gameObject.activeSelf && !Child<Transform>(highscore, "ButtonsFailure").gameObject.activeSelf);
+			highscore.SetVisibility(0f, false); // nothing in the game hides it unforced: the test does
+			Frames(1);
+			Assert.False(highscore.IsVisible);
+			highscore.SetVisibility(0f, true, true);
 
 			Click(Child<UIButton>(Child<Transform>(highscore, "ButtonsSuccess"), "NextLevel"));
 			Frames(5);

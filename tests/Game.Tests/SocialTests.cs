@@ -33,8 +33,10 @@ namespace GameTests {
 			Session.Begin();
 			Friends.Instance.AddFriend(1001, "Ann");
 			GiftReward.Instance.AddGift(1001, 1);
+			GiftReward.Instance.AddGift(2002, 2); // a boost from a sender not among the friends
 			Reload();
 			var claim = Form<UIFormMap>().GetComponentInChildren<UIProductSocialGiftClaim>();
+			var boost = Form<UIFormMap>().GetComponentsInChildren<UIProductSocialGiftClaim>()[1];
 			Assert.Equal("A GIFT FROM ANN", TextOf(claim, "receivedGiftText"));
 			Energy.AddEnergy(-2, false);
 
@@ -45,6 +47,10 @@ namespace GameTests {
 			EngineHost.Run(0.1f);
 			Assert.True(claim == null);
 			Assert.Contains("LogSocailGiftClaimed()", Analytics.Calls);
+			boost.SetVisible(); // nothing in the game calls it: the test does
+			Tap(boost, "Claim");
+			EngineHost.Step();
+			Assert.Equal(1, Prefs.GetInventoryItem(0));
 
 			Reload();
 			Assert.Null(Form<UIFormMap>().GetComponentInChildren<UIProductSocialGiftClaim>(true));
