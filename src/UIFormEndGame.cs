@@ -96,7 +96,7 @@ public class UIFormEndGame : UIForm
 		subHighscore.Setup(objectives, points, success);
 
 		// Play the reward audio
-		if (totalRewards == 0)
+		if (!subClaimReward.IsVisible)
 		{
 			// No claim reward, play the audio directly
 			if (UIAudioController.Instance != null)

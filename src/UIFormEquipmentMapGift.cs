@@ -18,7 +18,9 @@ public class UIFormEquipmentMapGift : UIForm
         singleEquipment.Set(e);
         e.Unlock();
 
-        // Handlers are added on every Set call, so repeated calls stack duplicate subscriptions.
+        // Removed first, so repeated Set calls keep a single subscription.
+        equipButton.onClicked -= OnEquipClicked;
+        continueButton.onClicked -= OnContinueClicked;
         equipButton.onClicked += OnEquipClicked;
         continueButton.onClicked += OnContinueClicked;
     }

@@ -173,7 +173,7 @@ public class UIProduct : MonoBehaviour
         isVisible = visible;
 
         // Activated at once, so a hide animation can still play on an active object.
-        gameObject.SetActive(isVisible);
+        gameObject.SetActive(true);
 
         if (modifiers.Length > 0)
         {

@@ -14,9 +14,7 @@ public class UIRescale : MonoBehaviour
 
 		public virtual void Rescale(float normalizedValue)
 		{
-			// Lerp runs in 2D, so the resulting z scale is always 0 whatever from and to hold in
-			// z.
-			transform.localScale = Vector2.Lerp(from, to, normalizedValue);
+			transform.localScale = Vector3.Lerp(from, to, normalizedValue);
 		}
 	}
 

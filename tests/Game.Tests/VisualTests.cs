@@ -193,7 +193,7 @@ namespace GameTests {
 			Near(new Vector3(x, 0f, 0f), t.localPosition);
 			Near(new Vector3(x, 0f, 0f), r.anchoredPosition);
 			float k = 1f + 2f * x / 100f;
-			Near(new Vector3(k, k, 0f), s.localScale);
+			Near(new Vector3(k, k, k), s.localScale);
 		}
 
 		[Fact]
