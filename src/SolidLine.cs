@@ -55,8 +55,8 @@ public class SolidLine : MonoBehaviour
 		// row's direction is the path's. Their offset into the first row is added after that
 		// row's UVs are written, so the first row's U is always 0.
 		Vector2 vector = goSpline.getPointOnPath(0f) * 2f - goSpline.getPointOnPath(num2);
-		Vector2 vector2 = goSpline.getPointOnPath(0f) * 2f - goSpline.getPointOnPath(num2);
-		Vector2 vector3 = goSpline.getPointOnPath(0f) * 2f - goSpline.getPointOnPath(num2);
+		Vector2 vector2 = vector;
+		Vector2 vector3 = vector;
 		float num3 = 0f;
 		float num4 = 0f;
 		float num5 = 0f;
