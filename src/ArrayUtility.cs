@@ -95,14 +95,14 @@ public static class ArrayUtility
 
 	public static T[] Merge<T>(params T[][] arr)
 	{
-		T[] val = new T[0];
+		T[] merged = new T[0];
 
 		for (int i = 0; i < arr.Length; i++)
 		{
-			AddRange(ref val, arr[i]);
+			AddRange(ref merged, arr[i]);
 		}
 
-		return val;
+		return merged;
 	}
 
 	public static void Resize<T>(ref T[] arr, Enum size)
