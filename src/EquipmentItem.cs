@@ -83,7 +83,7 @@ public class EquipmentItem : MonoBehaviour
 
 		_renderer = obj.GetComponentInChildren<Renderer>();
 
-		var arr = new System.Collections.Generic.List<EquipmentAbilityControl>(equipment.Abilities.Length);
+		var newAbilities = new System.Collections.Generic.List<EquipmentAbilityControl>(equipment.Abilities.Length);
 		for (int e = 0; e < equipment.Abilities.Length; e++)
 		{
 			Data.EquipmentAbility ability = equipment.Abilities[e];
@@ -105,9 +105,9 @@ public class EquipmentItem : MonoBehaviour
 			// not added.
 			yield return StartCoroutine(eac.Setup(this, ability));
 			if (controller != null && useAbilities) eac.Equip(controller);
-			arr.Add(eac);
+			newAbilities.Add(eac);
 		}
-		abilities = arr.ToArray();
+		abilities = newAbilities.ToArray();
 
 		yield return null;
 
