@@ -290,7 +290,7 @@ public class FWeapon : EquipmentItem
 	private void FlyBack(float dt)
 	{
 		Vector2 position = transform.position;
-		Vector2 hand = (Vector2)(lastAttachmentTransform != null ? lastAttachmentTransform.position + handPosition : (Vector3)throwOrigin);
+		Vector2 hand = lastAttachmentTransform != null ? lastAttachmentTransform.position + handPosition : (Vector3)throwOrigin;
 		Vector2 to = hand - position;
 		float length = to.magnitude;
 		float step = Speed * dt;
