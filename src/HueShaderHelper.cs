@@ -11,7 +11,7 @@ public class HueShaderHelper : MonoBehaviour
 		// Stores hue in the range -360 to 360. The colour's red and green carry cos and sin of the
 		// hue mapped to 0..1, and alpha is 0.
 		this.hue = hue % 360f;
-		SpriteRenderer component = GetComponent<SpriteRenderer>();
-		component.color = new Color(Mathf.Cos(this.hue * ((float)System.Math.PI / 180f)) * 0.5f + 0.5f, Mathf.Sin(this.hue * ((float)System.Math.PI / 180f)) * 0.5f + 0.5f, 0f, 0f);
+		SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
+		spriteRenderer.color = new Color(Mathf.Cos(this.hue * Mathf.Deg2Rad) * 0.5f + 0.5f, Mathf.Sin(this.hue * Mathf.Deg2Rad) * 0.5f + 0.5f, 0f, 0f);
 	}
 }
