@@ -9,13 +9,13 @@ public static class LineUtility
 	public static bool TryGetIntersection(Vector2 p0, Vector2 d0, Vector2 p1, Vector2 d1, out Vector2 point, bool isDebugEnabled = false)
 	{
 		point = default(Vector2);
-		float num = d0.y;
-		float num2 = 0f - d0.x;
-		float num3 = num * p0.x + num2 * p0.y;
-		float num4 = d1.y;
-		float num5 = 0f - d1.x;
-		float num6 = num4 * p1.x + num5 * p1.y;
-		float num7 = num * num5 - num4 * num2;
+		float a0 = d0.y;
+		float b0 = -d0.x;
+		float c0 = a0 * p0.x + b0 * p0.y;
+		float a1 = d1.y;
+		float b1 = -d1.x;
+		float c1 = a1 * p1.x + b1 * p1.y;
+		float determinant = a0 * b1 - a1 * b0;
 		if (isDebugEnabled)
 		{
 			Debug.DrawLine(p0, p0 + d0, Color.red);
@@ -23,12 +23,12 @@ public static class LineUtility
 		}
 		// A zero determinant means the directions are parallel or zero-length, so there is no
 		// single crossing point.
-		if (num7 == 0f)
+		if (determinant == 0f)
 		{
 			return false;
 		}
-		point.x = (num5 * num3 - num2 * num6) / num7;
-		point.y = (num * num6 - num4 * num3) / num7;
+		point.x = (b1 * c0 - b0 * c1) / determinant;
+		point.y = (a0 * c1 - a1 * c0) / determinant;
 		if (isDebugEnabled)
 		{
 			CDebug.DrawRectangle(point, new Vector2(0.1f, 0.1f), Color.green);
