@@ -40,21 +40,21 @@ public class MeshCylinder : MonoBehaviour
 		{
 			mesh = CreateMesh(mesh);
 		}
-		MeshFilter component = GetComponent<MeshFilter>();
+		MeshFilter meshFilter = GetComponent<MeshFilter>();
 		// With isMeshStatic set, the mesh is built in the staticMesh field instead of mesh, and
 		// that one is assigned to the filter.
-		component.sharedMesh = (isMeshStatic ? staticMesh : mesh);
+		meshFilter.sharedMesh = (isMeshStatic ? staticMesh : mesh);
 	}
 
 	private void OnDestroy()
 	{
 		// Meshes made with new Mesh() are not freed automatically, so they are destroyed together
 		// with this component.
-		if ((Object)mesh != (Object)null)
+		if (mesh != null)
 		{
 			Object.Destroy(mesh);
 		}
-		if (isMeshStatic && (Object)staticMesh != (Object)null)
+		if (isMeshStatic && staticMesh != null)
 		{
 			Object.Destroy(staticMesh);
 		}
@@ -62,62 +62,62 @@ public class MeshCylinder : MonoBehaviour
 
 	private Mesh CreateMesh(Mesh mesh)
 	{
-		if ((Object)mesh == (Object)null)
+		if (mesh == null)
 		{
 			mesh = new Mesh();
-			((Object)mesh).name = "GeneratedMesh";
+			mesh.name = "GeneratedMesh";
 		}
 		// Each segment contributes a bottom vertex and a top vertex. The seam is not duplicated,
 		// so the last quad wraps back to vertices 0 and 1.
-		Vector3[] array = new Vector3[segments * 2];
-		Vector3[] array2 = new Vector3[segments * 2];
-		Vector2[] array3 = new Vector2[segments * 2];
-		int[] array4 = new int[segments * 6];
-		Vector3 vector = new Vector3(0f, 1f, 0f);
-		Vector3 vector2 = new Vector3(1f, 0f, 0f);
-		float num = 360f / (float)segments;
+		Vector3[] vertices = new Vector3[segments * 2];
+		Vector3[] normals = new Vector3[segments * 2];
+		Vector2[] uvs = new Vector2[segments * 2];
+		int[] triangles = new int[segments * 6];
+		Vector3 axis = new Vector3(0f, 1f, 0f);
+		Vector3 startDirection = new Vector3(1f, 0f, 0f);
+		float segmentAngle = 360f / segments;
 		int i = 0;
-		int num2 = 0;
+		int vertexIndex = 0;
 		while (i < segments)
 		{
 			// The vertex direction is rotated around Y and also used as the normal, so the side is
 			// smooth-shaded and points outward.
-			Vector3 vector3 = Quaternion.AngleAxis(num * (float)i, vector) * vector2;
-			array2[num2] = vector3;
-			array2[num2 + 1] = vector3;
-			vector3 *= radius;
-			array[num2] = vector3;
-			vector3.y += height;
-			array[num2 + 1] = vector3;
+			Vector3 vertex = Quaternion.AngleAxis(segmentAngle * i, axis) * startDirection;
+			normals[vertexIndex] = vertex;
+			normals[vertexIndex + 1] = vertex;
+			vertex *= radius;
+			vertices[vertexIndex] = vertex;
+			vertex.y += height;
+			vertices[vertexIndex + 1] = vertex;
 			// U runs from 0 to (segments - 1) / segments. Because the seam shares vertex 0, the
 			// last quad interpolates U back down to 0.
-			Vector2 vector4 = new Vector2((float)i / (float)segments, minV0);
-			array3[num2] = vector4;
-			vector4.y = maxV0;
-			array3[num2 + 1] = vector4;
+			Vector2 uv = new Vector2((float)i / segments, minV0);
+			uvs[vertexIndex] = uv;
+			uv.y = maxV0;
+			uvs[vertexIndex + 1] = uv;
 			i++;
-			num2 += 2;
+			vertexIndex += 2;
 		}
 		int j = 0;
-		int num3 = 0;
-		int num4 = 2;
+		int triangleIndex = 0;
+		int nextBottomVertex = 2;
 		for (; j < segments; j++)
 		{
-			array4[num3] = num4 - 2;
-			array4[num3 + 1] = num4 - 1;
+			triangles[triangleIndex] = nextBottomVertex - 2;
+			triangles[triangleIndex + 1] = nextBottomVertex - 1;
 			// The modulo wraps the final quad's indices onto the first column.
-			array4[num3 + 2] = num4 % array.Length;
-			array4[num3 + 3] = num4 - 1;
-			array4[num3 + 4] = (num4 + 1) % array.Length;
-			array4[num3 + 5] = num4 % array.Length;
-			num3 += 6;
-			num4 += 2;
+			triangles[triangleIndex + 2] = nextBottomVertex % vertices.Length;
+			triangles[triangleIndex + 3] = nextBottomVertex - 1;
+			triangles[triangleIndex + 4] = (nextBottomVertex + 1) % vertices.Length;
+			triangles[triangleIndex + 5] = nextBottomVertex % vertices.Length;
+			triangleIndex += 6;
+			nextBottomVertex += 2;
 		}
 		mesh.Clear();
-		mesh.vertices = array;
-		mesh.normals = array2;
-		mesh.triangles = array4;
-		mesh.uv = array3;
+		mesh.vertices = vertices;
+		mesh.normals = normals;
+		mesh.triangles = triangles;
+		mesh.uv = uvs;
 		return mesh;
 	}
 }
