@@ -36,19 +36,19 @@ public class Repositioning : MonoBehaviour
 
 	private void Reposition()
 	{
-		float aspectRatio = AspectRatioUtility.GetAspectRatio(fromAspectRatio);
-		float aspectRatio2 = AspectRatioUtility.GetAspectRatio(toAspectRatio);
-		float num = 0f;
+		float fromRatio = AspectRatioUtility.GetAspectRatio(fromAspectRatio);
+		float toRatio = AspectRatioUtility.GetAspectRatio(toAspectRatio);
+		float normalizedValue = 0f;
 		if (fromAspectRatio != toAspectRatio)
 		{
 			// Maps the camera aspect linearly between the two presets: 0 at the from ratio and 1
 			// at the to ratio. Values outside that range extrapolate past the endpoints. Equal
 			// presets give 0, which avoids dividing by zero.
-			num = (Camera.main.aspect - aspectRatio) / (aspectRatio2 - aspectRatio);
+			normalizedValue = (Camera.main.aspect - fromRatio) / (toRatio - fromRatio);
 		}
 		for (int i = 0; i < elements.Length; i++)
 		{
-			elements[i].Reposition(num);
+			elements[i].Reposition(normalizedValue);
 		}
 	}
 }
