@@ -47,7 +47,7 @@ public class SpriteAtlas : MonoBehaviour
 		for (int i = 0; i < sprites.Length; i++)
 		{
 			Sprite sprite = sprites[i];
-			if (((Object)sprite).name.Equals(name))
+			if (sprite.name.Equals(name))
 			{
 				return sprite;
 			}
