@@ -3,38 +3,39 @@ using UnityEngine;
 public static class SpriteUtility
 {
 	/// <summary>
-	/// size is pixels per unit, so width * num is the width in units. The out scale and offset
-	/// describe how to stretch and recentre UVs on the longer axis so the texture fills a square.
+	/// size is pixels per unit, so texture.width * unitsPerPixel is the width in units. The out scale
+	/// and offset describe how to stretch and recentre UVs on the longer axis so the texture fills a
+	/// square.
 	/// </summary>
 	public static Sprite CreateSquare(Texture2D texture, float size, out Vector4 offset, out Vector2 scale)
 	{
-		float num = 1f / size;
-		float num2 = (float)((Texture)texture).width * num;
-		float num3 = (float)((Texture)texture).height * num;
-		float num4 = 0f;
+		float unitsPerPixel = 1f / size;
+		float width = texture.width * unitsPerPixel;
+		float height = texture.height * unitsPerPixel;
+		float pixelsPerUnit = 0f;
 		scale = Vector2.one;
 		offset = Vector4.zero;
-		if (Mathf.Approximately(num2, num3))
+		if (Mathf.Approximately(width, height))
 		{
-			num4 = Mathf.Max(num2, num3);
+			pixelsPerUnit = Mathf.Max(width, height);
 		}
-		else if (num2 < num3)
+		else if (width < height)
 		{
-			num4 = num3 * (num2 / num3);
-			float num5 = num3 / num2;
-			scale.y = num5;
+			pixelsPerUnit = height * (width / height);
+			float stretch = height / width;
+			scale.y = stretch;
 			// With scale 2 the offset is -0.5, which centres the doubled range on the texture.
-			offset.y = (0f - (num5 - 1f)) * 0.5f;
+			offset.y = -(stretch - 1f) * 0.5f;
 		}
 		else
 		{
-			num4 = num2 * (num3 / num2);
-			float num6 = num2 / num3;
-			scale.x = num6;
-			offset.x = (0f - (num6 - 1f)) * 0.5f;
+			pixelsPerUnit = width * (height / width);
+			float stretch = width / height;
+			scale.x = stretch;
+			offset.x = -(stretch - 1f) * 0.5f;
 		}
-		Rect rect = new Rect(0f, 0f, ((Texture)texture).width, ((Texture)texture).height);
+		Rect rect = new Rect(0f, 0f, texture.width, texture.height);
 		Vector2 pivot = new Vector2(0.5f, 0.5f);
-		return Sprite.Create(texture, rect, pivot, num4, 0u, SpriteMeshType.FullRect);
+		return Sprite.Create(texture, rect, pivot, pixelsPerUnit, 0u, SpriteMeshType.FullRect);
 	}
 }
