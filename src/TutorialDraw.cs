@@ -93,13 +93,13 @@ public class TutorialDraw : Tutorial
             drawPositions = new Vector3[2];
 		}
 
-		var tmp = new System.Collections.Generic.List<Vector3>(2+drawPositions.Length);
+		var pathPoints = new System.Collections.Generic.List<Vector3>(2+drawPositions.Length);
 		// The first and last points are repeated, so the curve passes through both ends of
 		// drawPositions.
-		tmp.Add(drawPositions[0]);
-		tmp.AddRange(drawPositions);
-		tmp.Add(drawPositions[drawPositions.Length-1]);
-        spline = new GoSpline(tmp, closePath: false);
+		pathPoints.Add(drawPositions[0]);
+		pathPoints.AddRange(drawPositions);
+		pathPoints.Add(drawPositions[drawPositions.Length-1]);
+        spline = new GoSpline(pathPoints, closePath: false);
         spline.buildPath();
     }
 
@@ -110,7 +110,7 @@ public class TutorialDraw : Tutorial
 
         Gizmos.color = Color.red;
 
-		Vector3 startPosition = player != null ? player.transform.position : (Vector3)transform.position;
+		Vector3 startPosition = player != null ? player.transform.position : transform.position;
 
         const float increment = .01f;
 
