@@ -117,26 +117,26 @@ public class MapCamera : MonoBehaviour, IInput
     {
         // The restrictions give the largest orthographic size that still fits the allowed area,
         // and it caps both zoom limits.
-        float bkpMaximumZoomValue = root.Restrictions.GetMaxOrthographicSize(myCamera);
+        float fittingZoomValue = root.Restrictions.GetMaxOrthographicSize(myCamera);
 
         //There is only a preference for the maximum zoom value if flexible restrictions are enabled
         //otherwise the camera will play freely only based on the dimensions of the restrictions
         if (root.Restrictions.useFlexibleHeight && root.Restrictions.useFlexibleWidth)
         {
-            if (bkpMaximumZoomValue < maximumZoomValue)
+            if (fittingZoomValue < maximumZoomValue)
             {
-                maximumZoomValue = bkpMaximumZoomValue;
+                maximumZoomValue = fittingZoomValue;
             }
 
-            if (bkpMaximumZoomValue < minimumZoomValue)
+            if (fittingZoomValue < minimumZoomValue)
             {
-                minimumZoomValue = bkpMaximumZoomValue;
+                minimumZoomValue = fittingZoomValue;
             }
         }
         else
         {
             //disable the zoom
-            minimumZoomValue = maximumZoomValue = bkpMaximumZoomValue;
+            minimumZoomValue = maximumZoomValue = fittingZoomValue;
         }
 
         //center the camera on (0,0)
