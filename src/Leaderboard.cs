@@ -135,22 +135,22 @@ public class Leaderboard : MonoSingleton<Leaderboard>
         }
         else
         {  
-            var countries = new WebDataLevelGet.Entry[] 
+            var levelEntries = new WebDataLevelGet.Entry[] 
             { 
                 new WebDataLevelGet.Entry(Prefs.GetFacebookId(), customPlayerName, Prefs.GetFacebookImage(), li.Points) 
             };
             // The player starts alone at position 1; filler rivals are added after and Sort
             // recomputes positions.
-            countries[0].SetPosition(1);
+            levelEntries[0].SetPosition(1);
 
             if (useFill)
             {
                 // The seed depends only on world and level, so a given level always shuffles the
                 // same filler names, e.g. world 1 level 2 gives 2 * 3 = 6.
-                AddFillEntries(ref countries, li, 1, (li.WorldId + 1) * (li.Id + 1));
+                AddFillEntries(ref levelEntries, li, 1, (li.WorldId + 1) * (li.Id + 1));
             }
 
-            var e = new Entry(li.WorldId, li.Id, countries, true);
+            var e = new Entry(li.WorldId, li.Id, levelEntries, true);
             e.Sort();
             return e;
         }
