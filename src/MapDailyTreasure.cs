@@ -80,14 +80,14 @@ public class MapDailyTreasure : MonoBehaviour
             return;
         }
 
-        var cache = DataStorage.Configuration;
+        var configuration = DataStorage.Configuration;
         // isSettingChest stays true after placement, so the chest is placed only once per session.
-        if (!isSettingChest && DateTimeHelper.IsAfter(lastActivationTime, 0, cache.DailyChestMinutes, 0))
+        if (!isSettingChest && DateTimeHelper.IsAfter(lastActivationTime, 0, configuration.DailyChestMinutes, 0))
         {
-            var world = DataStorage.Worlds.Get(cache.DailyUnlockWorldId);
+            var world = DataStorage.Worlds.Get(configuration.DailyUnlockWorldId);
             if (world != null)
             {
-                var li = world.Get(cache.DailyUnlockLevelId);
+                var li = world.Get(configuration.DailyUnlockLevelId);
                 if (li != null && li.IsUnlocked)
                 {
                     SetChest(-1);
