@@ -157,7 +157,7 @@ public static class Pool
 
 	private static MonoPoolable CreateCopy(Entry entry)
 	{
-		GameObject obj = (GameObject)Object.Instantiate(entry.template.gameObject);
+		GameObject obj = Object.Instantiate(entry.template.gameObject);
 		obj.name = entry.template.name;
 		obj.transform.parent = entry.template.transform.parent;
 
