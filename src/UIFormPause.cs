@@ -140,9 +140,9 @@ public class UIFormPause : UIForm
             }
         }
 
-        Data.LevelInfo info2 = MonoSingleton<LevelController>.Instance.CurrentInfo;
-        Data.Level level = DataStorage.GetLevel(info2.LevelId);
-        int[] units = level.GetUniqueUnits(info2.Waves);
+        Data.LevelInfo levelInfo = MonoSingleton<LevelController>.Instance.CurrentInfo;
+        Data.Level level = DataStorage.GetLevel(levelInfo.LevelId);
+        int[] units = level.GetUniqueUnits(levelInfo.Waves);
         // Orders enemy icons by each unit's IconSortingOrder. Units that share an IconName are
         // then collapsed into a single icon.
         System.Array.Sort(units, (int id0, int id1) =>
@@ -197,10 +197,10 @@ public class UIFormPause : UIForm
             unitContent.sizeDelta = new Vector2(width + (2f * frameSpacing), unitContent.sizeDelta.y);
         }
 
-        leaderboardContent.RefreshLeaderboard(info2, true);
+        leaderboardContent.RefreshLeaderboard(levelInfo, true);
         if (MonoSingleton<Leaderboard>.Instance != null)
         {
-            MonoSingleton<Leaderboard>.Instance.Fetch(info2.WorldId, info2.Id);
+            MonoSingleton<Leaderboard>.Instance.Fetch(levelInfo.WorldId, levelInfo.Id);
         }
 
         // With no Energy service, energy counts as available.
