@@ -84,8 +84,8 @@ public class UIFormGift : UIForm
         {
             // True when the chest holds any soft rewards to display. Only then does it wait the
             // full hideTime; otherwise it waits hideTimeMissingSoftRewards.
-            bool missingSoftRewards = (softCurrency != 0 || hardCurrency != 0 || maxEnergy != 0 || energy != 0 || consumables.Length != 0);
-            float tempTargetTime = missingSoftRewards ? hideTime : hideTimeMissingSoftRewards;
+            bool hasSoftRewards = (softCurrency != 0 || hardCurrency != 0 || maxEnergy != 0 || energy != 0 || consumables.Length != 0);
+            float tempTargetTime = hasSoftRewards ? hideTime : hideTimeMissingSoftRewards;
             time += Time.deltaTime;
             if (time > tempTargetTime)
             {
