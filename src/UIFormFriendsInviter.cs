@@ -145,19 +145,18 @@ public class UIFormFriendsInviter : UIForm
 
     private void OnSendButtonClicked(object[] objs)
     {
-        // Despite its name, "empty" is true when at least one friend is checked. Sending with
-        // nothing checked does nothing and leaves the form open.
-        bool empty = false;
+        // Sending with nothing checked does nothing and leaves the form open.
+        bool anyChecked = false;
         for (int i = 0; i < selectableFriends.Length; i++)
         {
             if (selectableFriends[i].SelectedToggle.isOn)
             {
-                empty = true;
+                anyChecked = true;
                 break;
             }
         }
 
-        if (!empty)
+        if (!anyChecked)
         {
             return;
         }
