@@ -82,8 +82,8 @@ public class UIFormCountdown : UIForm
 
 		// Fade out the color
 		Color color = overlay.color;
-		float totalTime = originalAlpha * time / seconds;
-		overlay.color = new Color(color.r, color.g, color.b, totalTime);
+		float alpha = originalAlpha * time / seconds;
+		overlay.color = new Color(color.r, color.g, color.b, alpha);
 
 		// Play resumes only after the time goes below zero, after the label has shown 0 or the
 		// custom text.
