@@ -61,10 +61,10 @@ public class UIFormEndGame : UIForm
 		}
 
 		string text = string.Empty;
-		string banner = success ? bannerSuccess : bannerFailure;
-		if (!Localization.TryGet(banner, out text))
+		string bannerKey = success ? bannerSuccess : bannerFailure;
+		if (!Localization.TryGet(bannerKey, out text))
 		{
-			text = banner;
+			text = bannerKey;
 		}
 		
 		// Set the win/lose banner in here
