@@ -12,7 +12,7 @@ public class UIHueShaderHelper : MonoBehaviour
 		// Stores hue in the range -360 to 360. The colour's red and green carry cos and sin of the
 		// hue mapped to 0..1, and alpha is 0.
 		this.hue = hue % 360f;
-		Graphic component = GetComponent<Graphic>();
-		component.color = new Color(Mathf.Cos(this.hue * ((float)System.Math.PI / 180f)) * 0.5f + 0.5f, Mathf.Sin(this.hue * ((float)System.Math.PI / 180f)) * 0.5f + 0.5f, 0f, 0f);
+		Graphic graphic = GetComponent<Graphic>();
+		graphic.color = new Color(Mathf.Cos(this.hue * Mathf.Deg2Rad) * 0.5f + 0.5f, Mathf.Sin(this.hue * Mathf.Deg2Rad) * 0.5f + 0.5f, 0f, 0f);
 	}
 }
