@@ -30,11 +30,11 @@ public class UIRawImageFitter : MonoBehaviour
 
 	public void Set(float normalizedValue)
 	{
-		if ((Object)rectTransform == (Object)null)
+		if (rectTransform == null)
 		{
 			rectTransform = GetComponent<RectTransform>();
 		}
-		if ((Object)image == (Object)null)
+		if (image == null)
 		{
 			image = GetComponent<RawImage>();
 			uvRect = image.uvRect;
