@@ -36,18 +36,18 @@ public class UIRescale : MonoBehaviour
 
 	private void Rescale()
 	{
-		float aspectRatio = AspectRatioUtility.GetAspectRatio(fromAspectRatio);
-		float aspectRatio2 = AspectRatioUtility.GetAspectRatio(toAspectRatio);
-		float num = 0f;
+		float fromAspect = AspectRatioUtility.GetAspectRatio(fromAspectRatio);
+		float toAspect = AspectRatioUtility.GetAspectRatio(toAspectRatio);
+		float normalizedValue = 0f;
 		// Without a main camera, or with equal presets, the factor stays 0 and elements use their
 		// from scale.
-		if (fromAspectRatio != toAspectRatio && (UnityEngine.Object)Camera.main != (UnityEngine.Object)null)
+		if (fromAspectRatio != toAspectRatio && Camera.main != null)
 		{
-			num = (Camera.main.aspect - aspectRatio) / (aspectRatio2 - aspectRatio);
+			normalizedValue = (Camera.main.aspect - fromAspect) / (toAspect - fromAspect);
 		}
 		for (int i = 0; i < elements.Length; i++)
 		{
-			elements[i].Rescale(num);
+			elements[i].Rescale(normalizedValue);
 		}
 	}
 }
