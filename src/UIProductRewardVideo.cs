@@ -70,30 +70,30 @@ public class UIProductRewardVideo : UIProduct
 		}
 		if ( !this.IsInteractable )
 		{
-			AdsManager instance = MonoSingleton<AdsManager>.Instance;
+			AdsManager adsManager = MonoSingleton<AdsManager>.Instance;
 			// With no ads manager, 999 seconds keeps the button locked and shows a countdown of
 			// "16:39".
-			int num = ( instance != null ) ? instance.GetRewardVideoCooldown( this.placement ) : 999;
-			if ( num <= 0 )
+			int cooldown = ( adsManager != null ) ? adsManager.GetRewardVideoCooldown( this.placement ) : 999;
+			if ( cooldown <= 0 )
 			{
-				num = 0;
+				cooldown = 0;
 				this.SetAvailability( true );
 			}
 			else
 			{
 				// Seconds split into hours, minutes and seconds, e.g. 3725 gives "1:02:05" and 125
 				// gives "02:05"; the hours part appears only when above zero.
-				int num2 = num / 3600;
-				int num3 = num % 3600 / 60;
-				int num4 = num % 60;
+				int hours = cooldown / 3600;
+				int minutes = cooldown % 3600 / 60;
+				int seconds = cooldown % 60;
 				if ( this.cooldownText != null )
 				{
-					string text = num3.ToString( "00" ) + ":" + num4.ToString( "00" );
-					if ( num2 > 0 )
+					string countdown = minutes.ToString( "00" ) + ":" + seconds.ToString( "00" );
+					if ( hours > 0 )
 					{
-						text = num2 + ":" + text;
+						countdown = hours + ":" + countdown;
 					}
-					this.cooldownText.text = text;
+					this.cooldownText.text = countdown;
 				}
 			}
 		}
@@ -238,20 +238,20 @@ public class UIProductRewardVideo : UIProduct
 			return;
 		}
 		Data.RewardVideo rewardVideoByPlacement = MonoSingleton<AdsManager>.Instance.GetRewardVideoByPlacement( this.placement );
-		string text = string.Empty;
-		if ( !Localization.TryGet( this.incentiveKey, out text ) )
+		string incentive = string.Empty;
+		if ( !Localization.TryGet( this.incentiveKey, out incentive ) )
 		{
-			text = this.incentiveKey;
+			incentive = this.incentiveKey;
 		}
 		// "$1" in the translation is replaced with the reward's energy amount, e.g. "Get $1
 		// energy" with 5 gives "Get 5 energy".
-		if ( text.Contains( "$1" ) )
+		if ( incentive.Contains( "$1" ) )
 		{
-			text = text.Replace( "$1", rewardVideoByPlacement.content.energyAmount.ToString() );
+			incentive = incentive.Replace( "$1", rewardVideoByPlacement.content.energyAmount.ToString() );
 		}
 		if ( this.incentiveText != null )
 		{
-			this.incentiveText.text = text;
+			this.incentiveText.text = incentive;
 		}
 	}
 }
