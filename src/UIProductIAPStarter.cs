@@ -25,19 +25,19 @@ public class UIProductIAPStarter : UIProductIAPCoins
 			Data.ConsumableContent consumableContent = consumables[ i ];
 			// The upper-cased consumable name is itself used as the localization key and shown
 			// as-is when no translation exists.
-			string text = DataStorage.Consumables.Get( consumableContent.consumableId ).Name.ToUpper();
-			string text2;
-			if ( !Localization.TryGet( text, out text2 ) )
+			string nameKey = DataStorage.Consumables.Get( consumableContent.consumableId ).Name.ToUpper();
+			string localizedName;
+			if ( !Localization.TryGet( nameKey, out localizedName ) )
 			{
-				text2 = text;
+				localizedName = nameKey;
 			}
 			if ( this.linebreakInText )
 			{
-				this.consumableTexts[ i ].text = string.Format( "{0}\n{1}", this._content.consumables[ i ].consumableAmount, text2 );
+				this.consumableTexts[ i ].text = string.Format( "{0}\n{1}", this._content.consumables[ i ].consumableAmount, localizedName );
 			}
 			else
 			{
-				this.consumableTexts[ i ].text = string.Format( "{0} {1}", this._content.consumables[ i ].consumableAmount, text2 );
+				this.consumableTexts[ i ].text = string.Format( "{0} {1}", this._content.consumables[ i ].consumableAmount, localizedName );
 			}
 		}
 	}
