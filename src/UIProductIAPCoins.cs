@@ -16,17 +16,17 @@ public class UIProductIAPCoins : UIProductIAP
 		{
 			return;
 		}
-		string text;
-		if ( !Localization.TryGet( this.titleKey, out text ) )
+		string title;
+		if ( !Localization.TryGet( this.titleKey, out title ) )
 		{
-			text = this.titleKey;
+			title = this.titleKey;
 		}
 		if ( this.linebreakInText )
 		{
 			// Unlike the base class this assumes titleText is assigned.
-			this.titleText.text = string.Format( "{0}\n{1}", this._content.currencySoftAmount, text );
+			this.titleText.text = string.Format( "{0}\n{1}", this._content.currencySoftAmount, title );
 			return;
 		}
-		this.titleText.text = string.Format( "{0} {1}", this._content.currencySoftAmount, text );
+		this.titleText.text = string.Format( "{0} {1}", this._content.currencySoftAmount, title );
 	}
 }
