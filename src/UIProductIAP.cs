@@ -230,13 +230,13 @@ public class UIProductIAP : UIProduct
 		}
 		if (this.titleText != null)
 		{
-			string text;
-			if ( !Localization.TryGet( this.titleKey, out text ) )
+			string title;
+			if ( !Localization.TryGet( this.titleKey, out title ) )
 			{
 				// A missing translation shows the raw key instead of an empty label.
-				text = this.titleKey;
+				title = this.titleKey;
 			}
-			this.titleText.text = text;
+			this.titleText.text = title;
 		}
 	}
 
