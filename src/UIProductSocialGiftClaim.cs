@@ -149,9 +149,9 @@ public class UIProductSocialGiftClaim : UIProduct
 		{
 			if ( gift.Consumables.Length > 0 )
 			{
-				Data.Consumable consumable2 = DataStorage.Consumables.Get( gift.Consumables[ 0 ].Id );
+				Data.Consumable consumableDefinition = DataStorage.Consumables.Get( gift.Consumables[ 0 ].Id );
 				// Only the first consumable is passed to the chest; any others are not shown.
-				this.present.Setup( this._content.currencySoftAmount, this._content.currencyHardAmount, this._content.energyAmount, consumable2.Id, consumable.GetAmount(), consumable2.Name );
+				this.present.Setup( this._content.currencySoftAmount, this._content.currencyHardAmount, this._content.energyAmount, consumableDefinition.Id, consumable.GetAmount(), consumableDefinition.Name );
 			}
 			else
 			{
@@ -234,25 +234,25 @@ public class UIProductSocialGiftClaim : UIProduct
 		{
 			return;
 		}
-		string text = string.Empty;
-		if ( !Localization.TryGet( this.recievedGiftKey, out text ) )
+		string description = string.Empty;
+		if ( !Localization.TryGet( this.recievedGiftKey, out description ) )
 		{
-			text = this.recievedGiftKey;
+			description = this.recievedGiftKey;
 		}
 		Friends.Friend friend = MonoSingleton<Friends>.Instance.List.GetFriend( this._gift.From );
 		if ( friend != null )
 		{
-			// Without "$1" in the text only the friend's name is shown; text is set only when the
-			// friend is found.
-			if ( text.Contains( "$1" ) )
+			// Without "$1" in the description only the friend's name is shown; the label is set only
+			// when the friend is found.
+			if ( description.Contains( "$1" ) )
 			{
-				text = text.Replace( "$1", friend.Name );
+				description = description.Replace( "$1", friend.Name );
 			}
 			else
 			{
-				text = friend.Name;
+				description = friend.Name;
 			}
-			this.receivedGiftText.text = text.ToUpper();
+			this.receivedGiftText.text = description.ToUpper();
 		}
 	}
 
