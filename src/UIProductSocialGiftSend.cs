@@ -94,10 +94,10 @@ public class UIProductSocialGiftSend : UIProduct {
 
 	private void Update() {
 		// How many seconds from the last send should we be allowed to send again?
-		int a = DataStorage.Configuration.SecondsBetweenGiftSend;
+		int secondsBetweenSends = DataStorage.Configuration.SecondsBetweenGiftSend;
 
 		// Should we disable the card because we are waiting for the next send?
-		IsInteractable = DateTimeHelper.IsAfter(MonoSingleton<GiftReward>.Instance.LastSend, 0, 0, a);
+		IsInteractable = DateTimeHelper.IsAfter(MonoSingleton<GiftReward>.Instance.LastSend, 0, 0, secondsBetweenSends);
 		buttonBehaviour.interactable = IsInteractable;
 
 		if(!IsInteractable) {
@@ -149,9 +149,9 @@ public class UIProductSocialGiftSend : UIProduct {
 			lastSendIds = ids;
 
 			// The dialog takes friend ids as strings.
-			List<string> ids0 = new List<string>();
+			List<string> idStrings = new List<string>();
 			for(int i = 0; i < ids.Length; i++) {
-				ids0.Add(ids[i].ToString());
+				idStrings.Add(ids[i].ToString());
             }
 
 			string title = string.Empty;
@@ -163,7 +163,7 @@ public class UIProductSocialGiftSend : UIProduct {
 			if(!Localization.TryGet(facebookGiftDescriptionKey, out description)) {
 				description = facebookGiftDescriptionKey;
 			}
-			Facebook.ShowGameDialog(title, description, ids0);
+			Facebook.ShowGameDialog(title, description, idStrings);
 
 			if(MonoSingleton<GiftReward>.Instance != null) {
 				MonoSingleton<GiftReward>.Instance.Send(lastSendIds, (byte)GiftReward.ESendType.Social, (byte)GiftReward.ETarget.FriendPlay);
