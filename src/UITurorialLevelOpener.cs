@@ -58,11 +58,11 @@ public class UITurorialLevelOpener : UITutorial {
 
 	private bool ShouldContinue() {
 		UIManager uim = MonoSingleton<UIManager>.Instance;
-		bool b = uim.IsRenderedBefore<UIFormPlay>();
-		bool a = uim.IsRenderedAfter<UIFormPlay>();
+		bool isFormBefore = uim.IsRenderedBefore<UIFormPlay>();
+		bool isFormAfter = uim.IsRenderedAfter<UIFormPlay>();
 
 		// Waits until no visible form is before or after the play form.
-		return (!b && !a);
+		return (!isFormBefore && !isFormAfter);
 	}
 	#endregion
 }
