@@ -132,7 +132,7 @@ public class UnitController : MonoPoolable, IPausable
 		{
 			// Movement is direction times the Movement stat times the scaled delta, so zero delta
 			// means no movement.
-			rigidbody2d.MovePosition((Vector2)rigidbody2d.position + (_controls.MoveDirection * _stats.GetValue(EUnitStat.Movement)) * dt);
+			rigidbody2d.MovePosition(rigidbody2d.position + (_controls.MoveDirection * _stats.GetValue(EUnitStat.Movement)) * dt);
 			// Keeps the visual child at the fixed offset while the body is moved.
 			if (_animator != null) _animator.transform.localPosition = offset;
 		}
