@@ -41,7 +41,7 @@ namespace UnityEngine
 		/// <summary>Screen width / height.</summary>
 		public float aspect
 		{
-			get { return (float)Screen.width / (float)Screen.height; }
+			get { return (float)Screen.width / Screen.height; }
 		}
 
 		public Color backgroundColor
