@@ -4,12 +4,12 @@ using UnityEngine;
 using Xunit;
 
 namespace GameTests {
-	/// <summary>Jobs 1-5, 7 and 8: game data, consumables, equipment, layers, Starter, array and line helpers.</summary>
+	/// <summary>Game data, consumables, equipment, layers, Starter, array and line helpers.</summary>
 	public class DataTests : EngineTest {
-		// ==== Job 1: load game data
+		// ==== load game data
 
 		[Fact]
-		public void Job1_NewPlayerDataLoads() {
+		public void NewPlayerDataLoads() {
 			// The new player's data: bundled files, no prefs.
 			var worlds = DataStorage.Worlds;
 			Assert.Equal(8, worlds.GetLevelCount());
@@ -27,7 +27,7 @@ namespace GameTests {
 		[Theory]
 		[InlineData("2", 1, 1, 2)]
 		[InlineData("0", 6, 0, 8)]
-		public void Job1_SyncedFileWinsOnlyWithPositiveVersion(string version, int consumables, int environment, int levels) {
+		public void SyncedFileWinsOnlyWithPositiveVersion(string version, int consumables, int environment, int levels) {
 			new GameObject("History").AddComponent<WebBackendFileHistory>();
 			WriteSynced("ConsumableList", "{\"_consumables\":[{\"$type\":\"Data.ConsumableRecall\",\"_id\":7}]}", version);
 			WriteSynced("Level3", "{\"_id\":3,\"_environmentId\":1}", version);
@@ -44,10 +44,10 @@ namespace GameTests {
 			Assert.Equal(levels, Example.Session.Map.GetComponentsInChildren<MapLevel>().Length);
 		}
 
-		// ==== Job 2: configuration queries
+		// ==== configuration queries
 
 		[Fact]
-		public void Job2_ConfigurationQueries() {
+		public void ConfigurationQueries() {
 			var c = DataStorage.Configuration;
 			Assert.Equal(50, c.GetRevivePrice(-3).Soft);
 			Assert.Equal(10, c.GetRevivePrice(9).Hard);
@@ -65,7 +65,7 @@ namespace GameTests {
 		}
 
 		[Fact]
-		public void Job2_EmptyConfigurationKeepsTheDefaults() {
+		public void EmptyConfigurationKeepsTheDefaults() {
 			// A synced configuration that names no revive prices or base stats keeps the defaults:
 			// five null prices and no stats.
 			new GameObject("History").AddComponent<WebBackendFileHistory>();
@@ -76,10 +76,10 @@ namespace GameTests {
 			Assert.Equal(0f, c.GetBaseStatValue(EUnitStat.Movement));
 		}
 
-		// ==== Job 3: consumable inventory, skill level and unlock
+		// ==== consumable inventory, skill level and unlock
 
 		[Fact]
-		public void Job3_ConsumableInventoryAndSkillKeptInPrefs() {
+		public void ConsumableInventoryAndSkillKeptInPrefs() {
 			var recall = DataStorage.Consumables.Get(3);
 			var counts = new System.Collections.Generic.List<int>();
 			recall.onInventoryCountChanged += counts.Add;
@@ -105,7 +105,7 @@ namespace GameTests {
 		[Theory]
 		[InlineData(0, 1, new[] { 0, 1, 2, 3 })]
 		[InlineData(1, 0, new[] { 0, 1, 2, 3, 4, 5 })]
-		public void Job3_ConsumableUnlocksWithProgress(int worldId, int levelId, int[] unlocked) {
+		public void ConsumableUnlocksWithProgress(int worldId, int levelId, int[] unlocked) {
 			// Power unlocks at (0, 1), traps at (0, 2), weapon element at (1, 0).
 			Prefs.SetLevelUnlocked(worldId, levelId, true);
 			DataStorage.Worlds.LoadPrefsData();
@@ -117,10 +117,10 @@ namespace GameTests {
 			Assert.Equal(unlocked, Ids(DataStorage.Consumables.GetAvailable(false)));
 		}
 
-		// ==== Job 4 (and job 3's catalogue): equipment and consumable catalogues
+		// ==== equipment and consumable catalogues
 
 		[Fact]
-		public void Job4_EquipmentCatalogueAndUnlock() {
+		public void EquipmentCatalogueAndUnlock() {
 			var list = DataStorage.Equipment;
 			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, Ids(list.GetArray(EEquipmentType.Weapon)));
 			Assert.Equal(new[] { 0, 1, 2, 3, 5 }, Ids(list.GetArray(EEquipmentType.Weapon, true)));
@@ -142,7 +142,7 @@ namespace GameTests {
 		}
 
 		[Fact]
-		public void Job4_ConsumableCatalogueQueries() {
+		public void ConsumableCatalogueQueries() {
 			var list = DataStorage.Consumables;
 			Assert.Equal(6, list.GetAvailable().Length); // locked ones included
 			Assert.Equal(3, list.GetRandom(3).Distinct().Count()); // three of the six
@@ -150,10 +150,10 @@ namespace GameTests {
 			Assert.Null(list.GetAt(-1));
 		}
 
-		// ==== Job 5: objects of the active wave and prop layers
+		// ==== objects of the active wave and prop layers
 
 		[Fact]
-		public void Job5_ActiveLayerObjects() {
+		public void ActiveLayerObjects() {
 			var info = DataStorage.Worlds.Get(0).Get(0);
 			var level = DataStorage.GetLevel(info.LevelId);
 			Assert.Equal(new[] { 1, 3 }, level.GetWaveObjects(info.Waves[1]).Select(o => o.Lane));
@@ -169,10 +169,10 @@ namespace GameTests {
 			Assert.Equal(new[] { 40, 41 }, Data.LayerUtility.GetActiveObjects(level.PropLayers, wave.Information).Select(p => p.AssetId));
 		}
 
-		// ==== Job 7: persistent services created at start
+		// ==== persistent services created at start
 
 		[Fact]
-		public void Job7_StarterCreatesServicesOnce() {
+		public void StarterCreatesServicesOnce() {
 			Example.Prefabs.Register();
 			Example.StartScene.Register();
 			Example.MainScene.Register();
@@ -190,10 +190,10 @@ namespace GameTests {
 			Assert.DoesNotContain(EngineHost.Logs, l => l.StartsWith("Exception"));
 		}
 
-		// ==== Job 8: array and line helpers
+		// ==== array and line helpers
 
 		[Fact]
-		public void Job8_ArrayUtility() {
+		public void ArrayUtilityInsertsRemovesMovesResizesAndShuffles() {
 			var a = new[] { "a", "c" };
 			Assert.True(ArrayUtility.Insert(ref a, "b", 1));
 			Assert.True(ArrayUtility.Insert(ref a, "d", 3)); // at the length: appends
@@ -237,7 +237,7 @@ namespace GameTests {
 		[Theory]
 		[InlineData(0, 0, 1, 1, 0, 2, 1, -1, true, 1, 1)]
 		[InlineData(0, 0, 1, 0, 0, 2, 2, 0, false, 0, 0)]
-		public void Job8_LineIntersection(float px, float py, float dx, float dy, float qx, float qy, float ex, float ey, bool found, float x, float y) {
+		public void LineIntersectionFoundUnlessParallel(float px, float py, float dx, float dy, float qx, float qy, float ex, float ey, bool found, float x, float y) {
 			Vector2 point;
 			Assert.Equal(found, LineUtility.TryGetIntersection(new Vector2(px, py), new Vector2(dx, dy), new Vector2(qx, qy), new Vector2(ex, ey), out point));
 			Assert.Equal(x, point.x, 4);
