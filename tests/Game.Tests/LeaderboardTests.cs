@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 namespace GameTests {
-	/// <summary>Job 6: local boards with filler rivals, fetch and merge, player score and name.</summary>
+	/// <summary>Local boards with filler rivals, fetch and merge, player score and name.</summary>
 	public class LeaderboardTests : EngineTest {
 		private WebBackendHandler server;
 		private Leaderboard board;
@@ -45,7 +45,7 @@ namespace GameTests {
 		}
 
 		[Fact]
-		public void Job6_LocalBoardWithRivalsThenFetchedScoresMerged() {
+		public void LocalBoardWithRivalsThenFetchedScoresMerged() {
 			Build(true, false);
 			// Objectives 100, 300, 500: rivals 1-4 spread from 100 to 500 in steps of 50.
 			Assert.Equal(new long[] { 4, 3, 77, 2, 1 }, Ids());
