@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GameTests {
 	/// <summary>
-	/// Job 46, the start: the example's scenes and scripted session, from the Start scene to the map
+	/// The start: the example's scenes and scripted session, from the Start scene to the map
 	/// with the next level unlocked.
 	/// </summary>
 	public class ExampleTests : EngineTest {

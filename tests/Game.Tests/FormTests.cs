@@ -6,7 +6,7 @@ using Xunit;
 using static GameTests.FormSupport;
 
 namespace GameTests {
-	/// <summary>Jobs 24-28: forms, buttons, title screen, daily reward, chest and equipment gifts.</summary>
+	/// <summary>Forms, buttons, title screen, daily reward, chest and equipment gifts.</summary>
 	public class FormTests : MainSceneTest {
 		public override void Dispose() {
 			base.Dispose();
@@ -14,7 +14,7 @@ namespace GameTests {
 			TimeZoneInfo.ClearCachedData();
 		}
 
-		// ==== Job 24: forms
+		// ==== forms
 
 		[Fact]
 		public void FormOpensTakesInputAfterItsShowClosesOnEscapeAndComesBackFromABookmark() {
@@ -92,7 +92,7 @@ namespace GameTests {
 			Assert.False(a.IsInputEnabled);
 		}
 
-		// ==== Job 25: buttons
+		// ==== buttons
 
 		[Theory]
 		[InlineData(true, true, EAudioClip.UIButton)]
@@ -132,7 +132,7 @@ namespace GameTests {
 			Assert.Equal(1f, own.GetFloat("_Scale"));
 		}
 
-		// ==== Job 26: title screen
+		// ==== title screen
 
 		[Fact]
 		public void TapAfterTheIntroHandsOverToTheMapAndTheCurrencyBar() {
@@ -194,7 +194,7 @@ namespace GameTests {
 			Assert.Equal(debug ? "500" : "600", Get<Text>(Form<UIFormBase>(), "softCurrencyText").text);
 		}
 
-		// ==== Job 27: daily reward
+		// ==== daily reward
 
 		[Theory]
 		[InlineData(1, 100, 0, 0)]
@@ -245,7 +245,7 @@ namespace GameTests {
 			Assert.Equal("23", Get<Text>(Form<UIFormDailyReward>(), "claimTimeHourText").text);
 		}
 
-		// ==== Job 28: chest gift, equipment gifts, equipment card
+		// ==== chest gift, equipment gifts, equipment card
 
 		[Fact]
 		public void OpeningAChestGiftGrantsItsContentOnceThenShowsTheItemsCard() {

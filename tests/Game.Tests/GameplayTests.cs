@@ -26,7 +26,7 @@ namespace GameTests {
 			return Pool.GetAllUsed<MonoPoolable>().Where(p => !(p is UnitController)).ToArray();
 		}
 
-		// ==== 9. Units
+		// ==== Units
 
 		[Fact]
 		public void UnitFromDataMovesByItsMovementOnlyWhilePlaying() {
@@ -144,7 +144,7 @@ namespace GameTests {
 			Assert.Equal(0.5f, collider.radius);
 		}
 
-		// ==== 10. Stats
+		// ==== Stats
 
 		[Fact]
 		public void StatsApplyModifiersInOrderAndTheTemporaryValueWins() {
@@ -182,7 +182,7 @@ namespace GameTests {
 			Assert.Equal(1f, speed.GetValue());
 		}
 
-		// ==== 11. Animation
+		// ==== Animation
 
 		[Fact]
 		public void SpineControllerPlaysClipsForwardsEventsAndPauses() {
@@ -243,7 +243,7 @@ namespace GameTests {
 			Assert.Null(Get<string>(legacy, "m_Playing"));
 		}
 
-		// ==== 12. Consumables
+		// ==== Consumables
 
 		[Fact]
 		public void PlayerBoostsChangeStatPointsWeaponAndElement() {
@@ -336,7 +336,7 @@ namespace GameTests {
 			Assert.Equal(13, LevelController.Instance.GetComponentsInChildren<Transform>(true).Count(t => t.name == "Trap"));
 		}
 
-		// ==== 13. Abilities
+		// ==== Abilities
 
 		[Fact]
 		public void AbilityComponentsAreMadeFromTheEquipmentData() {
@@ -409,7 +409,7 @@ namespace GameTests {
 			Assert.Equal(state, boomerang.State);
 		}
 
-		// ==== 15. Trigger relay and cutscene controls
+		// ==== Trigger relay and cutscene controls
 
 		[Fact]
 		public void EventColliderRelaysTriggerEntersAndRestoresItsEnabledState() {

@@ -2,7 +2,7 @@ using UnityEngine.UI;
 using Xunit;
 
 namespace GameTests {
-	/// <summary>Issue 21: the menus from the example's Main scene (the world's name: ScreenTests' pause screen).</summary>
+	/// <summary>The menus from the example's Main scene (the world's name: ScreenTests' pause screen).</summary>
 	public class MenuTests : MainSceneTest {
 		[Fact]
 		public void RewardVideoTileOfTheEnergyShopShowsItsIncentive() {

@@ -6,7 +6,7 @@ using Example;
 using static Example.Ui;
 
 namespace GameTests {
-	/// <summary>The screens shown during a level (jobs 16-23), each opened from its start in a Game scene.</summary>
+	/// <summary>The screens shown during a level, each opened from its start in a Game scene.</summary>
 	public class ScreenTests : ScreenSupport {
 		private string Text(Component form, string name) {
 			return Child<Text>(form, name).text;

@@ -5,9 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 namespace GameTests {
-	/// <summary>Jobs 29-33: shop products, reward video, friends, game services (the example's Main scene), small widgets.</summary>
+	/// <summary>Shop products, reward video, friends, game services (the example's Main scene), small widgets.</summary>
 	public class ShopTests : ShopSupport {
-		// ==== 29. Shop
+		// ==== Shop
 
 		/// <summary>The map, and the shop opened by the currency bar's button.</summary>
 		static UIFormShopIAP Shop() {
@@ -103,7 +103,7 @@ namespace GameTests {
 			Assert.Equal(1, Energy.Value);
 		}
 
-		// ==== 30. Reward video
+		// ==== Reward video
 
 		[Fact]
 		public void CompletedRewardVideoGrantsOnlyItsPlacementsReward() {
@@ -129,7 +129,7 @@ namespace GameTests {
 			Assert.Null(energyVideo.Content);
 		}
 
-		// ==== 31. Friends
+		// ==== Friends
 
 		/// <summary>The map with the friends, and the friend picker the send tile opens.</summary>
 		static UIFormFriendsInviter Picker(params string[] friends) {
@@ -203,7 +203,7 @@ namespace GameTests {
 			Assert.NotNull(Friends.Instance.List.GetFriend(1002).Texture);
 		}
 
-		// ==== 32. Game services
+		// ==== Game services
 
 		[Fact]
 		public void FailedSignInIsShownWhileSettingsIsOpen() {
@@ -218,7 +218,7 @@ namespace GameTests {
 			Assert.Equal("Sign in", TextOf(Form<UIFormSettings>().GetComponentInChildren<UIGameServicesContent>(), "gameServiceText"));
 		}
 
-		// ==== 33. Small widgets
+		// ==== Small widgets
 
 		[Fact]
 		public void LabelFieldSetsBothTexts() {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 namespace GameTests {
-	/// <summary>Jobs 31-32 from the example's scenes: Facebook login on the highscore page, friend gifts held by the map, game services sign-in kept.</summary>
+	/// <summary>From the example's scenes: Facebook login on the highscore page, friend gifts held by the map, game services sign-in kept.</summary>
 	public class SocialTests : ShopSupport {
 		[Fact]
 		public void LoginOnTheHighscorePageKeepsThePlayersIdAndRedrawsThePagesBoard() {

@@ -8,7 +8,7 @@ using Xunit;
 using static Example.Ui;
 
 namespace GameTests {
-	/// <summary>Jobs 39-40: the in-level tutorial at its wave, and the menu tutorials (level opener, free energy, weapon gift).</summary>
+	/// <summary>The in-level tutorial at its wave, and the menu tutorials (level opener, free energy, weapon gift).</summary>
 	public class TutorialTests : EngineTest {
 		static T Form<T>() where T : UIForm {
 			return UIManager.Instance.GetForm<T>();
@@ -19,7 +19,7 @@ namespace GameTests {
 			Assert.True(done());
 		}
 
-		// ==== 39 In-level tutorial
+		// ==== In-level tutorial
 
 		TutorialController tc;
 		TutorialDraw draw;
@@ -115,7 +115,7 @@ namespace GameTests {
 
 	}
 
-	/// <summary>Job 40: the menu tutorials of the example's map (level opener, short and long free energy, weapon gift).</summary>
+	/// <summary>The menu tutorials of the example's map (level opener, short and long free energy, weapon gift).</summary>
 	public class MenuTutorialTests : MainSceneTest {
 		static void RunUntil(Func<bool> done) {
 			Assert.True(Example.Session.RunUntil(done, 50f));

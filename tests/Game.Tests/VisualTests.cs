@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 namespace GameTests {
-	/// <summary>Jobs 41-45: hue, procedural meshes, image cutting, sprites, layout helpers, screenshot tool, z rotation.</summary>
+	/// <summary>Hue, procedural meshes, image cutting, sprites, layout helpers, screenshot tool, z rotation.</summary>
 	public class VisualTests : EngineTest {
 		// Adds T to an inactive object, sets its serialized fields, then activates it so Awake sees them.
 		static T Make<T>(string name, params (string field, object value)[] fields) where T : Component {
@@ -43,7 +43,7 @@ namespace GameTests {
 			Assert.Equal(expected.z, actual.z, 3);
 		}
 
-		// ==== 41 Hue
+		// ==== Hue
 
 		[Fact]
 		public void HueAppliesItsAngleAtStart() {
@@ -74,7 +74,7 @@ namespace GameTests {
 			Assert.Equal(1f, Get<Material>(hue, "material").GetFloat("_VSU"), 4);
 		}
 
-		// ==== 42 SolidLine, MeshCylinder, UIImageCutter
+		// ==== SolidLine, MeshCylinder, UIImageCutter
 
 		[Fact]
 		public void SolidLineBuildsSixVerticesPerSampleIntoTheSharedMesh() {
@@ -146,7 +146,7 @@ namespace GameTests {
 			Assert.Equal(0.5f, cut.normalizedBottomValue);
 		}
 
-		// ==== 43 SpriteAtlas, SpriteUtility
+		// ==== SpriteAtlas, SpriteUtility
 
 		[Fact]
 		public void AtlasFindsTheFirstSpriteOfExactlyThatName() {
@@ -179,7 +179,7 @@ namespace GameTests {
 			Assert.Equal(w / 2f, s.bounds.size.x, 3); // pixels per unit min(w,h)/size = 2
 		}
 
-		// ==== 44 layout
+		// ==== layout
 
 		[Fact]
 		public void LayoutHelpersFollowTheCameraAspectBetweenTheirPresets() {
@@ -247,7 +247,7 @@ namespace GameTests {
 			Near(new Vector3(5f * 1920f / 1024f - 1f, 4f, 3f), corner.position);
 		}
 
-		// ==== 45 ScreenCapture, ZRotation
+		// ==== ScreenCapture, ZRotation
 
 		static ScreenCapture Capturer() {
 			ScreenCapture sc = new GameObject("Capture").AddComponent<ScreenCapture>();
