@@ -267,9 +267,9 @@ namespace Example
 
 		private static Array Captions(params object[] elements)
 		{
-			Array array = Array.CreateInstance(typeof(TutorialText).GetNestedType("TextElement", BindingFlags.NonPublic), elements.Length);
-			elements.CopyTo(array, 0);
-			return array;
+			Array captions = Array.CreateInstance(typeof(TutorialText).GetNestedType("TextElement", BindingFlags.NonPublic), elements.Length);
+			elements.CopyTo(captions, 0);
+			return captions;
 		}
 
 		private static T Child<T>(Component parent, string name) where T : Component
