@@ -116,7 +116,7 @@ public class UIProductIAP : UIProduct
 		InAppProduct[] products = MonoSingleton<IAPManager>.Instance.Products;
 		// Set only when the product is in the store list and also has configured content; either
 		// lookup failing hides the tile.
-		bool flag = false;
+		bool isListed = false;
 		InAppProduct inAppProduct = new InAppProduct();
 		for ( int i = 0; i < products.Length; i++ )
 		{
@@ -125,21 +125,21 @@ public class UIProductIAP : UIProduct
 			if ( inAppProduct.ProductId == this._productId && DataStorage.Configuration.TryGetProductAmount( this._productId, out content ) )
 			{
 				this._content = content;
-				flag = true;
+				isListed = true;
 				break;
 			}
 		}
-		if ( !flag )
+		if ( !isListed )
 		{
 			base.gameObject.SetActive( false );
 			return;
 		}
 		base.gameObject.SetActive( true );
 		this.OnLanguageUpdate();
-		string text = inAppProduct.CurrencyCode.ToUpper();
+		string currencyCode = inAppProduct.CurrencyCode.ToUpper();
 		// The currency code is upper-cased and placed after the price, e.g. 4.99 and "usd" give
 		// "4.99 USD".
-		this.priceText.text = inAppProduct.Price + " " + text;
+		this.priceText.text = inAppProduct.Price + " " + currencyCode;
 		if ( this.bestSellerObject != null )
 		{
 			this.bestSellerObject.SetActive( this._content.tag == Data.ProductContent.ESpecialType.Seller );
@@ -153,11 +153,11 @@ public class UIProductIAP : UIProduct
 		{
 			// The left marker is for tagged offers and the right one for untagged ones, so at most
 			// one shows, and only while ads are still on.
-			this.disablesAdsLeft.SetActive( ( byte ) this._content.tag != 0 && this._content.disableAds && adsEnabled );
+			this.disablesAdsLeft.SetActive( this._content.tag != Data.ProductContent.ESpecialType.None && this._content.disableAds && adsEnabled );
 		}
 		if ( this.disablesAdsRight != null )
 		{
-			this.disablesAdsRight.SetActive( ( byte ) this._content.tag == 0 && this._content.disableAds && adsEnabled );
+			this.disablesAdsRight.SetActive( this._content.tag == Data.ProductContent.ESpecialType.None && this._content.disableAds && adsEnabled );
 		}
 		if ( adsEnabled )
 		{

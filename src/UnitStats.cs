@@ -16,7 +16,7 @@ public class UnitStats
 		values = new Value[4];
 		for (int a = 0; a < values.Length; a++)
 		{
-			values[a] = new Value(stats.GetValue((EUnitStat)(byte)a));
+			values[a] = new Value(stats.GetValue((EUnitStat)a));
 		}
 	}
 

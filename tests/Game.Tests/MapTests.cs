@@ -224,7 +224,7 @@ namespace GameTests {
 			MapChest chest = Chest("DailyChest");
 			Assert.True(chest.gameObject.activeSelf); // DailyChestMinutes 24 have passed
 			Assert.True(narrator.IsVisible);
-			Assert.Equal("I hid a treasure on the map. Find it!", Get<Text>(narrator, "text").text); // mend MapDailyTreasure.cs:161
+			Assert.Equal("I hid a treasure on the map. Find it!", Get<Text>(narrator, "text").text); // the key's translation, not the key
 			Tap(chest);
 			Assert.Equal(new[] { true, false }, states);
 			Assert.False(chest.interactable);
@@ -256,7 +256,7 @@ namespace GameTests {
 
 		[Fact]
 		public void DailyTreasure_LastUsableSpotCanBeChosen() {
-			// Mend MapDailyTreasure.cs:128: with the exclusive maximum only spot 0 was ever used.
+			// The draw's upper bound includes the last usable spot; an exclusive one only ever gave spot 0.
 			Prefs.SetHasShownMapIntroduction(true);
 			Progress(0, 2, true); // world 0: spots 0 and 1 usable, spot 2 (world 1) not
 			Start();

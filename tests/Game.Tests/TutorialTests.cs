@@ -90,7 +90,7 @@ namespace GameTests {
 			Assert.DoesNotContain(EngineHost.Logs, l => l.StartsWith("Exception"));
 			Assert.Equal(EPlayState.Playing, LevelController.Instance.PlayState);
 			Assert.Equal("Playing", game.Current.ToString());
-			Assert.True(tc.TutorialCamera.enabled); // first commit: only Hide and ForceHide turn it off
+			Assert.True(tc.TutorialCamera.enabled); // only Hide and ForceHide turn it off
 			Example.Session.FinishLevel(); // points count once the game is handed back
 			Assert.True(game.Statistics.Points.Value > 0);
 		}
