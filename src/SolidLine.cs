@@ -72,8 +72,6 @@ public class SolidLine : MonoBehaviour
 			// apart.
 			float halfWidth = lineWidth * 0.5f;
 			Vector2 perpendicular = new Vector2(-direction.y * halfWidth, direction.x * halfWidth);
-			Vector3 leftEdge = new Vector3(center.x + perpendicular.x, center.y + perpendicular.y, 0f);
-			Vector3 rightEdge = new Vector3(center.x - perpendicular.x, center.y - perpendicular.y, 0f);
 			// Inner vertices sit at the fraction of the half width left after both borders. With
 			// lineUBorder 0.1 they sit at 0.8 of the half width.
 			float innerFraction = 1f - lineUBorder * 2f;
@@ -107,12 +105,12 @@ public class SolidLine : MonoBehaviour
 			uvs[firstVertex + 3] = rightMiddleUv;
 			uvs[firstVertex + 4] = rightBorderUv;
 			uvs[firstVertex + 5] = rightOuterUv;
-			leftDistance += (previousLeftEdge - (Vector2)leftEdge).magnitude;
+			leftDistance += (previousLeftEdge - (Vector2)leftOuter).magnitude;
 			centerDistance += centerStep;
-			rightDistance += (previousRightEdge - (Vector2)rightEdge).magnitude;
-			previousLeftEdge = leftEdge;
+			rightDistance += (previousRightEdge - (Vector2)rightOuter).magnitude;
+			previousLeftEdge = leftOuter;
 			previousCenter = center;
-			previousRightEdge = rightEdge;
+			previousRightEdge = rightOuter;
 		}
 		// Each pair of neighbouring rows gives three quads (top border, middle, bottom border).
 		// That is six triangles and 18 indices, and row j + 1 starts at index firstVertex + 6.
